@@ -1,0 +1,1 @@
+using UnityEngine; public abstract class CharacterLoad : MonoBehaviour { [HideInInspector] public SPAWN_TYPE spawn_type; [HideInInspector] public int spawn_count; public abstract void Load(); public abstract void Spawn(); public abstract void Clear(); private void Start() { } public enum SPAWN_TYPE { respawn, one } }
