@@ -1,0 +1,65 @@
+// Stand-in for Unity's prefab assets: a prefab is a JSON file describing a GameObject tree (see README "Prefab files").
+// The tree is built as an asset (it never runs and is never found); Instantiate makes live copies of it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+
+namespace UnityEngine
+{
+    internal static class Prefab
+    {
+        static readonly Dictionary<string, GameObject> cache = new Dictionary<string, GameObject>();
+
+        internal static GameObject Load(string file)
+        {
+            if (cache.TryGetValue(file, out GameObject go) && go != null) return go;
+            JObject json = JObject.Parse(File.ReadAllText(file));
+            var pending = new List<Action>();
+            go = Build(json, null, pending);
+            foreach (Action a in pending) a();
+            cache[file] = go;
+            return go;
+        }
+
+        internal static Type FindType(string name)
+        {
+            foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type t = asm.GetType(name, false);
+                if (t != null) return t;
+            }
+            return null;
+        }
+
+        static GameObject Build(JObject node, GameObject root, List<Action> pending)
+        {
+            var go = new GameObject((string)node["name"] ?? "GameObject", true, (bool?)node["rect"] ?? false);
+            go.activeSelfFlag = (bool?)node["active"] ?? true;
+            go.layer = (int?)node["layer"] ?? 0;
+            root = root ?? go;
+            if (node["position"] is JArray p) go.transform.localPosition = new Vector3((float)p[0], (float)p[1], p.Count > 2 ? (float)p[2] : 0f);
+            if (node["scale"] is JArray s) go.transform.localScale = new Vector3((float)s[0], (float)s[1], s.Count > 2 ? (float)s[2] : 1f);
+            foreach (JObject c in (node["components"] as JArray ?? new JArray()).Cast<JObject>())
+            {
+                Type type = FindType((string)c["type"]) ?? throw new InvalidDataException("prefab: unknown component " + c["type"]);
+                Component comp = go.AddAssetComponent(type);
+                if (comp is Behaviour b && c["enabled"] != null) b.enabled = (bool)c["enabled"];
+                if (c["fields"] is JObject fields)
+                {
+                    GameObject r = root;
+                    pending.Add(() => PrefabFields.Apply(comp, fields, r));
+                }
+            }
+            foreach (JObject child in (node["children"] as JArray ?? new JArray()).Cast<JObject>())
+            {
+                GameObject cgo = Build(child, root, pending);
+                cgo.transform.parentRef = go.transform;
+                go.transform.children.Add(cgo.transform);
+            }
+            return go;
+        }
+    }
+}
