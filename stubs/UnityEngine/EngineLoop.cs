@@ -225,9 +225,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>True while any coroutine waits on an unfinished WWW request (the host does not let time pass then).</summary>
-        public static bool WaitingForNetwork { get { return coroutines.Any(c => !c.done && c.wait is WWW w && !w.isDone); } }
-
         // --- Invoke ---
 
         internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)

@@ -19,13 +19,18 @@ namespace UnityEngine
         readonly Task task;
         byte[] data;
         string errorText;
+        static int open;
         public string url { get; }
+
+        /// <summary>True while a request has not been answered (the host lets no game time pass then).</summary>
+        public static bool AnyOpen { get { return open > 0; } }
 
         public WWW(string url) : this(url, (WWWForm)null) { }
 
         public WWW(string url, WWWForm form)
         {
             this.url = url;
+            System.Threading.Interlocked.Increment(ref open);
             task = Task.Run(async () =>
             {
                 try
@@ -37,6 +42,7 @@ namespace UnityEngine
                     if (!response.IsSuccessStatusCode) errorText = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
                 catch (Exception ex) { errorText = ex.GetBaseException().Message; data = new byte[0]; }
+                finally { System.Threading.Interlocked.Decrement(ref open); }
             });
         }
 
