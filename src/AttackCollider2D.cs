@@ -110,7 +110,7 @@ public class AttackCollider2D : MonoBehaviour
         // the CHARACTER_CAMP values.
         gameObject.layer = LayerMask.NameToLayer(Owner_Machine.getDataInfo.camp_type.ToString());
 
-        if (info.collider_info.effect_bomb.hit_eff_type > HIT_EFFECT.NONE)
+        if (info.collider_info.effect_bomb.hit_eff_type > EFFECT_OBJ_TYPE.NONE)
         {
             // The effect draws two orders above the owner, raised to two above the target if the
             // target draws higher. For example, an owner at 10 and a target at 15 give 17.
@@ -120,18 +120,18 @@ public class AttackCollider2D : MonoBehaviour
                 sortingOrder = Target_Machine.char_animation.sortingOrder + 2;
             }
 
-            Vector3 target = transform.position;
+            Vector3 pos = transform.position;
 
             if (info.collider_info.effect_bomb.target == TARGET_TYPE.OWNER)
             {
                 // By default the effect appears at this collider's position; OWNER moves it to the
                 // owner's pivot instead.
-                target = GetPivot(owner, info.collider_info.effect_bomb.pivot_type, info.collider_info.effect_bomb.offset);
+                pos = GetPivot(owner, info.collider_info.effect_bomb.pivot_type, info.collider_info.effect_bomb.offset);
             }
 
             if (isEffect)
             {
-                var obj = ObjectManager.i.Instantiate(info.collider_info.effect_bomb.obj_name, target, Quaternion.identity);
+                var obj = ObjectManager.i.Instantiate(info.collider_info.effect_bomb.obj_name, pos, Quaternion.identity);
                 var sp = obj.GetComponent<SpriteRenderer>();
                 if (sp != null)
                 {

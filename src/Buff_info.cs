@@ -42,7 +42,7 @@ public class Buff_Info
         }
         // The stack count is added to the option value rather than multiplied: value 10 with 2
         // stacks gives 12.
-        value           = cnt + skilldata.option_value[ option_position ];
+        value           = (float)(cnt + skilldata.option_value[ option_position ]);
         return value;
     }
 }

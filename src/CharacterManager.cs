@@ -761,7 +761,7 @@ public class CharacterManager : MonoSingleton<CharacterManager>
 					}
 				}
 
-				if ((machine.getDataInfo.tribe_type & trib) > 0)
+				if (((TARGET_TRIBE)machine.getDataInfo.tribe_type & trib) > 0)
 				{
 					list.Add(machine);
 				}

@@ -406,7 +406,7 @@ public class Character_Info : MonoBehaviour
 
             // Only char_type values below 100 get an HP bar. The bar prefab name comes from the
             // lower-cased camp name and is pooled once.
-            if (char_hp == null && this.data_info.char_type < 100)
+            if (char_hp == null && (int)this.data_info.char_type < 100)
             {
                 string path = "hp_bar_" + this.data_info.camp_type.ToString().ToLower();
                 if (!ObjectManager.i.IsLoadObject(path))

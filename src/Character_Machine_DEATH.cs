@@ -1,4 +1,5 @@
 using UnityEngine;
+using DG.Tweening;
 
 public class Character_Machine_DEATH : Character_Machine_Component
 {

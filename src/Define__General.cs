@@ -43,6 +43,9 @@ public enum CHARACTER_TYPE
     GOBLIN = 100,
     BIRD,
     DOLL,
+    NONE = CHARACTER,   // the plain unit, also called NONE (field default), SOLDIER and MONSTER
+    SOLDIER = CHARACTER,
+    MONSTER = CHARACTER,
 }
 
 public enum CHARACTER_CAMP
@@ -138,6 +141,8 @@ public enum ATTACK_CLASS_TYPE
 {
     GROUND = 1,
     SKY = 2,
+    TYPE1 = GROUND,
+    TYPE2 = SKY,
 }
 
 public enum ATTACK_COLLIDER_TYPE
@@ -173,6 +178,8 @@ public enum ANIMATION_TRIGGER
     /// MAX is 14, the count of triggers declared before it.
     /// </summary>
     MAX,
+    ATTACK7 = SKILL2,   // last trigger (8) before DEATH that plays as an attack; SKILL2 stays its name
+    ATTACK9 = SKILL2,
 }
 
 public enum DIRECTION

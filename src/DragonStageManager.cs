@@ -5,6 +5,7 @@ public class DragonStageManager : MonoSingleton<DragonStageManager>
 	public enum STAT_TYPE
 	{
 		NONE, PLAY, COMPLETE
+		, NULL = NONE
 	}
 	[System.Serializable]
 	public class DragonStageStat

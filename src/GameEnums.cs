@@ -46,6 +46,12 @@ public enum MATERIAL_TYPE : int
 	TICKET = 9,
 	RECRUIT_TICKET = 10,
 	MAX = 11,
+	HERO = 1,	// USER_ITEM_INFO CATEGORY, as in ITEM_TYPE
+	RELICS = 2,
+	GEM_SILVER = 3,	// bounds: relic prices and dungeon drops above 3 are materials; NONE, declared first, stays the name of 3
+	REVIVE_SCROLL = 3,
+	PORTAL_BLUE = 8,	// a relic's second buy price counts below 8 (CLOTH..PARTS)
+	PORT_MILEAGE = 9,	// a relic's second enchant price counts below 9; TICKET stays the name of 9
 }
 
 public enum MISSION_RESULT : int
@@ -53,6 +59,7 @@ public enum MISSION_RESULT : int
 	NORMAL = 0,
 	REWARD = 1,
 	COMPLETE = 2,
+	CAN_REWARD = REWARD,
 }
 
 public enum MONEY_TYPE : int
@@ -108,6 +115,13 @@ public enum NET_RESULT : int
 	ERROR_1008 = 1008,
 	TIME_OVER = -1,
 	ERROR = -2,
+	OK = SUCCESS,
+	SUCESS = SUCCESS,
+	SUCCEED = SUCCESS,
+	NET_OK = SUCCESS,
+	NET_RS_SUCCESS = SUCCESS,
+	GEM_LOW = 1009,	// server codes the UI answers itself: not enough gems, unknown coupon
+	NO_COUPON = 1010,
 }
 
 internal enum NEW_NAME : int
@@ -237,6 +251,12 @@ public enum PUBLICHER_CODE : int
 	VELNETOR = 2,
 	WELVARIX = 3,
 	ETC = 10000,
+	GOOGLE = 4,	// GOOGLE..NAVER index ShopData's order_price, MAX is its length
+	AMAZON = 5,
+	KAKAO = 6,
+	PAY_LETTER = 7,
+	NAVER = 8,
+	MAX = 9,
 }
 
 public enum REBORN_HERO_BUFF : int

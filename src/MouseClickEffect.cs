@@ -19,7 +19,7 @@ public class MouseClickEffect : MonoBehaviour
             var res = MonoSingleton<GResourceManager>.i.ResourcesLoad_GameObject(GResourcePath.Resource_Prefab_Path, touch_eff, true);
             if (res != null)
             {
-                MonoSingleton<ObjectManager>.i.LoadObject(res, POOL_TYPE.START_SAVE_0);
+                MonoSingleton<ObjectManager>.i.LoadObject(res, (int)POOL_TYPE.START_SAVE_0);
             }
         }
     }

@@ -604,12 +604,12 @@ public partial class NetManager : MonoSingleton<NetManager>
 
                 return;
             }
-            ITEM_SHOP_HERO_REFRESHINFORESPONSE res = JsonUtility.FromJson<ITEM_SHOP_HERO_REFRESHINFORESPONSE>(_result_Json);
+            ITEM_SHOP_HERO_REFRESH_INFORESPONSE res = JsonUtility.FromJson<ITEM_SHOP_HERO_REFRESH_INFORESPONSE>(_result_Json);
             NET_RESULT rsType = (NET_RESULT)res.RETURN_V;
             if (rsType == NET_RESULT.SUCCESS)
             {
                 // Only the first row is read; an empty array throws.
-                ITEM_SHOP_HERO_REFRESHINFORESPONSE.ITEM_SHOP_HERO_REFRESH_INFO_DATA data = res.ITEM_SHOP_HERO_REFRESH_INFO[0];
+                ITEM_SHOP_HERO_REFRESH_INFORESPONSE.ITEM_SHOP_HERO_REFRESH_INFO_DATA data = res.ITEM_SHOP_HERO_REFRESH_INFO[0];
                 MonoSingleton<MoneyManager>.i.SetMoney(MONEY_TYPE.GEM, data.GEM);
                 MonoSingleton<MoneyManager>.i.SetMoney(MONEY_TYPE.RECRUIT_TICKET, data.RECRUIT_TICKET);
                 

@@ -709,7 +709,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         // The client cipher key is cleared before the login request is built, so nothing from a
         // previous session is carried into it. The key is set again only when login succeeds; on
         // timeout, error or a non-success code it stays empty.
-        NMS_DES_CIPHER.DES_ENCRYPT.CIPHER_ENCRYPT_CLIENT_KEY = string.Empty;
+        QUASAREN_DES_CIPHER.DES_ENCRYPT.CIPHER_ENCRYPT_CLIENT_KEY = string.Empty;
         string jsonData = JsonUtility.ToJson(post_data).ToString();
 
         // No session exists yet, so TKEY is sent empty. Every other request sends the key stored
@@ -745,7 +745,7 @@ public partial class NetManager : MonoSingleton<NetManager>
                 // runs, because every later request reads them from UserDataManager.
                 UserDataManager.i.ACC_UKEY = _data.ACC_UKEY;
                 UserDataManager.i.TKEY = _data.ACC_SESSION_KEY;
-                NMS_DES_CIPHER.DES_ENCRYPT.CIPHER_ENCRYPT_CLIENT_KEY = _data.ACC_ENCRY_KEY;
+                QUASAREN_DES_CIPHER.DES_ENCRYPT.CIPHER_ENCRYPT_CLIENT_KEY = _data.ACC_ENCRY_KEY;
 
                 // The game clock is taken from the server login time rather than the device clock,
                 // so timers such as the shop refresh are measured against server time.

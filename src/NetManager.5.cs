@@ -232,12 +232,12 @@ public partial class NetManager :MonoSingleton<NetManager> {
                             //히어로
                             if(temp.CATEGORY == 1)
                             {
-                                HeroManager.i.SetHero(temp.UKEY, temp.ID, temp.GRADE, 0, (temp.EQUIP == 0 ? SLOT_TYPE.INVEN : SLOT_TYPE.EQUAL) );
+                                HeroManager.i.SetHero(temp.UKEY, temp.ID, temp.GRADE, 0, (temp.EQUIP == 0 ? SLOT_TYPE.INVEN : SLOT_TYPE.EQUAL), "0");
                             }
                             //유물
                             else if(temp.CATEGORY == 2)
                             {
-                                RelicsManager.i.SetRelics(temp.UKEY, temp.ID, temp.GRADE, 0, (temp.EQUIP == 0 ? SLOT_TYPE.INVEN : SLOT_TYPE.EQUAL));
+                                RelicsManager.i.SetRelics(temp.UKEY, temp.ID, temp.GRADE, 0, (temp.EQUIP == 0 ? SLOT_TYPE.INVEN : SLOT_TYPE.EQUAL), "0", "0");
                             }
                         }
                     }

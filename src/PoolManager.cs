@@ -73,6 +73,8 @@ public class PoolManager : MonoBehaviour
 		return dicData [objName].Peek ();
 	}
 
+	public GameObject GetObject(GameObject prefab, Vector3 position) { return GetObject(prefab, position, Quaternion.identity); }
+
 	public GameObject GetObject(GameObject prefab, Vector3 position, Quaternion rotation, bool enable = true)
     {
         if (prefab == null)

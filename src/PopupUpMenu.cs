@@ -299,7 +299,7 @@ public class PopupUpMenu : MonoSingleton<PopupUpMenu>
 
     public void SetData()
     {
-        if (MonoSingleton<UserDataManager>.i.tribe == TRIBE_TYPE.TRIBE_NONE)
+        if (MonoSingleton<UserDataManager>.i.tribe == CHARACTER_TRIBE.NONE)
         {
             imageUserIcon.gameObject.SetActive(false);
         }

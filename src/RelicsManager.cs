@@ -291,8 +291,8 @@ public class RelicsManager : MonoSingleton<RelicsManager> {
         double value2 = (stat.LEVEL + 1) * (data.use_value[1]);
         stat.LEVEL++;
         MonoSingleton<MaterialManager>.i.MinusMaterial(data.USE_MAT[0], value1);
-        // The second material is charged only for types ordered after BLOOD in MONEY_TYPE.
-        if (data.USE_MAT[1] > MONEY_TYPE.BLOOD)
+        // The second material is charged only for types ordered after NONE.
+        if (data.USE_MAT[1] > MATERIAL_TYPE.NONE)
         {
             MonoSingleton<MaterialManager>.i.MinusMaterial(data.USE_MAT[1], value2);
         }
@@ -351,7 +351,7 @@ public class RelicsManager : MonoSingleton<RelicsManager> {
         double value = GetMax(stat.LEVEL, data.use_value[0]);
         value += Local_Info.RELIC_BUY_MAT_S[stat.STAR-1];
         MonoSingleton<MaterialManager>.i.PluseMaterial(data.USE_MAT[0], value);
-        if (data.USE_MAT[1] > MONEY_TYPE.BLOOD)
+        if (data.USE_MAT[1] > MATERIAL_TYPE.NONE)
         {
             double value2 = GetMax(stat.LEVEL, data.use_value[1]);
             value2 += Local_Info.RELIC_BUY_MAT_S[stat.STAR - 1];
@@ -409,7 +409,7 @@ public class RelicsManager : MonoSingleton<RelicsManager> {
                 RelicsList.Sort(new Comparison<RelicsStat>(ComparerRelic));
                 // The cost is indexed by the table STAR of the relic, not buy.STAR.
                 MonoSingleton<MaterialManager>.i.MinusMaterial(data.USE_MAT[0], Local_Info.RELIC_BUY_MAT_S[data.STAR - 1]);
-                if (data.USE_MAT[1] > MONEY_TYPE.BLOOD)
+                if (data.USE_MAT[1] > MATERIAL_TYPE.NONE)
                 {
                     MonoSingleton<MaterialManager>.i.MinusMaterial(data.USE_MAT[1], Local_Info.RELIC_BUY_MAT_S[data.STAR - 1]);
                 }
@@ -443,7 +443,7 @@ public class RelicsManager : MonoSingleton<RelicsManager> {
                 if (invenCount[inven.ID] == 0) invenCount.Remove(inven.ID);
             }
             MonoSingleton<MaterialManager>.i.MinusMaterial(data.USE_MAT[0], Local_Info.RELIC_BUY_MAT_S[data.STAR - 1]);
-            if (data.USE_MAT[1] > MONEY_TYPE.BLOOD)
+            if (data.USE_MAT[1] > MATERIAL_TYPE.NONE)
             {
                 MonoSingleton<MaterialManager>.i.MinusMaterial(data.USE_MAT[1], Local_Info.RELIC_BUY_MAT_S[data.STAR - 1]);
             }

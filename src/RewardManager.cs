@@ -20,6 +20,7 @@ public class RewardManager : MonoSingleton<RewardManager>
     {
         NOT = 0,
         OK,
+        NONE = NOT,
     }
     public enum REWARD_RESULT
     {

@@ -39,6 +39,12 @@ using UnityEngine;
             ,VI=12//베트남
             ,ES=13//스페인
 			,END
+			,KR = KO
+			,JP = JA
+			,cn = zh_CH
+			,CH_S = zh_CH
+			,SP = ES
+			,IT = 14 //이탈리아: the column after ES, so string rows need a 15th text column for it
 		};
 
 		public enum STRING_TYPE

@@ -180,7 +180,7 @@ public class UIDungeonItem : MonoBehaviour
             active = false;
             // Compares DateTime.Now.DayOfWeek with data.days, so this uses device local time; a
             // DAY_TYPE.ALL entry also opens the row.
-            DAY_TYPE now = DateTime.Now.DayOfWeek;
+            DAY_TYPE now = (DAY_TYPE)DateTime.Now.DayOfWeek;
             for (int i = 0 ; i < data.days.Length; ++i)
             {
                 if (now == data.days[i])

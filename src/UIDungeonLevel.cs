@@ -15,7 +15,7 @@ public class UIDungeonLevel : MonoBehaviour
     public Button buttonLeft;
     public Button buttonRight;
 
-    List<StageData> dungeonList = new List<StageData>();
+    List<DungeonData.StageData> dungeonList = new List<DungeonData.StageData>();
     int next_idx = 1;
     int dungeon_count = 0;
     void Awake()
@@ -67,7 +67,7 @@ public class UIDungeonLevel : MonoBehaviour
         {
             return;
         }
-        List<StageData> stageList = DungeonData.i.GetStageList(DungeonManager.dungeon_ID);
+        List<DungeonData.StageData> stageList = DungeonData.i.GetStageList(DungeonManager.dungeon_ID);
         var openID = MonoSingleton<DungeonManager>.i.GetOpenID(DungeonManager.dungeon_ID);
         // The start page follows the last entered stage, capped at the open stage. Example:
         // enterID 7 over 20 stages gives 1 + 2*3 = 7.
@@ -77,7 +77,7 @@ public class UIDungeonLevel : MonoBehaviour
     }
     void SetData()
     {
-        List<StageData> stageList = DungeonData.i.GetStageList(DungeonManager.dungeon_ID);
+        List<DungeonData.StageData> stageList = DungeonData.i.GetStageList(DungeonManager.dungeon_ID);
         // Asks for levels next_idx through next_idx + 2; only as many as there are child items get
         // filled.
         dungeonList = DungeonData.i.GetStageLevel(DungeonManager.dungeon_ID, next_idx, next_idx + 2);

@@ -23,7 +23,7 @@ public class UIDungeonLevelItem : MonoBehaviour
     public Text ClassText;
 
     Data data;
-    StageData stageData;
+    DungeonData.StageData stageData;
     bool bstart;
     void Start()
     {

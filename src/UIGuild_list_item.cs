@@ -18,7 +18,7 @@ public class UIGuild_list_item : MonoBehaviour
 
         m_pCB = action;
         SpriteAtlas atlas = GResourceLoad.Resource_Object<SpriteAtlas>(GResourcePath.Resource_Atlas_Path, "MainUI_Atlas");
-        m_sUI.imgTribeIcon.sprite = atlas.GetSprite(pData.m_eTribe == TRIBE.None ? "profile" : StringManager.GetImg(5000 + (int)pData.m_eTribe));
+        m_sUI.imgTribeIcon.sprite = atlas.GetSprite(pData.m_eTribe == CHARACTER_TRIBE.NONE ? "profile" : StringManager.GetImg(5000 + (int)pData.m_eTribe));
         m_sUI.imgTribeIcon.SetNativeSize();
         m_sUI.txtTribeName.text = StringManager.GetTribeName(pData.m_eTribe);
         m_sUI.txtGuildName.text = string.Format("{0} (LV.{1})", pData.m_strName, pData.m_nLV);

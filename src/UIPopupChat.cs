@@ -94,7 +94,7 @@ public class UIPopupChat : MonoBehaviour
         // a guild, otherwise the normal channel.
         int nChannel = PlayerPrefs.GetInt("Chatting_Channel", -1);
         // Join is sent before any group change so the server knows the nickname first.
-        signalRConnection.Send(new fl<MessageTypes, string>(MessageTypes.Join, MonoSingleton<UserDataManager>.i.ACC_NICK));
+        signalRConnection.Send(new { Type = MessageTypes.Join, Value = MonoSingleton<UserDataManager>.i.ACC_NICK });
         if (nChannel == -1)
         {
             if (MonoSingleton<UserDataManager>.i.m_pGuild.is_Guild() == true)
@@ -170,7 +170,7 @@ public class UIPopupChat : MonoBehaviour
         // removed then.
         if (_Group.Length > 0)
         {
-            signalRConnection.Send(new fl<MessageTypes, string>(MessageTypes.RemoveFromGroup, _Group));
+            signalRConnection.Send(new { Type = MessageTypes.RemoveFromGroup, Value = _Group });
         }
 
         now_channel = Channel;
@@ -200,7 +200,7 @@ public class UIPopupChat : MonoBehaviour
                 break;
         }
 
-        signalRConnection.Send(new fl<MessageTypes, string>(MessageTypes.AddToGroup, _Group));
+        signalRConnection.Send(new { Type = MessageTypes.AddToGroup, Value = _Group });
 
 
     }
@@ -299,8 +299,8 @@ public class UIPopupChat : MonoBehaviour
 
         // The server payload is "group|text". The group name comes first and a pipe separates it
         // from the text.
-        signalRConnection.Send(new fl<MessageTypes, string>(MessageTypes.SendToGroup,
-            string.Format("{0}|{1}", _Group, sUI.pInput.text)));
+        signalRConnection.Send(new { Type = MessageTypes.SendToGroup,
+            Value = string.Format("{0}|{1}", _Group, sUI.pInput.text) });
     }
     /// <summary>
     /// 우째하다보니 ui-bottom에 연결 시킬 수 없는데 혹시나 

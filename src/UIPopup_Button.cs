@@ -16,6 +16,15 @@ public class UIPopup_Button : MonoBehaviour
 		OK,
 		OK2,
 		CANCEL
+		// The buttons report only OK, OK2 and CANCEL; the other names callers test mean the confirm button.
+		, YES = OK
+		, BTN_YES = OK
+		, BATTON_OK = OK
+		, OK1 = OK
+		, RIGHT = OK
+		, LEFT_RIGHT_YES = OK
+		, BUTTON_LEFT_A = OK
+		, AD = OK
 	}
 
 	public Text textMessage;

@@ -71,7 +71,7 @@ public class UIRankItem : MonoBehaviour
         element.preferredHeight = height;
 
         RectTransform rect = GetComponent<RectTransform>();
-        rect.sizeDelta = new Vector2(rect.sizeDelta.x, height);
+        rect.sizeDelta = new UnityEngine.Vector2(rect.sizeDelta.x, height);
     }
 
     public void SetReward(NetManager.RANK_LIST_ALL_INFO_RESPONSE.RANK_REWARD_LIST_INFO_DATA pData)

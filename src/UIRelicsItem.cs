@@ -222,7 +222,7 @@ public class UIRelicsItem : MonoBehaviour
 		// The cost grows linearly with level; at level 4 with a base cost of 100 it is 5 * 100 =
 		// 500.
 		value1 = (relicsStat.LEVEL + 1) * relicsDB.ENCHANT_NUM_CASH_1;
-		value2 = (relicsStat.LEVEL + 1) * relicsDB.ENCHANT_NUM_CASH_2;
+		this.value2 = (relicsStat.LEVEL + 1) * relicsDB.ENCHANT_NUM_CASH_2;
 
 
 		bool bClose = value1 > MonoSingleton<MaterialManager>.i.GetMaterial(relicsDB.ENCHANT_TYPE_CASH_1);

@@ -89,7 +89,7 @@ public class UserDataManager : MonoSingleton<UserDataManager> {
 
     public List<DAY_RANK_LIST_INFO_RESPONSE.DAY_RANK_LIST_INFO_DATA> day_rank_list = null;
 
-    public ACCRUE_RANK_USER_INFO_RESPONSE.ACCRUE_RANK_USER_INFO_DATA use_deck_info = null;
+    public ACCRUE_RANK_USER_INFO_RESPONSE.ACCRUE_RANK_USER_INFO_DATA use_deck_info = default;
 
     public int day_stage = 0;
 
@@ -334,7 +334,7 @@ public class UserDataManager : MonoSingleton<UserDataManager> {
     public USER_SHOP_PRIMIUM SetShopPrimium(int ID, int level)
     {
         USER_SHOP_PRIMIUM temp = GetShopPrimium(ID);
-        ShopData.Data exp = ShopData.i.dataList.Find(I => I.category_type == ShopData.CATEGORY_TYPE.PRIMIUM && I.exprt_type == ID);
+        ShopData.Data exp = ShopData.i.dataList.Find(I => I.category_type == SHOP_CATEGORY.Premium && I.exprt_type == ID);
         if (temp == null)
         {
             temp = new USER_SHOP_PRIMIUM();
@@ -350,7 +350,7 @@ public class UserDataManager : MonoSingleton<UserDataManager> {
 
         // The buff is the level times the first option value, for example level 3 with value 5
         // gives 15. Level 0 sets nothing here, so a dropped level does not clear an earlier buff.
-        if ((exp != null) && (exp.category_type == ShopData.CATEGORY_TYPE.PRIMIUM) && (level > 0))
+        if ((exp != null) && (exp.category_type == SHOP_CATEGORY.Premium) && (level > 0))
         {
             MonoSingleton<BuffManager>.i.SetGameOption(exp.option_type_1[0], level * exp.option_value_1[0]);
         }

@@ -1,0 +1,117 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Driver of the Logo scene (the object "POPUP_LOGO"): language, config download, patch check and download,
+/// strings and tables, login with the saved account (or a new guest id), user info, then Tutorial or Main.
+/// </summary>
+public class UIPopupLogo : MonoBehaviour
+{
+    // Shown before the string tables are downloaded, so it cannot come from them.
+    const string PATCH_ERROR = "Download failed. Retry?";
+
+    public Text textState;
+    public Slider sliderPatch;
+
+    void Start()
+    {
+        StringManager.LanguageText();
+
+        // A failed download keeps the bundled config.
+        MonoSingleton<ConfigManager>.i.NetConfigLoad((result) => PatchCheck());
+    }
+
+    void PatchCheck()
+    {
+        SetState("Patch check");
+        MonoSingleton<PatchManager>.i.OnPatchCheck((result, size) =>
+        {
+            if (result != 0)
+            {
+                UIPopup_Button.ShowButtonOk(PATCH_ERROR, (btn) => PatchCheck());
+                return;
+            }
+
+            if (size <= 0)
+            {
+                OnPatchComplete(0);
+                return;
+            }
+
+            SetState(string.Format("Download {0:#,##0} bytes", size));
+            MonoSingleton<PatchManager>.i.OnPatchDownLoad(OnPatchComplete, (progress) =>
+            {
+                if (sliderPatch != null)
+                    sliderPatch.value = progress;
+            });
+        });
+    }
+
+    void OnPatchComplete(int result)
+    {
+        if (result != 0)
+        {
+            UIPopup_Button.ShowButtonOk(PATCH_ERROR, (btn) => PatchCheck());
+            return;
+        }
+
+        StringManager.Init();
+        TableManager.Init();
+        Login();
+    }
+
+    void Login()
+    {
+        SetState("Login");
+        string acc = MonoSingleton<UserDataManager>.i.ACC_ID;
+        if (string.IsNullOrEmpty(acc))
+        {
+            acc = Guid.NewGuid().ToString("N");
+            PlayerPrefs.SetInt("LOGINTYPE", (int)LOGIN_TYPE.GUEST);
+            PlayerPrefs.Save();
+        }
+
+        MonoSingleton<NetManager>.i.NetLogin(acc, string.Empty, (result) =>
+        {
+            if (result == NET_RESULT.SUCCESS)
+            {
+                OnUserInfo();
+            }
+            else if (result == NET_RESULT.SERVICE_CHECK)
+            {
+                UIPopup_Button.ShowButtonOk(MonoSingleton<ConfigManager>.i.config.NOTICE_TEXT.Replace("\\", "\n"), StringManager.GetStringLocal((int)StringKey.Notice), (btn) =>
+                {
+                    Application.OpenURL(MonoSingleton<ConfigManager>.i.config.NOTICE_URL);
+                });
+            }
+            else
+            {
+                MonoSingleton<NetManager>.i.ErrorPopup(result);
+            }
+        });
+    }
+
+    public void OnUserInfo()
+    {
+        SetState("User info");
+        MonoSingleton<NetManager>.i.NetUserInfo((result) =>
+        {
+            if (result != NET_RESULT.SUCCESS)
+            {
+                MonoSingleton<NetManager>.i.ErrorPopup(result);
+                return;
+            }
+
+            UserDataManager user = MonoSingleton<UserDataManager>.i;
+            bool tutorial = user.server_info.CHANGE_NICK_NUM == 0 || !user.TUTORIAL_IS_REWARD;
+            MonoSingleton<GSceneManager>.i.OnLoadScene(tutorial ? GSceneManager.SCENE_TYPE.Tutorial : GSceneManager.SCENE_TYPE.Main);
+        });
+    }
+
+    void SetState(string text)
+    {
+        if (textState != null)
+            textState.text = text;
+    }
+}
