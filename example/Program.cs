@@ -1,10 +1,172 @@
-// The host: plays the Unity player's part for the game (see README). It will build each scene's objects and run
-// the frame loop; for now it runs the stand-in server so the game's endpoints can be reached.
+// The host: plays the Unity player's part. It starts the stand-in server, builds each scene's objects from the scene
+// files in example/Scenes through the engine stand-in's scene hook, loads Logo and runs the frame loop, reading typed
+// commands between frames (look, click NAME, type NAME TEXT, tap NAME, back, wait SECONDS, quit).
+extern alias server;
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
 public static class Program
 {
+    const float FRAME = 1f / 30f;
+    static bool fast;
+    static bool quit;
+
     public static int Main(string[] args)
     {
-        System.Console.WriteLine("The host comes with the start issue; see README.md.");
+        fast = args.Contains("--fast");
+        int port = 5080;
+        int i = Array.IndexOf(args, "--port");
+        if (i >= 0 && i + 1 < args.Length) port = int.Parse(args[i + 1]);
+
+        if (!args.Contains("--no-server"))
+            new server::GameServer.Server().Start(port, FindUp("AssetData"));
+
+        SceneManager.buildScenes = Enum.GetNames(typeof(GSceneManager.SCENE_TYPE));
+        SceneManager.sceneBuilder = BuildScene;
+        SceneManager.LoadScene("Logo");
+
+        var commands = new BlockingCollection<string>();
+        new Thread(() =>
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null) commands.Add(line);
+            commands.CompleteAdding();
+        }) { IsBackground = true }.Start();
+
+        Settle();
+        while (!quit && !Application.quitRequested)
+        {
+            string command;
+            if (fast)
+            {
+                // Game time passes only when a command asks for it (wait) or while a command settles.
+                if (!commands.TryTake(out command, Timeout.Infinite)) break;
+            }
+            else if (!commands.TryTake(out command, (int)(FRAME * 1000)))
+            {
+                if (commands.IsCompleted) break;
+                Frame();
+                continue;
+            }
+            Run(command.Trim());
+            Settle();
+        }
+        EngineLoop.SendApplicationMessage("OnApplicationQuit");
         return 0;
+    }
+
+    static string FindUp(string folder)
+    {
+        for (DirectoryInfo d = new DirectoryInfo(Directory.GetCurrentDirectory()); d != null; d = d.Parent)
+            if (Directory.Exists(Path.Combine(d.FullName, folder))) return Path.Combine(d.FullName, folder);
+        return null;
+    }
+
+    // A scene is a prefab file of the scene's objects; its root object is instantiated into the loading scene.
+    static void BuildScene(string name)
+    {
+        string file = Path.Combine(FindUp("example") ?? ".", "Scenes", name + ".prefab");
+        if (!File.Exists(file)) { Console.Error.WriteLine("[host] no scene file " + file); return; }
+        GameObject root = UnityEngine.Object.Instantiate(Prefab.Load(file));
+        root.name = root.name.Replace("(Clone)", "");
+    }
+
+    // One frame; no game time passes while a request to the server is open (the game waits for it with a timeout).
+    static void Frame()
+    {
+        while (WWW.AnyOpen) Thread.Sleep(2);
+        EngineLoop.Tick(FRAME);
+    }
+
+    static void Settle()
+    {
+        for (int n = 0; n < 15; n++) Frame();
+    }
+
+    static void Run(string command)
+    {
+        if (command.Length == 0) return;
+        string[] parts = command.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        string verb = parts[0].ToLowerInvariant();
+        string target = parts.Length > 1 ? parts[1] : "";
+        switch (verb)
+        {
+            case "look": Look(); break;
+            case "click": Click(target); break;
+            case "type":
+                InputField input = Find(target)?.GetComponent<InputField>();
+                if (input == null) { Console.WriteLine("no input field " + target); break; }
+                input.text = parts.Length > 2 ? parts[2] : "";
+                input.onEndEdit.Invoke(input.text);
+                break;
+            case "tap":
+                GameObject tapped = Find(target);
+                if (tapped == null) { Console.WriteLine("nothing to tap named " + target); break; }
+                tapped.SendMessage("OnMouseDown");
+                tapped.SendMessage("OnMouseUpAsButton");
+                break;
+            case "back": Input.PressKeyForOneFrame(KeyCode.Escape); break;
+            case "wait":
+                float seconds = parts.Length > 1 ? float.Parse(target, System.Globalization.CultureInfo.InvariantCulture) : 1f;
+                for (float t = 0; t < seconds; t += FRAME) Frame();
+                break;
+            case "quit": quit = true; break;
+            default: Console.WriteLine("commands: look, click NAME, type NAME TEXT, tap NAME, back, wait SECONDS, quit"); break;
+        }
+    }
+
+    // NAME is an object's name or its path from a root ("Canvas/Popup/OK"); the last active match wins (the top popup).
+    static GameObject Find(string name)
+    {
+        GameObject[] all = UnityEngine.Object.FindObjectsOfType<GameObject>();
+        return all.LastOrDefault(g => g.name == name || PathOf(g) == name || PathOf(g).EndsWith("/" + name));
+    }
+
+    static string PathOf(GameObject g)
+    {
+        string path = g.name;
+        for (Transform t = g.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+        return path;
+    }
+
+    static void Click(string name)
+    {
+        GameObject go = Find(name);
+        Button button = go?.GetComponent<Button>();
+        Toggle toggle = go?.GetComponent<Toggle>();
+        if (button != null) { if (!button.Press()) Console.WriteLine(name + " does not respond"); }
+        else if (toggle != null) toggle.isOn = !toggle.isOn;
+        else Console.WriteLine("no button or toggle " + name);
+    }
+
+    // Prints every active object that shows something: texts, buttons, toggles, inputs and sliders, indented by depth.
+    static void Look()
+    {
+        var sb = new StringBuilder();
+        foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
+            Describe(root.transform, 0, sb);
+        Console.Write(sb.ToString());
+        Console.WriteLine("--");
+    }
+
+    static void Describe(Transform t, int depth, StringBuilder sb)
+    {
+        GameObject go = t.gameObject;
+        if (!go.activeInHierarchy) return;
+        string shown = "";
+        if (go.GetComponent<Button>() is Button b && b.enabled) shown += b.interactable ? " [button]" : " [button, off]";
+        if (go.GetComponent<Toggle>() is Toggle tg) shown += tg.isOn ? " [toggle: on]" : " [toggle: off]";
+        if (go.GetComponent<InputField>() is InputField f) shown += " [input: \"" + f.text + "\"]";
+        if (go.GetComponent<Slider>() is Slider s) shown += string.Format(" [slider: {0:0.##}]", s.value);
+        if (go.GetComponent<Text>() is Text x && x.enabled && !string.IsNullOrEmpty(x.text)) shown += " \"" + x.text.Replace("\n", " / ") + "\"";
+        if (shown.Length > 0) sb.Append(new string(' ', depth * 2)).Append(go.name).Append(shown).Append('\n');
+        for (int i = 0; i < t.childCount; i++) Describe(t.GetChild(i), shown.Length > 0 ? depth + 1 : depth, sb);
     }
 }

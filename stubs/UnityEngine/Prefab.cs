@@ -9,11 +9,12 @@ using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
-    internal static class Prefab
+    public static class Prefab
     {
         static readonly Dictionary<string, GameObject> cache = new Dictionary<string, GameObject>();
 
-        internal static GameObject Load(string file)
+        /// <summary>The prefab asset of a prefab file (built once; Instantiate makes live copies).</summary>
+        public static GameObject Load(string file)
         {
             if (cache.TryGetValue(file, out GameObject go) && go != null) return go;
             JObject json = JObject.Parse(File.ReadAllText(file));
