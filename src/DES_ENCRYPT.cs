@@ -36,7 +36,7 @@ namespace QUASAREN_DES_CIPHER
             return string.Equals(CheckSum(parts[0]), parts[1].Trim(), StringComparison.OrdinalIgnoreCase);
         }
 
-        static string CheckSum(string cipherText)
+        public static string CheckSum(string cipherText)
         {
             using (MD5 md5 = MD5.Create())
             {

@@ -2,7 +2,6 @@
 // from src/). Requests come with TDATA encrypted by the session key (after login) or the server key; replies go out
 // as "cipher,checksum" under the server key, which the client checks with IsCheckSum and opens with DecryptString.
 using System;
-using System.Reflection;
 using QUASAREN_DES_CIPHER;
 
 namespace GameServer
@@ -27,16 +26,11 @@ namespace GameServer
             return null;
         }
 
-        // The checksum rule is the cipher's own (private) one, so it is called rather than written again here.
-        static readonly MethodInfo checkSum = typeof(DES_ENCRYPT).GetMethod("CheckSum", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(string) }, null);
-
         public static string Seal(string json)
         {
             string cipher = DES_ENCRYPT.EncryptString(json, DES_ENCRYPT.CIPHER_ENCRYPT_SERVER_KEY);
-            if (checkSum == null) throw new InvalidOperationException("DES_ENCRYPT has no CheckSum(string) to make the reply's checksum");
-            string[] parts = { cipher, (string)checkSum.Invoke(null, new object[] { cipher }) };
-            if (!DES_ENCRYPT.IsCheckSum(parts)) throw new InvalidOperationException("reply checksum not accepted by DES_ENCRYPT.IsCheckSum");
-            return parts[0] + "," + parts[1];
+            // The checksum rule is the cipher's own, so it is called rather than written again here.
+            return cipher + "," + DES_ENCRYPT.CheckSum(cipher);
         }
     }
 }
