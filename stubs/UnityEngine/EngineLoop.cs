@@ -23,8 +23,6 @@ namespace UnityEngine
 
         class InvokeTimer { public MonoBehaviour owner; public string method; public float at; public float repeat; }
 
-        public static int FrameCount { get { return Time.frameCount; } }
-
         /// <summary>Runs one frame of <paramref name="seconds"/> real seconds.</summary>
         public static void Tick(float seconds)
         {

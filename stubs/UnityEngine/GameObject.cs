@@ -127,7 +127,6 @@ namespace UnityEngine
         {
             for (Transform t = tr; t != null; t = t.parentRef)
             {
-                if (!t.gameObjectRef.activeInHierarchy && t == tr) { }
                 foreach (Component c in t.gameObjectRef.components) if (!c.destroyed && c is T tc) return tc;
             }
             return default(T);
@@ -155,7 +154,5 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) { return live.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.tag == tag); }
     }
 }

@@ -87,8 +87,6 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string n) { return Find(n); }
-
         public int GetSiblingIndex() { return parentRef == null ? 0 : parentRef.children.IndexOf(this); }
 
         public void SetSiblingIndex(int index)
@@ -102,18 +100,12 @@ namespace UnityEngine
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentRef) if (t == p) return true; return false; }
-
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 
         public void Translate(Vector3 translation, Space relativeTo)
         {
             position += relativeTo == Space.World ? translation : rotation * translation;
         }
-
-        public void Rotate(Vector3 eulers) { localRot = localRot * Quaternion.Euler(eulers); }
-
-        public void LookAt(Vector3 target) { }
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
