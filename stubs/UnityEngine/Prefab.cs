@@ -21,6 +21,7 @@ namespace UnityEngine
             var pending = new List<Action>();
             go = Build(json, null, pending);
             foreach (Action a in pending) a();
+            AutoFill(go.transform, new HashSet<Type>());
             cache[file] = go;
             return go;
         }
@@ -33,6 +34,48 @@ namespace UnityEngine
                 if (t != null) return t;
             }
             return null;
+        }
+
+        // A node below root by path, made (with the parent's kind of transform) where the file does not hold it.
+        internal static Transform Ensure(GameObject root, string path)
+        {
+            Transform t = root.transform;
+            foreach (string part in path.Split('/'))
+            {
+                Transform next = t.Find(part);
+                if (next == null)
+                {
+                    next = new GameObject(part, true, t is RectTransform).transform;
+                    next.parentRef = t;
+                    t.children.Add(next);
+                }
+                t = next;
+            }
+            return t;
+        }
+
+        // A script's serialized reference to a GameObject or component that the file leaves unset gets a child
+        // named after the field, holding that component (the object's own component of that type where it has one).
+        static void AutoFill(Transform node, HashSet<Type> outer)
+        {
+            foreach (Component c in node.gameObjectRef.components.ToArray())
+            {
+                if (!(c is MonoBehaviour) || c.GetType().Assembly == typeof(Object).Assembly) continue;
+                for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        Type ft = f.FieldType;
+                        if (!JsonUtility.Serialized(f) || f.GetCustomAttribute<HideInInspector>() != null || ft.IsAbstract || outer.Contains(ft)) continue;
+                        if ((ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) || (Object)f.GetValue(c) != null) continue;
+                        Component own = typeof(Transform).IsAssignableFrom(ft) || ft == typeof(GameObject) ? null : node.gameObjectRef.GetComponent(ft);
+                        if (own != null) { f.SetValue(c, own); continue; }
+                        Transform child = Ensure(node.gameObjectRef, f.Name);
+                        f.SetValue(c, ft == typeof(GameObject) ? child.gameObjectRef : child.GetComponent(ft) ?? child.gameObjectRef.AddAssetComponent(ft));
+                    }
+            }
+            var inner = new HashSet<Type>(outer);
+            foreach (Component c in node.gameObjectRef.components) inner.Add(c.GetType());
+            foreach (Transform child in node.children.ToArray()) AutoFill(child, inner);
         }
 
         static GameObject Build(JObject node, GameObject root, List<Action> pending)
