@@ -60,7 +60,9 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            AnimationClip clip = runtimeAnimatorController?.animationClips.FirstOrDefault(c => string.Equals(c.name, name, StringComparison.OrdinalIgnoreCase));
+            // The state a trigger leads to plays the clip of that name, or the clip named "<character>_<trigger>".
+            AnimationClip clip = runtimeAnimatorController?.animationClips.FirstOrDefault(c => string.Equals(c.name, name, StringComparison.OrdinalIgnoreCase)
+                                                                                             || c.name.EndsWith("_" + name, StringComparison.OrdinalIgnoreCase));
             if (clip == null) return;
             playing = clip;
             clipTime = 0f;

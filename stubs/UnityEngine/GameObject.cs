@@ -101,8 +101,10 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
+        // The object itself is searched even when inactive; its children only when active or includeInactive.
         public T GetComponentInChildren<T>(bool includeInactive)
         {
+            foreach (Component c in components) if (!c.destroyed && c is T own) return own;
             foreach (T c in GetComponentsInChildren<T>(includeInactive)) return c;
             return default(T);
         }

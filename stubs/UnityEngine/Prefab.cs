@@ -21,7 +21,7 @@ namespace UnityEngine
             var pending = new List<Action>();
             go = Build(json, null, pending);
             foreach (Action a in pending) a();
-            AutoFill(go.transform, new HashSet<Type>());
+            AutoFill(go.transform);
             cache[file] = go;
             return go;
         }
@@ -54,9 +54,9 @@ namespace UnityEngine
             return t;
         }
 
-        // A script's serialized reference to a GameObject or component that the file leaves unset gets a child
+        // A script's serialized reference to a GameObject or engine component that the file leaves unset gets a child
         // named after the field, holding that component (the object's own component of that type where it has one).
-        static void AutoFill(Transform node, HashSet<Type> outer)
+        static void AutoFill(Transform node)
         {
             foreach (Component c in node.gameObjectRef.components.ToArray())
             {
@@ -65,24 +65,22 @@ namespace UnityEngine
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
                         Type ft = f.FieldType;
-                        if (!JsonUtility.Serialized(f) || f.GetCustomAttribute<HideInInspector>() != null || ft.IsAbstract || outer.Contains(ft)) continue;
-                        if ((ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) || (Object)f.GetValue(c) != null) continue;
+                        if (!JsonUtility.Serialized(f) || f.GetCustomAttribute<HideInInspector>() != null || ft.IsAbstract) continue;
+                        if ((ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) || !(ft.Namespace ?? "").StartsWith("UnityEngine") || (Object)f.GetValue(c) != null || PrefabFields.given.Contains((c, f.Name))) continue;
                         Component own = typeof(Transform).IsAssignableFrom(ft) || ft == typeof(GameObject) ? null : node.gameObjectRef.GetComponent(ft);
                         if (own != null) { f.SetValue(c, own); continue; }
                         Transform child = Ensure(node.gameObjectRef, f.Name);
                         f.SetValue(c, ft == typeof(GameObject) ? child.gameObjectRef : child.GetComponent(ft) ?? child.gameObjectRef.AddAssetComponent(ft));
                     }
             }
-            var inner = new HashSet<Type>(outer);
-            foreach (Component c in node.gameObjectRef.components) inner.Add(c.GetType());
-            foreach (Transform child in node.children.ToArray()) AutoFill(child, inner);
+            foreach (Transform child in node.children.ToArray()) AutoFill(child);
         }
 
         static GameObject Build(JObject node, GameObject root, List<Action> pending)
         {
             var go = new GameObject((string)node["name"] ?? "GameObject", true, (bool?)node["rect"] ?? false);
             go.activeSelfFlag = (bool?)node["active"] ?? true;
-            go.layer = (int?)node["layer"] ?? 0;
+            go.layer = node["layer"]?.Type == JTokenType.String ? LayerMask.NameToLayer((string)node["layer"]) : (int?)node["layer"] ?? 0;
             root = root ?? go;
             if (node["position"] is JArray p) go.transform.localPosition = new Vector3((float)p[0], (float)p[1], p.Count > 2 ? (float)p[2] : 0f);
             if (node["scale"] is JArray s) go.transform.localScale = new Vector3((float)s[0], (float)s[1], s.Count > 2 ? (float)s[2] : 1f);
