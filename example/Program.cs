@@ -6,6 +6,7 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -109,8 +110,12 @@ public static class Program
             case "tap":
                 GameObject tapped = Find(target);
                 if (tapped == null) { Console.WriteLine("nothing to tap named " + target); break; }
-                tapped.SendMessage("OnMouseDown");
-                tapped.SendMessage("OnMouseUpAsButton");
+                // The touch lands on the colliders of the object and of its children, as a ray would.
+                foreach (Collider2D hit in tapped.GetComponentsInChildren<Collider2D>())
+                {
+                    hit.gameObject.SendMessage("OnMouseDown");
+                    hit.gameObject.SendMessage("OnMouseUpAsButton");
+                }
                 break;
             case "back": Input.PressKeyForOneFrame(KeyCode.Escape); break;
             case "wait":
@@ -146,12 +151,16 @@ public static class Program
         else Console.WriteLine("no button or toggle " + name);
     }
 
-    // Prints every active object that shows something: texts, buttons, toggles, inputs and sliders, indented by depth.
+    // Prints every active object that shows something: texts, buttons, toggles, inputs and sliders, indented by depth;
+    // then the world objects a touch can reach (tap).
     static void Look()
     {
         var sb = new StringBuilder();
         foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
             Describe(root.transform, 0, sb);
+        foreach (MonoBehaviour b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+            if (b.GetComponent<Collider2D>() != null && b.GetType().GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)
+                sb.Append(PathOf(b.transform.parent != null ? b.transform.parent.gameObject : b.gameObject)).Append(" [tap]\n");
         Console.Write(sb.ToString());
         Console.WriteLine("--");
     }
