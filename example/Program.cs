@@ -27,7 +27,7 @@ public static class Program
         if (i >= 0 && i + 1 < args.Length) port = int.Parse(args[i + 1]);
 
         if (!args.Contains("--no-server"))
-            new server::GameServer.Server().Start(port, FindUp("AssetData"));
+            new server::GameServer.Server { StateFile = Path.Combine(Application.persistentDataPath, "server-state.json") }.Start(port, FindUp("AssetData"));
 
         SceneManager.buildScenes = Enum.GetNames(typeof(GSceneManager.SCENE_TYPE));
         SceneManager.sceneBuilder = BuildScene;

@@ -55,7 +55,17 @@ namespace UnityEngine
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
 
-        public static Object Load(string path, Type type) { return RootPath == null ? null : AssetFiles.Load(RootPath, path, type); }
+        // RootPath may list several folders (separated as in PATH); the first that holds the asset gives it.
+        public static Object Load(string path, Type type)
+        {
+            if (RootPath == null) return null;
+            foreach (string folder in RootPath.Split(Path.PathSeparator))
+            {
+                Object asset = AssetFiles.Load(folder, path, type);
+                if (asset != null) return asset;
+            }
+            return null;
+        }
     }
 
     public class AssetBundle : Object

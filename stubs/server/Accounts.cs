@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Numerics;
+using Newtonsoft.Json;
 
 namespace GameServer
 {
@@ -131,12 +132,12 @@ namespace GameServer
         // Attendance streak rewards, "day,type,value" with RewardManager.REWARD_TYPE (1 gem, 2 ruby, 6 recruit ticket).
         public const string AttendRewards = "1,1,50|2,2,10|3,1,100|4,6,1|5,1,150|6,2,20|7,1,300";
 
-        public Tables T;
-        public List<string> CouponCodes;
+        [JsonIgnore] public Tables T;
+        [JsonIgnore] public List<string> CouponCodes;
         public Dictionary<string, Account> ByUKey = new Dictionary<string, Account>();
         public List<Guild> Guilds = new List<Guild>();
         public Dictionary<string, string> Saves = new Dictionary<string, string>();
-        long next = 10000000;
+        [JsonProperty] long next = 10000000;
         readonly Random rnd = new Random();
 
         public Store(Tables t, List<string> coupons) { T = t; CouponCodes = coupons; }

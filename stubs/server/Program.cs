@@ -48,10 +48,12 @@ namespace GameServer
     {
         public List<string> Coupons = new List<string> { "WELCOME" };
         public bool Plain;              // Config.txt says ENCRYPT false; replies follow the form of each request anyway
+        public string StateFile;        // where the accounts, guilds and saves are kept between starts (none: memory only)
         public string DataDir { get; private set; }
         public int Port { get; private set; }
         public Store Store { get; private set; }
 
+        static readonly JsonSerializerSettings StateSettings = new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace };
         HttpListener listener;
         Dictionary<string, Func<Req, object>> routes;
         readonly object gate = new object();
@@ -65,6 +67,7 @@ namespace GameServer
             DataDir = dataDir ?? Environment.GetEnvironmentVariable("GAME_ASSETDATA_PATH") ?? FindUp("AssetData");
             if (DataDir != null) DataDir = Path.GetFullPath(DataDir);
             Store = new Store(new Tables(DataDir), Coupons);
+            if (StateFile != null && File.Exists(StateFile)) JsonConvert.PopulateObject(File.ReadAllText(StateFile), Store, StateSettings);
             routes = Api.Routes();
             for (int attempt = 0; ; attempt++)
             {
@@ -161,6 +164,7 @@ namespace GameServer
                 reply = req.A == null && !login ? Api.Fail(106) : handler(req);             // SESSION_ERROR
             }
             string text = JsonConvert.SerializeObject(reply);
+            if (StateFile != null) File.WriteAllText(StateFile, JsonConvert.SerializeObject(Store, StateSettings));
             Console.WriteLine("[server] {0} -> {1}", path, JObject.Parse(text)["RETURN_V"]);
             return sealedRequest ? Cipher.Seal(text) : text;
         }

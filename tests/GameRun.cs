@@ -1,0 +1,75 @@
+// Plays the game the way a user does: the host (example/) with its stand-in server on a free port, a save folder of
+// the test's own and a config that points the game at that port; typed commands in, the screen's text out.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+
+namespace Tests
+{
+    public sealed class GameRun : IDisposable
+    {
+        static readonly string root = FindRoot();
+        readonly string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+        public string DataPath { get { return Path.Combine(folder, "data"); } }
+
+        /// <summary>Runs one start of the game with these commands (quit is added); returns everything it printed.</summary>
+        public string Play(params string[] commands)
+        {
+            int port = FreePort();
+            string config = Path.Combine(folder, "res", "Config");
+            Directory.CreateDirectory(config);
+            File.WriteAllText(Path.Combine(config, "Config.json"),
+                File.ReadAllText(Path.Combine(root, "Resources", "Config", "Config.json")).Replace("127.0.0.1:5080", "127.0.0.1:" + port));
+
+            string build = Path.GetRelativePath(Path.Combine(root, "tests"), Path.GetDirectoryName(typeof(GameRun).Assembly.Location));
+            string host = Path.Combine(root, "example", build, "Example.dll");
+            var info = new ProcessStartInfo("dotnet", "\"" + host + "\" --fast --port " + port)
+            {
+                WorkingDirectory = root,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            info.Environment["GAME_DATA_PATH"] = DataPath;
+            info.Environment["GAME_RESOURCES_PATH"] = Path.Combine(folder, "res") + Path.PathSeparator + Path.Combine(root, "Resources");
+            var output = new StringBuilder();
+            using (Process p = Process.Start(info))
+            {
+                p.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+                p.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+                p.BeginOutputReadLine();
+                p.BeginErrorReadLine();
+                foreach (string c in commands) p.StandardInput.WriteLine(c);
+                p.StandardInput.WriteLine("quit");
+                if (!p.WaitForExit(120000)) { p.Kill(true); throw new TimeoutException("the game did not end:\n" + output); }
+                p.WaitForExit();
+            }
+            return output.ToString();
+        }
+
+        static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        static string FindRoot()
+        {
+            for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+                if (File.Exists(Path.Combine(d.FullName, "Game.sln"))) return d.FullName;
+            throw new DirectoryNotFoundException("Game.sln");
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(folder, true); } catch (IOException) { }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+// The start (job 74): config, patch, strings and tables, login with the saved account or a new guest, the profile.
+using System.IO;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    public class StartTests
+    {
+        [Fact]
+        public void FirstStartMakesAGuestAndASecondStartLogsTheSameAccountIn()
+        {
+            using (var game = new GameRun())
+            {
+                string first = game.Play("wait 10");
+                Assert.Contains("Member/Get_Account_Confirm_Info.aspx -> 0", first);
+                Assert.Contains("Member/Get_Account_User_Info.aspx -> 0", first);
+                Assert.True(File.Exists(Path.Combine(game.DataPath, "AssetData", "crc.txt")), first);
+
+                string second = game.Play("wait 10");
+                Assert.Contains("Member/Get_Account_User_Info.aspx -> 0", second);
+                Assert.DoesNotContain("GET /table/", second);
+                JObject state = JObject.Parse(File.ReadAllText(Path.Combine(game.DataPath, "server-state.json")));
+                Assert.Single(((JObject)state["ByUKey"]).Properties());
+            }
+        }
+    }
+}
