@@ -56,7 +56,9 @@ public static class Program
                 Frame();
                 continue;
             }
-            Run(command.Trim());
+            // A handler's exception is printed, as the frame loop prints one, and the game goes on.
+            try { Run(command.Trim()); }
+            catch (Exception e) { Console.Error.WriteLine("[exception] " + (e.InnerException ?? e)); }
             Settle();
         }
         EngineLoop.SendApplicationMessage("OnApplicationQuit");
@@ -128,10 +130,16 @@ public static class Program
     }
 
     // NAME is an object's name or its path from a root ("Canvas/Popup/OK"); the last active match wins (the top popup).
+    // NAME#N picks the N-th match in screen order instead (rows copied from one template share a name).
     static GameObject Find(string name)
     {
-        GameObject[] all = UnityEngine.Object.FindObjectsOfType<GameObject>();
-        return all.LastOrDefault(g => g.name == name || PathOf(g) == name || PathOf(g).EndsWith("/" + name));
+        int n = 0, hash = name.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
+        var all = new System.Collections.Generic.List<GameObject>();
+        foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
+            all.AddRange(root.GetComponentsInChildren<Transform>().Select(t => t.gameObject));
+        GameObject[] found = all.Where(g => g.name == name || PathOf(g) == name || PathOf(g).EndsWith("/" + name)).ToArray();
+        return n > 0 ? found.ElementAtOrDefault(n - 1) : found.LastOrDefault();
     }
 
     static string PathOf(GameObject g)

@@ -45,7 +45,7 @@ public class InAppManager : MonoSingleton<InAppManager>
         });
     }
 
-    void BillingInit()
+    public void BillingInit()
     {
         if (bBillingInit)
             return;

@@ -19,8 +19,8 @@ public class MaterialManager : MonoSingleton<MaterialManager>
 
     public double GetMaterial(MATERIAL_TYPE type)
     {
-        // Material types at or above NONE have no matching money slot and read as 0.
-        if (type >= MATERIAL_TYPE.NONE)
+        // Material types at or above MAX have no matching money slot and read as 0.
+        if (type >= MATERIAL_TYPE.MAX)
         {
             return 0d;
         }

@@ -58,6 +58,8 @@ public class UIPopupLogo : MonoBehaviour
 
         StringManager.Init();
         TableManager.Init();
+        // The store lists the shop's money products (their prices show in the shop) once the tables are read.
+        MonoSingleton<InAppManager>.i.BillingInit();
         Login();
     }
 

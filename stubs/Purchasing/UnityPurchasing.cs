@@ -1,8 +1,7 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing). There is no store here, so billing answers unpaid:
-// UnityPurchasing.Initialize reports OnInitializeFailed(PurchasingUnavailable) and no purchase goes through.
-// FOR TESTS ONLY: UnityPurchasing.TestStoreSucceeds (default false) makes the store initialise with the configured
-// products and makes InitiatePurchase succeed with a Google Play style receipt. Nothing else (no key, setting or
-// date) changes this.
+// Stand-in for Unity IAP (UnityEngine.Purchasing). There is no store here, so billing answers unpaid: the store
+// initialises with the configured products (no localized prices) and every purchase fails (PurchasingUnavailable).
+// FOR TESTS ONLY: UnityPurchasing.TestStoreSucceeds (default false) makes InitiatePurchase succeed with a Google Play
+// style receipt. Nothing else (no key, setting or date) changes this.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Purchasing.Extension;

@@ -95,7 +95,7 @@ namespace UnityEngine
                 foreach (object e in (IList)v) n.Add(CopyValue(e, map, depth + 1));
                 return n;
             }
-            if (t.IsValueType) return v;
+            if (t.IsValueType && (IsEngine(t) || !t.IsSerializable)) return v;
             if (!t.IsSerializable || v is IDictionary) return IsEngine(t) ? v : null;
             object copy = Activator.CreateInstance(t, true);
             CopyFields(v, copy, map, t, depth + 1);
