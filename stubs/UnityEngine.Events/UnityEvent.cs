@@ -17,9 +17,10 @@ namespace UnityEngine.Events
         public Object GetPersistentTarget(int index) { return index < persistentTargets.Count ? persistentTargets[index] : null; }
         public int GetPersistentEventCount() { return persistentTargets.Count; }
         public List<string> persistentMethods = new List<string>();
+        public List<Object> persistentArguments = new List<Object>();     // an object the call passes, or null
 
         // A persistent call runs the named public method of the target object or of its first component that has it,
-        // with the event's argument or the call's own "(argument)".
+        // with the event's argument, the call's own "(argument)" or the object it names ("(@PATH)").
         protected void InvokePersistent(object arg)
         {
             for (int i = 0; i < persistentMethods.Count; i++)
@@ -34,7 +35,9 @@ namespace UnityEngine.Events
                     MethodInfo m = target.GetType().GetMethods().FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
                     if (m == null) continue;
                     ParameterInfo[] ps = m.GetParameters();
-                    object a = ps.Length == 0 ? null : ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, arg.ToString()) : Convert.ChangeType(arg, ps[0].ParameterType);
+                    Object o = i < persistentArguments.Count ? persistentArguments[i] : null;
+                    object a = ps.Length == 0 ? null : o != null ? (ps[0].ParameterType.IsInstanceOfType(o) ? o : ((GameObject)o).GetComponent(ps[0].ParameterType))
+                             : ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, arg.ToString()) : Convert.ChangeType(arg, ps[0].ParameterType);
                     m.Invoke(target, ps.Length == 0 ? null : new[] { a });
                     break;
                 }

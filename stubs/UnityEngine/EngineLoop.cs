@@ -154,14 +154,16 @@ namespace UnityEngine
             foreach (var d in due) if (!d.obj.destroyed) DestroyNow(d.obj);
         }
 
-        internal static void DestroyNow(Object obj)
+        // A destroyed tree is first disabled as a whole (OnDisable everywhere), then each object is destroyed.
+        internal static void DestroyNow(Object obj, bool disabled = false)
         {
             if (obj.destroyed) return;
             if (obj is GameObject go)
             {
-                bool active = go.activeInHierarchy;
-                foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-                foreach (Component c in go.components.ToArray()) DestroyComponent(c, active);
+                if (!disabled && go.activeInHierarchy)
+                    foreach (Behaviour b in go.GetComponentsInChildren<Behaviour>()) if (b.enabled && awoken.Contains(b)) Call(b, "OnDisable");
+                foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject, true);
+                foreach (Component c in go.components.ToArray()) DestroyComponent(c, false);
                 go.transform.parentRef?.children.Remove(go.transform);
                 go.transform.parentRef = null;
                 go.destroyed = true;
