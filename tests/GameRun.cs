@@ -16,6 +16,21 @@ namespace Tests
 
         public string DataPath { get { return Path.Combine(folder, "data"); } }
 
+        /// <summary>A new player's first start up to the Main scene: nickname, tutorial talks, tutorial reward.</summary>
+        public static readonly string[] FirstRun =
+        {
+            "wait 10", "type Nickname Tester", "click OK", "wait 3", "click Next", "wait 3", "click Next", "wait 3",
+            "click Next", "wait 3", "click OK", "wait 5",
+        };
+
+        /// <summary>Plays the first run to Main, then these commands.</summary>
+        public string PlayInMain(params string[] commands)
+        {
+            var all = new System.Collections.Generic.List<string>(FirstRun);
+            all.AddRange(commands);
+            return Play(all.ToArray());
+        }
+
         /// <summary>Runs one start of the game with these commands (quit is added); returns everything it printed.</summary>
         public string Play(params string[] commands)
         {
