@@ -156,9 +156,7 @@ public class MonsterLoadManager : CharacterLoad
             setting_info.char_machine.char_info.StartSkillData(heroSkillData);
         }
 
-        // The level comes from the field world_data, not the worlddata parameter, so the two must
-        // refer to the same stage.
-        setting_info.data_info.SetHeroData(heroData, world_data.soldier_level);
+        setting_info.data_info.SetHeroData(heroData, worlddata.soldier_level);
         
         // Each add factor is a fraction of the base value, e.g. Damage 100 with atk_add 0.2
         // becomes 120; a negative factor lowers the stat.

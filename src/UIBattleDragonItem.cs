@@ -55,7 +55,7 @@ public class UIBattleDragonItem : MonoBehaviour
     public void UpdateStat()
     {
         // Bar is damage over maxDamage; zero damage skips the division.
-        sliderBar.value = heroStat.damage == 0 ? 0 : (float)(heroStat.damage / BattleDungeonManager.maxDamage);
+        sliderBar.value = heroStat.damage == 0 ? 0 : (float)(heroStat.damage / BattleDragonManager.maxDamage);
         ct.Set(heroStat.damage);
 		textDamage.text = ct.toString;
     }

@@ -45,8 +45,8 @@ public class UIBattleTowerItem : MonoBehaviour {
 
 	public void UpdateStat()
 	{
-		// Divides by BattlePVPManager.maxDamage; zero damage is handled first.
-		sliderBar.value = (heroStat.damage == 0)?0:(float)(heroStat.damage/BattlePVPManager.maxDamage);
+		// Zero damage is handled first.
+		sliderBar.value = (heroStat.damage == 0)?0:(float)(heroStat.damage/BattleTowerManager.maxDamage);
 
 		ct.Set(heroStat.damage);
 		textDamage.text = ct.toString;

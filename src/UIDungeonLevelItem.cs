@@ -44,7 +44,7 @@ public class UIDungeonLevelItem : MonoBehaviour
                     // The entered level is stored before the scene loads, so the result popup can
                     // read it back later.
                     MonoSingleton<DungeonManager>.i.SetEnterID(data.ID, stageData.LEVEL);
-                    GSceneManager.LoadScene(GSceneManager.SCENE_TYPE.Dungeon);
+                    GSceneManager.LoadScene(GSceneManager.SCENE_TYPE.Dungeon, true);
                 });
             }
             else if (MonoSingleton<ConfigManager>.i.NO_ADS)
@@ -69,7 +69,7 @@ public class UIDungeonLevelItem : MonoBehaviour
                                 {
                                     MonoSingleton<DungeonManager>.i.ViewAds = true;
                                     MonoSingleton<DungeonManager>.i.SetEnterID(data.ID, stageData.LEVEL);
-                                    GSceneManager.LoadScene(GSceneManager.SCENE_TYPE.Dungeon);
+                                    GSceneManager.LoadScene(GSceneManager.SCENE_TYPE.Dungeon, true);
                                 });
                             });
                     }
