@@ -3,7 +3,8 @@ using System.Globalization;
 
 /// <summary>
 /// Server-synchronised clock in local wall-clock time. Setting Now (from the login time) keeps the offset between
-/// the server and this machine, so Now then advances with real time. Second and millisecond values count from the
+/// the server and this machine, so Now then advances with the machine's clock: the time the game started plus the
+/// engine's real time since then. Second and millisecond values count from the
 /// Unix epoch, so they compare with GDateTimeUTC values of the same moment.
 /// </summary>
 public class GDateTime
@@ -12,6 +13,12 @@ public class GDateTime
 
     // Server time minus machine time.
     static TimeSpan offset = TimeSpan.Zero;
+    static readonly DateTime started = DateTime.UtcNow;
+
+    static DateTime MachineUtc
+    {
+        get { return started.AddSeconds(UnityEngine.Time.realtimeSinceStartup); }
+    }
 
     DateTime time;
 
@@ -32,12 +39,12 @@ public class GDateTime
     public static GDateTime Now
     {
         get { return new GDateTime(ServerNowUtc.ToLocalTime()); }
-        set { offset = value.time.ToUniversalTime() - DateTime.UtcNow; }
+        set { offset = value.time.ToUniversalTime() - MachineUtc; }
     }
 
     internal static DateTime ServerNowUtc
     {
-        get { return DateTime.UtcNow + offset; }
+        get { return MachineUtc + offset; }
     }
 
     public long Ticks

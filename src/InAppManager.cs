@@ -6,8 +6,10 @@ using UnityEngine;
 /// Buys a shop item with real money: the server opens a trade (Net_InApp_Init), the store takes the payment with
 /// the trade key as developer payload, the server checks the receipt (Net_InApp_Verify) and the store consumes the
 /// item. The publisher sells through Google Play (UnityIAPManager); OneStore is used when the config names a
-/// OneStore app. The callback gets 0 on success, otherwise the store's code (1..100: cancelled, no message) or
-/// the server's NET_RESULT; a store that never answers (none on this device) gives STORE_NOT_ANSWERED.
+/// OneStore app. The callback gets 0 on success (a limited product then counts one more purchase), otherwise the
+/// store's code (1..100: cancelled, no message) or the server's NET_RESULT; a store that never answers (none on this
+/// device) or answers without a receipt gives STORE_NOT_ANSWERED: UnityIAPManager reports a purchase that failed as
+/// PurchasingUnavailable with code 0 and the receipt-less purchase it started.
 /// </summary>
 public class InAppManager : MonoSingleton<InAppManager>
 {
@@ -41,7 +43,12 @@ public class InAppManager : MonoSingleton<InAppManager>
                 cb((int)result);
                 return;
             }
-            Purchase(db.PRODUCT_ID, TRADE_UKEY, cb);
+            Purchase(db.PRODUCT_ID, TRADE_UKEY, (code) =>
+            {
+                if (code == 0 && db.BUY_NUM_LIMIT > 0)
+                    MonoSingleton<ShopManager>.i.AddInappLimit(db.ORDER_ID);
+                cb(code);
+            });
         });
     }
 
@@ -76,7 +83,7 @@ public class InAppManager : MonoSingleton<InAppManager>
 
             if (code != 0)
                 cb(code);
-            else if (purchase == null)
+            else if (purchase == null || string.IsNullOrEmpty(purchase.OriginalJson))
                 cb(STORE_NOT_ANSWERED);
             else
                 Verify(sku, TRADE_UKEY, purchase, cb);

@@ -652,6 +652,7 @@ public partial class NetManager : MonoSingleton<NetManager> {
                 pGuild.m_eJoin = join;
                 pGuild.m_strName = guildname;
                 pGuild.m_strNotice = notice;
+                pGuild.m_nMemberCnt = 1;
                 pGuild.m_MemberList.Add(new Guild_User_Info() {
                     ACC_UKEY = MonoSingleton<UserDataManager>.i.ACC_UKEY,
                     m_strName = MonoSingleton<UserDataManager>.i.ACC_NICK,

@@ -14,8 +14,25 @@ public class UIPopupLogo : MonoBehaviour
     public Text textState;
     public Slider sliderPatch;
 
+    // Set by the first start; a later Logo is a restart (language change, loaded save).
+    static bool started;
+
     void Start()
     {
+        // A restart reads the save file again (a loaded save has replaced it) and the managers kept across scenes
+        // load their state from it anew, the account first since the others' keys hold its key.
+        if (started)
+        {
+            GSaveManager.Init();
+            MonoSingleton<UserDataManager>.i.Init();
+            MonoSingleton<MoneyManager>.i.Init();
+            MonoSingleton<QuestManager>.i.Init();
+            MonoSingleton<MissionManager>.i.Init();
+            MonoSingleton<DungeonManager>.i.Init();
+            MonoSingleton<ShopManager>.i.Init();
+        }
+        started = true;
+
         StringManager.LanguageText();
 
         // A failed download keeps the bundled config.

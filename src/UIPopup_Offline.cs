@@ -36,7 +36,7 @@ public class UIPopup_Offline : MonoBehaviour
 
                 if (type == UIPopup_Button.BUTTON_TYPE.OK)
                 {
-                    MonoSingleton<NetManager>.i.Net_Cash_Gain(Local_Info.OFFLINE_GOLD_GEM, (result) =>
+                    MonoSingleton<NetManager>.i.Net_Cash_Gain(-Local_Info.OFFLINE_GOLD_GEM, (result) =>
                     {
                         if (result == NET_RESULT.SUCCESS)
                         {

@@ -14,7 +14,12 @@ namespace Tests
         static readonly string root = FindRoot();
         readonly string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
-        public string DataPath { get { return Path.Combine(folder, "data"); } }
+        string account = "data", last;
+
+        public string DataPath { get { return Path.Combine(folder, account); } }
+
+        /// <summary>Plays the next starts as another player (a save folder of its own); the server's state goes along.</summary>
+        public void As(string player) { account = player; }
 
         /// <summary>A new player's first start up to the Main scene: nickname, tutorial talks, tutorial reward.</summary>
         public static readonly string[] FirstRun =
@@ -34,6 +39,12 @@ namespace Tests
         /// <summary>Runs one start of the game with these commands (quit is added); returns everything it printed.</summary>
         public string Play(params string[] commands)
         {
+            if (last != null && last != DataPath)
+            {
+                Directory.CreateDirectory(DataPath);
+                File.Copy(Path.Combine(last, "server-state.json"), Path.Combine(DataPath, "server-state.json"), true);
+            }
+            last = DataPath;
             int port = FreePort();
             string config = Path.Combine(folder, "res", "Config");
             Directory.CreateDirectory(config);

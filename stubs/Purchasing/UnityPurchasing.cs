@@ -1,5 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing). There is no store here, so billing answers unpaid: the store
-// initialises with the configured products (no localized prices) and every purchase fails (PurchasingUnavailable).
+// initialises with the configured products (each priced "$0.01", as Unity's fake store does) and every purchase fails
+// (PurchasingUnavailable).
 // FOR TESTS ONLY: UnityPurchasing.TestStoreSucceeds (default false) makes InitiatePurchase succeed with a Google Play
 // style receipt. Nothing else (no key, setting or date) changes this.
 using System;
@@ -67,7 +68,7 @@ namespace UnityEngine.Purchasing
 
     public class ProductMetadata
     {
-        public string localizedPriceString { get; } = string.Empty;
+        public string localizedPriceString { get; } = "$0.01";
     }
 
     public class Product
@@ -126,16 +127,11 @@ namespace UnityEngine.Purchasing
 
     public static class UnityPurchasing
     {
-        /// <summary>FOR TESTS ONLY: lets the store initialise and purchases succeed. Default false (unpaid).</summary>
+        /// <summary>FOR TESTS ONLY: lets purchases succeed. Default false (unpaid).</summary>
         public static bool TestStoreSucceeds = false;
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            if (!TestStoreSucceeds)
-            {
-                listener.OnInitializeFailed(InitializationFailureReason.PurchasingUnavailable);
-                return;
-            }
             var store = new TestStore(listener) { products = new ProductCollection(builder.products) };
             listener.OnInitialized(store, store);
         }

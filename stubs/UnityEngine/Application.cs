@@ -54,7 +54,24 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 720;
         public static int height { get; set; } = 1280;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+        static ScreenOrientation current = ScreenOrientation.Portrait;
+
+        // Turning the device between portrait and landscape swaps the screen's sides, as a phone does.
+        public static ScreenOrientation orientation
+        {
+            get { return current; }
+            set
+            {
+                if (value != ScreenOrientation.Unknown && value != ScreenOrientation.AutoRotation
+                    && (width > height) != (value == ScreenOrientation.LandscapeLeft || value == ScreenOrientation.LandscapeRight))
+                {
+                    int w = width;
+                    width = height;
+                    height = w;
+                }
+                current = value;
+            }
+        }
         public static Rect safeArea { get { return new Rect(0, 0, width, height); } }
     }
 
@@ -104,11 +121,22 @@ namespace UnityEngine
 
     public enum TouchScreenKeyboardType { Default = 0, NumberPad = 4 }
 
+    // The on-screen keyboard shows as an input field named "keyboard" holding the text it opened with (the host's
+    // `type keyboard TEXT`); ending the edit closes it, done, with the text typed.
     public class TouchScreenKeyboard
     {
         public string text { get; set; }
         public bool done { get; set; }
-        public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type) { return new TouchScreenKeyboard { text = text, done = true }; }
+
+        public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type)
+        {
+            var keyboard = new TouchScreenKeyboard { text = text };
+            var shown = new GameObject("keyboard");
+            var field = shown.AddComponent<UnityEngine.UI.InputField>();
+            field.text = text;
+            field.onEndEdit.AddListener(typed => { keyboard.text = typed; keyboard.done = true; Object.Destroy(shown); });
+            return keyboard;
+        }
     }
 
     public class AndroidJavaObject : IDisposable

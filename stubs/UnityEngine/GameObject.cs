@@ -101,11 +101,17 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
-        // The object itself is searched even when inactive; its children only when active or includeInactive.
+        // The object itself is searched even when inactive, then each child that is active itself (or all with
+        // includeInactive), depth first.
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             foreach (Component c in components) if (!c.destroyed && c is T own) return own;
-            foreach (T c in GetComponentsInChildren<T>(includeInactive)) return c;
+            var list = new List<T>();
+            foreach (Transform child in tr.children.ToArray())
+            {
+                Collect(child, includeInactive, list);
+                if (list.Count > 0) return list[0];
+            }
             return default(T);
         }
 

@@ -72,6 +72,9 @@ namespace GameServer
         public int GachaCount;
         public HashSet<int> QuestAutos = new HashSet<int>();
         public HashSet<string> Trades = new HashSet<string>();
+        public Dictionary<string, int> Bought = new Dictionary<string, int>();     // in-app order id -> purchases
+        public string MonthOrder = "";                                              // the monthly product and its days
+        public DateTime MonthStart, MonthEnd;
 
         public string M(string k) { BigInteger v; return (Money.TryGetValue(k, out v) ? v : BigInteger.Zero).ToString(); }
         public BigInteger Get(string k) { BigInteger v; return Money.TryGetValue(k, out v) ? v : BigInteger.Zero; }
@@ -107,6 +110,7 @@ namespace GameServer
         public long Id;
         public string Name, Intro;
         public int Type, Class, Point;
+        public DateTime Managed;                            // when its settings last changed
         public List<GuildMember> Members = new List<GuildMember>();
         public List<string> Applicants = new List<string>();
         public List<Gift> Gifts = new List<Gift>();
@@ -119,13 +123,13 @@ namespace GameServer
         public static readonly Dictionary<string, int> Game = new Dictionary<string, int>
         {
             { "HERO_SLOT_MAX", 10 }, { "RELIC_SLOT_MAX", 30 }, { "REVIVE_ADD_MEDAL_GEM", 50 }, { "STAGE_NOR_ENTRY_MAX", 5 },
-            { "STAGE_NOR_REFRESH_TIME", 30 }, { "NICK_CREATE_GEM", 100 }, { "OFFLINE_GOLD_GEM", 20 }, { "REVIVE_ABLE_NUM", 50 },
+            { "STAGE_NOR_REFRESH_TIME", 30 }, { "NICK_CREATE_GEM", 100 }, { "OFFLINE_GOLD_GEM", 20 }, { "REVIVE_ABLE_NUM", 30 },
             { "HERO_REFRESH_GEM", 30 }, { "HERO_REFRESH_RECRUIT", 60 }, { "HERO_REFRESH_RECRUIT_MAX", 5 }, { "RELIC_REFRESH_GEM", 30 },
             { "HERO_EQUIP_SELL_GEM", 10 }, { "HERO_EQUIP_SELL_ENCHANT", 5 }, { "RELIC_EQUIP_SELL_GEM", 10 }, { "DAILY_QUEST_RESET_GEM", 50 },
             { "STAGE_PVP_CHANGE_USER_GEM", 10 }, { "STAGE_PVP_ENTRY_MAX", 5 }, { "STAGE_PVP_REFRESH_TIME", 30 }, { "STAGE_PVP_PLAY_TIME", 3 },
             { "STAGE_PVP_ENTRY_RESET_GEM", 50 }, { "STAGE_PVP_WIN_REWARD_GEM", 5 }, { "STAGE_TOWER_ENTRY_MAX", 5 }, { "STAGE_TOWER_REFRESH_TIME", 30 },
         };
-        public const int GuildMax = 30, GuildCreateGem = 500, GiftGem = 5, RelicShopSize = 4, HeroShopSize = 4;
+        public const int GuildMax = 30, GuildCreateGem = 1000, GiftGem = 5, RelicShopSize = 4, HeroShopSize = 4;
         // Slot expansion prices: "type,slot,gem|..." (type 1 hero slots, 2 relic slots), the price of a slot is that of
         // the nearest listed slot at or below it.
         public const string SlotPrices = "1,6,100|1,8,200|1,10,300|2,11,50|2,16,100|2,21,150|2,26,200";
@@ -164,13 +168,14 @@ namespace GameServer
             foreach (var m in new Dictionary<string, int> { { "GEM", 500 }, { "MEDAL", 100 }, { "RUBY", 50 }, { "RELIC_CLOTH", 100 }, { "RELIC_LEATHER", 100 },
                                                             { "RELIC_IRON", 100 }, { "RELIC_PARTS", 100 }, { "RELIC_MINERAL", 0 }, { "UPGRADE_TICKET", 0 }, { "RECRUIT_TICKET", 3 } })
                 a.Money[m.Key] = m.Value;
-            // A new account starts with the first one-star hero of the table in its slot and the first three block skills.
+            // A new account starts with the first one-star hero of the table in its slot and every block skill, the first
+            // five in the skill bar's slots.
             Tables.Hero first = T.Heroes.OrderBy(h => h.Star).ThenBy(h => h.ID).First();
             AddItem(a, 1, first.ID, 1);
             a.ReviveHero = first.Tribe;
             int slot = 0;
             foreach (int id in T.SkillIds)
-                a.Skills[id] = new[] { slot < 3 ? ++slot : 0, 1 };
+                a.Skills[id] = new[] { slot < 5 ? ++slot : 0, 1 };
             a.TicketTime = Now.AddMinutes(Game["HERO_REFRESH_RECRUIT"]);
             ByUKey[a.UKey] = a;
             NewHeroShop(a);

@@ -130,7 +130,7 @@ namespace GameServer
             a.Level = a.ReviveNum + 1;
             Tables.Hero best = a.Heroes(1).Select(i => r.T.GetHero(i.ID)).Where(h => h != null).OrderByDescending(h => h.Star).FirstOrDefault();
             if (best != null) a.ReviveHero = best.Tribe;
-            string ranks = Join("|", a.Pvp.Keys.Select(l => l + "," + PvpRank(r.S, a, l)));
+            string ranks = Join("|", r.T.Leagues.Select(l => l + "," + PvpRank(r.S, a, l)));
             return new
             {
                 RETURN_V = 0,
@@ -222,7 +222,7 @@ namespace GameServer
                 RETURN_V = 0, WEEKLY_RANK_LIST = list, WEEKLY_RANK_MY = my,
                 REWARD_LIST = new[] { new { START_RANK = 1, END_RANK = 1, ITEM_LIST = "1,1,300" }, new { START_RANK = 2, END_RANK = 3, ITEM_LIST = "1,1,200" },
                                       new { START_RANK = 4, END_RANK = 10, ITEM_LIST = "1,1,100" } },
-                REMAIN_MIN = (long)(Store.WeekStart.AddDays(7) - Store.Now).TotalMinutes,
+                REMAIN_MIN = (long)(Store.WeekStart.AddDays(7) - Store.Now).TotalSeconds,     // the client reads seconds (x1000 ms)
             };
         }
 

@@ -1,7 +1,9 @@
 // Part of the stand-in for the game's server: the Guild/ calls. Member levels are 1 member, 2 manager, 3 master;
 // GUILD_TYPE 1 joins at once, 2 needs approval. Error codes as the client reads them: 100 nothing to list,
 // 1005 guild full, 1006 already (in a guild / gifted / attended) or not allowed, 1007 no such guild or not a member,
-// or name taken on creation, 1008 already applied or gift limit reached, 1009 not enough gems.
+// or name taken on creation, 1008 already applied or gift limit reached, 1009 not enough gems or settings changed
+// less than GuildManageWait minutes ago (the client says "please wait"). Gifts and attendance act on the caller's own
+// guild: right after creating one the client sends GUILD_UKEY 0 (the create reply has no key).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +12,7 @@ namespace GameServer
 {
     public static partial class Api
     {
-        const int GuildPage = 10;
+        const int GuildPage = 10, GuildManageWait = 60;
 
         static readonly Dictionary<string, Func<Req, object>> GuildRoutes = new Dictionary<string, Func<Req, object>>
         {
@@ -155,7 +157,7 @@ namespace GameServer
             Account a = r.A;
             Guild g = r.S.GuildOf(a);
             string to = r.Str("TARGET_UKEY");
-            if (g == null || g.Id != r.Long("GUILD_UKEY")) return Fail(E1007);
+            if (g == null) return Fail(E1007);
             if (g.Member(to) == null || to == a.UKey) return Fail(DATA_ERROR);
             if (GiftedToday(g, a, to)) return Fail(E1006);
             if (g.Gifts.Count(x => x.From == a.UKey && x.Date.StartsWith(Store.Today)) >= (g.Member(a.UKey).Level >= 2 ? 10 : 5)) return Fail(E1008);
@@ -195,6 +197,8 @@ namespace GameServer
         {
             Guild g = r.S.GuildOf(r.A);
             if (g == null || g.Member(r.A.UKey).Level < 2) return Fail(E1007);
+            if (Store.Now < g.Managed.AddMinutes(GuildManageWait)) return Fail(GEM_LOW);
+            g.Managed = Store.Now;
             g.Intro = r.Str("GUILD_INTRO");
             g.Type = r.Int("GUILD_TYPE") == 2 ? 2 : 1;
             g.Class = Math.Max(1, Math.Min(4, r.Int("GUILD_CLASS")));
@@ -218,7 +222,7 @@ namespace GameServer
         static object GuildAttend(Req r)
         {
             Guild g = r.S.GuildOf(r.A);
-            if (g == null || g.Id != r.Long("GUILD_UKEY")) return Fail(E1007);
+            if (g == null) return Fail(E1007);
             GuildMember me = g.Member(r.A.UKey);
             if (me.Attended == Store.Today) return Fail(E1006);
             me.Attended = Store.Today;

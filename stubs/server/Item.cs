@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
+using Newtonsoft.Json.Linq;
 
 namespace GameServer
 {
@@ -18,7 +19,7 @@ namespace GameServer
             { "Item/Get_Item_Upgrade_Info.aspx", HeroUpgrade },
             { "Item/Get_Item_Upgrade_Refresh_Info.aspx", HeroUpgradeRefresh },
             { "Item/Get_Item_Inapp_Init_Info.aspx", InappInit },
-            { "Item/Get_Item_Inapp_Verify_Info.aspx", r => Fail(DATA_ERROR) },             // no store receipt can be verified here
+            { "Item/Get_Item_Inapp_Verify_Info.aspx", InappVerify },
             { "payment/mycard/Mycard_Auth.aspx", MyCardAuth },
             { "payment/mycard/Mycard_Certifying.aspx", r => Fail(DATA_ERROR) },            // no MyCard payment is ever completed
             { "Item/Get_Item_Equip_Buy_Info.aspx", Equip },
@@ -55,7 +56,8 @@ namespace GameServer
 
         // The hero shop (BUY_NUM = offer 1..n): a medal offer (type 2) is bought for the hero's EQUIP_BUY_MEDAL; a contract
         // (type 1) is tried with the free try (BUY_TYPE 1) or an ad (3) and succeeds for heroes of up to three stars, or
-        // is bought outright for its gem price (2). A failed try leaves only the gem price.
+        // is bought outright for its gem price (2). A failed try leaves the offer open while it has tries or ads left;
+        // after the last one only the gem price remains.
         static object HeroBuy(Req r)
         {
             Account a = r.A;
@@ -83,7 +85,7 @@ namespace GameServer
                 success = star <= 3;
             }
             else return Fail(DATA_ERROR);
-            o.Result = success ? 2 : 1;
+            o.Result = success ? 2 : o.Count > 0 || o.Ads > 0 ? 0 : 1;
             List<Item> added = new List<Item>();
             if (success) added.Add(r.S.AddItem(a, 1, o.ID, r.Int("BUY_POS") == 1 && a.Heroes(1).Count < a.InvenHero ? 1 : 0));
             return new
@@ -147,13 +149,49 @@ namespace GameServer
             return new { RETURN_V = 0, ITEM_UPGRADE_REFRESH_INFO = new[] { new { GEM = a.M("GEM") } } };
         }
 
-        // A trade can be opened, but nothing is ever paid: verification and MyCard certification answer 102.
+        // A trade can be opened; MyCard certification answers 102 (no MyCard payment here).
         static object InappInit(Req r)
         {
             if (r.Str("ORDER_ID").Length == 0) return Fail(DATA_ERROR);
             string trade = r.S.NextKey();
             r.A.Trades.Add(trade);
             return new { RETURN_V = 0, ITEM_INAPP_INIT_INFO = new[] { new { TRADE_UKEY = trade } } };
+        }
+
+        // A store receipt (PURCHASEDATA, the store's purchase json naming the product and, as developer payload, a trade
+        // this account opened), once per trade: a block bundle's skill, or the product's AMOUNT gems by mail; a monthly
+        // product also runs 30 days, and neither it while running nor a product past its BUY_NUM_LIMIT is sold again.
+        // Billing here is unpaid, so only the billing stand-in's test store (set by a test) ever issues a receipt.
+        static object InappVerify(Req r)
+        {
+            Account a = r.A;
+            string trade = r.Str("TRADE_UKEY");
+            JObject receipt;
+            try { receipt = JObject.Parse(r.Str("PURCHASEDATA")); } catch (Exception) { return Fail(DATA_ERROR); }
+            Tables.Product p = r.T.Products.Find(x => x.ProductId == (string)receipt["productId"]);
+            if (p == null || !a.Trades.Contains(trade) || (string)receipt["developerPayload"] != trade) return Fail(DATA_ERROR);
+            if ((p.Limit > 0 && a.Bought.GetValueOrDefault(p.OrderId) >= p.Limit) || (p.Type == 3 && a.MonthOrder == p.OrderId && a.MonthEnd > Store.Now))
+                return Fail(DATA_ERROR);
+            a.Trades.Remove(trade);
+            a.Bought[p.OrderId] = a.Bought.GetValueOrDefault(p.OrderId) + 1;
+            Tables.ShopRow row = r.T.Shop.Find(s => s.OrderId == p.OrderId);
+            var skills = new List<object>();
+            if (row != null && row.Category == 4)
+            {
+                if (!a.Skills.ContainsKey(row.ItemIndex)) a.Skills[row.ItemIndex] = new[] { 0, 1 };
+                skills.Add(new { SLOT = a.Skills[row.ItemIndex][0], ID = row.ItemIndex, LEVEL_NOW = a.Skills[row.ItemIndex][1], LIFE_TYPE = 0, LIFE_TIME = "" });
+            }
+            else r.S.SendMail(a, "Purchase", "Thank you for your purchase", "1,1," + p.Amount);
+            if (p.Type == 3) { a.MonthOrder = p.OrderId; a.MonthStart = Store.Now; a.MonthEnd = Store.Now.AddDays(30); }
+            bool month = a.MonthOrder.Length > 0;
+            return new
+            {
+                RETURN_V = 0,
+                ITEM_INAPP_VERIFY_INFO = new[] { new { PAYMENT_STATE = "1", TRADE_UKEY = trade, PRODUCT_ID = p.ProductId, INAPP_MONTH_TYPE = month ? 1 : 0,
+                    INAPP_MONTH_ORDER_ID = a.MonthOrder, INAPP_MONTH_START_TIME = month ? Store.Stamp(a.MonthStart) : "",
+                    INAPP_MONTH_END_TIME = month ? Store.Stamp(a.MonthEnd) : "", NEW_POST_NUM = a.Unread } },
+                USER_BLOCK_SKILL_ADD_INFO = skills,
+            };
         }
 
         static object MyCardAuth(Req r)
@@ -318,7 +356,7 @@ namespace GameServer
             Account a = r.A;
             int id = r.Int("ID"), slot = r.Int("SLOT");
             int[] cash;
-            if (!a.Skills.ContainsKey(id) || slot < 1 || slot > 3) return Fail(DATA_ERROR);
+            if (!a.Skills.ContainsKey(id) || slot < 1 || slot > 5) return Fail(DATA_ERROR);
             if (!a.Pay("GEM", r.T.SkillCash.TryGetValue(id, out cash) ? cash[cash.Length - 1] : 10)) return Fail(GEM_LOW);
             foreach (int[] s in a.Skills.Values) if (s[0] == slot) s[0] = 0;
             a.Skills[id][0] = slot;

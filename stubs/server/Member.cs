@@ -93,15 +93,16 @@ namespace GameServer
             JObject game = JObject.FromObject(Store.Game);
             game["ITEM_SLOT_EXPAND_INFO"] = Store.SlotPrices;
             game["ATTENDANCE_STREAK_REWARD_INFO"] = Store.AttendRewards;
-            // Limited in-app products: nothing is ever bought here (billing answers unpaid), so every count is 0.
-            Func<string, string> limits = ids => Join("|", ids.Split(',').Where(x => x.Length > 0).Select(x => x + ",0"));
+            // Limited in-app products and their purchases so far (only a test's paid store ever buys one).
+            Func<string, string> limits = ids => Join("|", ids.Split(',').Where(x => x.Length > 0).Select(x => x + "," + a.Bought.GetValueOrDefault(x)));
             JObject main = Row(a, new
             {
                 ACC_ID = a.AccId, ACC_AUTH = "0", USE_SERVER_ID = 1, KNIGHT_LEVEL = a.Level, REVIVE_NUM = a.ReviveNum, REVIVE_HERO = a.ReviveHero,
                 INVEN_HERO = a.InvenHero, INVEN_RELIC = a.InvenRelic, STAGE_QUEST_AUTO_INFO = a.QuestAutos.Count,
                 SHOP_BUY_HERO_EQUIP_INFO = Join("|", a.HeroShop.Select(Store.OfferText)), SHOP_BUY_HERO_REFRESH_TIME = Store.Stamp(a.TicketTime),
                 SHOP_BUY_RELIC_EQUIP_INFO = Join(",", a.RelicShop), SHOP_BUY_RELIC_REFRESH_TIME = Store.Stamp(a.RelicShopTime),
-                INAPP_MONTH_TYPE = 0, INAPP_MONTH_ORDER_ID = "", INAPP_MONTH_START_TIME = "", INAPP_MONTH_END_TIME = "",
+                INAPP_MONTH_TYPE = a.MonthOrder.Length > 0 ? 1 : 0, INAPP_MONTH_ORDER_ID = a.MonthOrder,
+                INAPP_MONTH_START_TIME = a.MonthOrder.Length > 0 ? Store.Stamp(a.MonthStart) : "", INAPP_MONTH_END_TIME = a.MonthOrder.Length > 0 ? Store.Stamp(a.MonthEnd) : "",
                 ATTENDACNE_ACCRUE_NUM = a.AttendDay, TUTORIAL_IS_REWARD = a.TutorialReward ? 1 : 0,
                 ACCRUE_MEDAL = a.AccrueMedal.ToString(), ACCURE_STAGE_MAX = a.StageMax.ToString(), ACCURE_STAGE_TOTAL = a.StageTotal.ToString(),
                 NEW_POST_NUM = a.Unread,
@@ -150,7 +151,7 @@ namespace GameServer
                 STAGE_TOWER_START_TIME = Store.Stamp(week), STAGE_TOWER_END_TIME = Store.Stamp(week.AddDays(7).AddSeconds(-1)),
                 STAGE_TOWER_ENEMY_INFO = Join(",", r.T.TowerKeys),
                 STAGE_PVP_START_TIME = Store.Stamp(week), STAGE_PVP_END_TIME = Store.Stamp(week.AddDays(7).AddSeconds(-1)),
-                STAGE_PVP_RANK_INFO = Join("|", a.Pvp.Keys.Select(l => l + "," + PvpRank(r.S, a, l))),
+                STAGE_PVP_RANK_INFO = Join("|", r.T.Leagues.Select(l => l + "," + PvpRank(r.S, a, l))),
             };
         }
     }

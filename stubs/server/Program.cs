@@ -194,6 +194,8 @@ namespace GameServer
             string file = dir == null ? null : Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == "Config");
             if (file != null) config.Merge(JObject.Parse(File.ReadAllText(file)));
             string here = "http://127.0.0.1:" + Port + "/";
+            foreach (JProperty p in config.Properties())
+                if (p.Value.Type == JTokenType.String) p.Value = ((string)p.Value).Replace("http://127.0.0.1:5080/", here);
             config["URL"] = config["PATCH"] = config["Config_URL"] = here;
             if (Plain) config["ENCRYPT"] = false;
             return config.ToString(Formatting.None);

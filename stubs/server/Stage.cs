@@ -131,7 +131,8 @@ namespace GameServer
         }
 
         // The next opponent: an account with a deck saved for the league that was not offered yet in this round, else
-        // a deck of five table heroes (stars rising with the league) under a made-up name.
+        // a deck of table heroes under a made-up name: as many as the league lets a player field (its number), stars rising
+        // with the league, wing levels rising with each change.
         static object Opponent(Req r, int league)
         {
             Account a = r.A;
@@ -150,7 +151,7 @@ namespace GameServer
             mine.Opponent = "bot" + n;
             mine.Met.Add(mine.Opponent);
             List<Tables.Hero> heroes = r.T.Heroes.Where(h => h.Star <= Math.Max(1, league)).OrderBy(h => h.ID).ToList();
-            string deck = Join("|", Enumerable.Range(0, 5).Select(i => heroes[(n + i) % heroes.Count]).Select((h, i) => "bot" + n + "_" + i + "," + h.ID + "," + (10 * league + n) + ",0"));
+            string deck = Join("|", Enumerable.Range(0, Math.Max(1, league)).Select(i => heroes[(n + i) % heroes.Count]).Select((h, i) => "bot" + n + "_" + i + "," + h.ID + "," + (n - 1) + ",0"));
             return new { PVP_USER_NICK = "Rival" + n, PVP_USER_RANK = 0, PVP_USER_RANK_PER = "100", PVP_USER_POINT = mine.Point, PVP_USER_WIN = n, PVP_USER_LOSE = n,
                          PVP_USER_ACCRUE_MEDAL = "0", PVP_REVIVE_HERO = heroes[n % heroes.Count].Tribe, PVP_USER_HERO_DECK = deck };
         }

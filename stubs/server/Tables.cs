@@ -13,7 +13,8 @@ namespace GameServer
         public class Hero { public int ID, Base, Tribe, Star, EquipMedal = -1, BuyGem = -1; }
         public class Relic { public int ID, Star; public string[] Equip = { }, Enchant = { }; } // "MATERIAL,count" pairs
         public class Mission { public int Key, Index, Type; public int[] RewardType = new int[2], RewardValue = new int[2]; }
-        public class ShopRow { public int Key, Export, Category, ItemType, ItemIndex, LevelMax, CashType, Cash, Grow; }
+        public class ShopRow { public int Key, Export, Category, ItemType, ItemIndex, LevelMax, CashType, Cash, Grow; public string OrderId = ""; }
+        public class Product { public string OrderId, ProductId; public int Type, Amount, Limit; }    // ShopDB: TYPE 3 monthly
 
         public List<Hero> Heroes = new List<Hero>();
         public List<Relic> Relics = new List<Relic>();
@@ -21,10 +22,12 @@ namespace GameServer
         public Dictionary<int, int[]> SkillCash = new Dictionary<int, int[]>();   // skill id -> level prices, last = equip price
         public List<Mission> Missions = new List<Mission>();
         public List<ShopRow> Shop = new List<ShopRow>();
+        public List<Product> Products = new List<Product>();
         public Dictionary<int, int[]> HeroUpgrade = new Dictionary<int, int[]>(); // star -> ruby, refresh gem
         public Dictionary<int, int> DungeonMaterial = new Dictionary<int, int>(); // dungeon id -> MATERIAL_TYPE
         public List<int[]> TowerReward = new List<int[]>();                     // min, max, money type, value
         public List<int> TowerKeys = new List<int>();
+        public List<int> Leagues;                                                 // the PVP leagues (PVPRewardDB)
         public List<int[]> GuildLevels = new List<int[]>();                     // max exp, attend money type, attend count
         public Dictionary<int, int[]> QuestAuto = new Dictionary<int, int[]>();    // quest id -> money type, price
 
@@ -61,7 +64,9 @@ namespace GameServer
             foreach (string[] r in Rows(dir, "mission", 2, 11))
                 Missions.Add(new Mission { Key = I(r[0]), Index = I(r[3]), Type = I(r[5]), RewardType = new[] { I(r[7]), I(r[9]) }, RewardValue = new[] { I(r[8]), I(r[10]) } });
             foreach (string[] r in Rows(dir, "shop", 2, 17))
-                Shop.Add(new ShopRow { Key = I(r[0]), Export = I(r[3]), Category = I(r[7]), ItemType = I(r[8]), ItemIndex = I(r[9]), LevelMax = I(r[13]), CashType = I(r[14]), Cash = I(r[15]), Grow = I(r[16]) });
+                Shop.Add(new ShopRow { Key = I(r[0]), Export = I(r[3]), Category = I(r[7]), ItemType = I(r[8]), ItemIndex = I(r[9]), LevelMax = I(r[13]), CashType = I(r[14]), Cash = I(r[15]), Grow = I(r[16]), OrderId = r.Length > 17 ? r[17] : "" });
+            foreach (string[] r in Rows(dir, "ShopDB", 1, 7))
+                Products.Add(new Product { OrderId = r[1], ProductId = r[2], Type = I(r[4]), Amount = I(r[5]), Limit = I(r[6]) });
             foreach (string[] r in Rows(dir, "HeroUpgradeDB", 1, 4))
             {
                 int star = Array.FindIndex(new[] { "ONE", "TWO", "THREE", "FOUR", "FIVE" }, s => r[0].ToUpperInvariant().Contains(s)) + 1;
@@ -74,6 +79,8 @@ namespace GameServer
             foreach (string[] r in Rows(dir, "challenge_tower", 2, 8))
                 if (!TowerKeys.Contains(I(r[1]))) TowerKeys.Add(I(r[1]));
             if (TowerKeys.Count == 0) TowerKeys.AddRange(Enumerable.Range(1, 10));
+            Leagues = Rows(dir, "PVPRewardDB", 1, 5).Select(r => I(r[0])).Distinct().OrderBy(i => i).ToList();
+            if (Leagues.Count == 0) Leagues = new List<int> { 1, 2, 3 };
             foreach (string[] r in Rows(dir, "QuestData", 1, 14))
                 QuestAuto[I(r[0])] = new[] { I(r[12]), I(r[13]) };
             foreach (string[] r in Rows(dir, "Guild_level_up_data", 2, 5))

@@ -1,0 +1,193 @@
+// The idle battle of the Main scene (jobs 1-11): stages, kill gold, skill blocks, fever and its reward, the gem bird,
+// the offline reward, the dragon stage, game speed and boosts, reborn and rotating the screen.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    public class BattleJobTests
+    {
+        // Taps every skill block now and then for about 120 s, then starts the fever its gauge allows.
+        static readonly string[] FillFever = Enumerable.Range(0, 15)
+            .SelectMany(i => new[] { "wait 8" }.Concat(Enumerable.Range(1, 7).Select(s => "click Skill" + s)))
+            .Concat(new[] { "click buttonFiver" }).ToArray();
+
+        static string[] Commands(params object[] parts)
+        {
+            return parts.SelectMany(p => p as string[] ?? new[] { (string)p }).ToArray();
+        }
+
+        static string Last(string run, string name)
+        {
+            return Regex.Matches(run, name + " \"([^\"]*)\"").Last().Groups[1].Value;
+        }
+
+        // What a player's save holds after some time away or some progress: edits the account's part of SaveData.es3.
+        static void EditSave(GameRun game, string key, Action<JObject> edit)
+        {
+            string path = Path.Combine(game.DataPath, "SaveData.es3");
+            JObject save = JObject.Parse(File.ReadAllText(path));
+            JProperty part = save.Properties().First(p => p.Name.StartsWith(key + "_"));
+            JObject value = JObject.Parse((string)part.Value);
+            edit(value);
+            part.Value = value.ToString();
+            File.WriteAllText(path, save.ToString());
+        }
+
+        [Fact]
+        public void BeatingTheStagePortalMovesToTheNextStage()
+        {
+            using (var game = new GameRun())
+            {
+                string run = game.PlayInMain("wait 90", "look");
+                Assert.DoesNotContain("[exception]", run);
+                Assert.True(int.Parse(Last(run, "textStage")) >= 2, run);
+            }
+        }
+
+        [Fact]
+        public void KilledEnemiesPayGold()
+        {
+            using (var game = new GameRun())
+            {
+                string run = game.PlayInMain("look", "wait 40", "look");
+                string[] looks = run.Split("\n--\n");
+                Assert.True(int.Parse(Last(looks[1], "textGold")) > int.Parse(Last(looks[0], "textGold")), run);
+            }
+        }
+
+        [Fact]
+        public void TappedSkillBlocksFillTheFeverGauge()
+        {
+            using (var game = new GameRun())
+            {
+                string run = game.PlayInMain(Commands("wait 3", "click Skill1", "wait 1", "click Next", FillFever, "wait 1", "look"));
+                Assert.DoesNotContain("[exception]", run);
+                string fever = run.Split("\n--\n")[0];
+                Assert.DoesNotContain("toggleSpeed", fever);   // the boost menu shows the fever's x5 instead
+            }
+        }
+
+        [Fact]
+        public void FeverEndsWithItsRewardAndCollectPaysTheGold()
+        {
+            using (var game = new GameRun())
+            {
+                string run = game.PlayInMain(Commands("wait 3", "click Skill1", "wait 1", "click Next", FillFever,
+                    "wait 30", "look", "click POPUP_FIVER(Clone)/Get", "wait 2", "look"));
+                string[] looks = run.Split("\n--\n");
+                Assert.Contains("Label \"Collect\"", looks[0]);
+                Assert.Contains("Gold \"10.0K\"", looks[0]);
+                Assert.DoesNotContain("Label \"Collect\"", looks[1]);
+                Assert.StartsWith("10.0K", Last(looks[1], "textGold"));
+            }
+        }
+
+        [Fact]
+        public void FeverRewardDoublesAfterAnAd()
+        {
+            using (var game = new GameRun())
+            {
+                string run = game.PlayInMain(Commands("wait 3", "click Skill1", "wait 1", "click Next", FillFever,
+                    "wait 30", "click POPUP_FIVER(Clone)/X2", "wait 2", "look"));
+                Assert.Contains("[ads] Unity Ads video shown and watched to the end", run);
+                Assert.StartsWith("20.0K", Last(run, "textGold"));
+            }
+        }
+
+        [Fact]
+        public void TappingTheGemBirdPaysGems()
+        {
+            using (var game = new GameRun())
+            {
+                var taps = new List<string>();
+                for (int i = 0; i < 150; i++)
+                    taps.AddRange(new[] { "wait 3", "tap Character_Enemy_bird", "tap Character_Enemy_goblin", "click POPUP_BUTTON_CASH(Clone)/OK" });
+                taps.Add("look");
+                string run = game.PlayInMain(taps.ToArray());
+                Assert.Contains("[server] Stage/Get_Stage_Cash_Gain_Info.aspx -> 0", run);
+                Assert.True(int.Parse(Last(run, "textCash")) > 700, run);
+            }
+        }
+
+        [Fact]
+        public void TwoHoursAwayOfferTheOfflineReward()
+        {
+            using (var game = new GameRun())
+            {
+                game.PlayInMain();
+                EditSave(game, "UserData", u => u["date"] = DateTime.ParseExact((string)u["date"], "yyyyMMddHHmmss", null).AddHours(-2).ToString("yyyyMMddHHmmss"));
+                string run = game.Play("wait 10", "look", "click POPUP_DAILY_ATTEND_REWARD(Clone)/buttonOk", "wait 1",
+                    "click POPUP_OFFLINE(Clone)/Collect", "wait 1", "look");
+                string[] looks = run.Split("\n--\n");
+                Assert.Matches("Time \"Time away (01:5|02:0)", looks[0]);   // the clock follows the server's
+                Assert.Contains("Price \"20\"", looks[0]);        // doubling costs OFFLINE_GOLD_GEM gems
+                Assert.DoesNotContain("Time away", looks[1]);
+            }
+        }
+
+        [Fact]
+        public void ClearingStageTenOpensTheDragonAndItsResultLeadsBackToMain()
+        {
+            using (var game = new GameRun())
+            {
+                game.PlayInMain();
+                EditSave(game, "UserData", u => u["stage"] = 10);
+                EditSave(game, "HeroData", h => { foreach (JObject hero in h["heroList"]) hero["LEVEL"] = 50; });
+                string run = game.Play("wait 60", "look", "click POPUP_DRAGON_RESULT(Clone)/OK", "wait 1", "look");
+                string[] looks = run.Split("\n--\n");
+                Assert.Matches("(Defeat|Victory)", looks[0]);   // the dragon's result, shown back in Main
+                Assert.True(int.Parse(Last(looks[1], "textStage")) >= 11, run);
+                Assert.DoesNotMatch("(Defeat|Victory)", looks[1]);
+            }
+        }
+
+        [Fact]
+        public void GameSpeedRunsTheBattleFasterAndTheBoostToggleHoldsItsTimer()
+        {
+            using (var game = new GameRun())
+            {
+                string run = game.PlayInMain("click Speed", "click Speed", "click Speed", "click Speed", "wait 20", "look",
+                    "click ShopTab", "wait 1", "click Next", "click buttonBuy#1", "wait 2", "click toggleSpeed", "wait 180", "look",
+                    "click toggleSpeed", "wait 180", "look");
+                string[] looks = run.Split("\n--\n");
+                Assert.True(int.Parse(Last(looks[0], "textStage")) >= 2, looks[0]);   // a stage takes about 60 s at x1
+                Assert.Contains("toggleSpeed [toggle: off]", looks[1]);
+                Assert.Equal("29 m", Last(looks[1], "textSpeed"));
+                Assert.True(int.Parse(Last(looks[2], "textSpeed").Split(' ')[0]) < 29, looks[2]);
+            }
+        }
+
+        [Fact]
+        public void RebornWithGemsRestartsAtStageOne()
+        {
+            using (var game = new GameRun())
+            {
+                game.PlayInMain();
+                EditSave(game, "UserData", u => u["stage"] = 30);
+                string run = game.Play("wait 5", "click buttonRebirth", "wait 1", "click RebornGems", "wait 2", "click infoGet/OK", "wait 1", "look");
+                Assert.Contains("[server] Community/Get_Play_Revive_Info.aspx -> 0", run);
+                Assert.Equal("1", Last(run, "textStage"));
+                Assert.Equal("650", Last(run, "textCash"));   // REVIVE_ADD_MEDAL_GEM
+                Assert.DoesNotContain("[exception]", run);
+            }
+        }
+
+        [Fact]
+        public void RotateTurnsTheScreenToLandscapeAndBack()
+        {
+            using (var game = new GameRun())
+            {
+                string run = game.PlayInMain("click buttonRotation", "wait 1", "look", "click buttonRotation", "wait 1", "look");
+                string[] looks = run.Split("\n--\n");
+                Assert.DoesNotContain("QuestTab", looks[0]);   // landscape shows the battle without the menu panels
+                Assert.Contains("QuestTab", looks[1]);
+            }
+        }
+    }
+}
