@@ -155,7 +155,7 @@ public static class Program
         Button button = go?.GetComponent<Button>();
         Toggle toggle = go?.GetComponent<Toggle>();
         if (button != null) { if (!button.Press()) Console.WriteLine(name + " does not respond"); }
-        else if (toggle != null) toggle.isOn = !toggle.isOn;
+        else if (toggle != null) { if (!toggle.Press()) Console.WriteLine(name + " does not respond"); }
         else Console.WriteLine("no button or toggle " + name);
     }
 

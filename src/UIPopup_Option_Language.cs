@@ -184,35 +184,6 @@ public class UIPopup_Option_Language : MonoBehaviour
 				}
 			});				
 		});		
-		// SpanishBtn gets three listeners, one each for SP, IT and CH_S. A single click runs all
-		// three and opens three confirm popups, so the value stored last depends on which popups
-		// are confirmed and in what order.
-		SpanishBtn.onClick.AddListener(() => {
-			string str = StringManager.GetGUI(108);
-			UIPopup_Button.ShowButtonOkCancel(str, (type) => {
-				MonoSingleton<PopupManager>.i.BackPopup();
-				if(type == UIPopup_Button.BUTTON_TYPE.OK)
-                {
-					PlayerPrefs.SetString("Language", "" + (int)StringManager.LANGUAGE.IT);
-					PlayerPrefs.Save();
-					GSaveManager.AllSave();
-					MonoSingleton<GSceneManager>.i.OnLoadScene(GSceneManager.SCENE_TYPE.Logo, false);
-				}
-			});				
-		});		
-		SpanishBtn.onClick.AddListener(() => {
-			string str = StringManager.GetGUI(108);
-			UIPopup_Button.ShowButtonOkCancel(str, (type) => {
-				MonoSingleton<PopupManager>.i.BackPopup();
-				if(type == UIPopup_Button.BUTTON_TYPE.OK)
-                {
-					PlayerPrefs.SetString("Language", "" + (int)StringManager.LANGUAGE.CH_S);
-					PlayerPrefs.Save();
-					GSaveManager.AllSave();
-					MonoSingleton<GSceneManager>.i.OnLoadScene(GSceneManager.SCENE_TYPE.Logo, false);
-				}
-			});				
-		});		
 		// Closes the language popup without changing the setting.
 		ExitBtn.onClick.AddListener(() => {
 			MonoSingleton<PopupManager>.i.BackPopup();

@@ -24,7 +24,7 @@ namespace Tests
         /// <summary>A new player's first start up to the Main scene: nickname, tutorial talks, tutorial reward.</summary>
         public static readonly string[] FirstRun =
         {
-            "wait 10", "type Nickname Tester", "click OK", "wait 3", "click Next", "wait 3", "click Next", "wait 3",
+            "wait 20", "type Nickname Tester", "click OK", "wait 3", "click Next", "wait 3", "click Next", "wait 3",
             "click Next", "wait 3", "click OK", "wait 5",
         };
 

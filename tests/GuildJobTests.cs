@@ -52,6 +52,7 @@ namespace Tests.Jobs
         /// <summary>Tester's first run, 2000 gems, then the guild Alpha (Demon) founded; returns that start's output.</summary>
         static string Found(GameRun game, bool approval, params string[] commands)
         {
+            game.As("Tester");
             game.PlayInMain();
             EditState(game, s => s["ByUKey"].First().First()["Money"]["GEM"] = 2000);
             return game.Play(Then(OpenGuild, Then(new[] { "click Create", "type inputName Alpha", "type inputNotice Hello all", "click Demon",
@@ -104,10 +105,10 @@ namespace Tests.Jobs
                 Assert.Contains("txtTribeName \"Demon\"", main);
                 Assert.Contains("txtMemberCnt \"1/30\"", main);
                 Assert.Contains("txtMyInfo \"-Grade: Master / -Points: 0\"", main);
-                Assert.Contains("textCash \"1000\"", main);
 
                 string again = game.Play(Then(OpenGuild, "look"));
                 Assert.Contains("txtNotice \"Hello all\"", LastLook(again));
+                Assert.Equal(1000, (int)JObject.Parse(File.ReadAllText(Path.Combine(game.DataPath, "server-state.json")))["ByUKey"].First().First()["Money"]["GEM"]);
             }
         }
 

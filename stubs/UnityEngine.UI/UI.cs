@@ -55,6 +55,7 @@ namespace UnityEngine.UI
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
         public Graphic graphic;
+        public ToggleGroup group;
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] bool m_IsOn;
 
@@ -66,9 +67,26 @@ namespace UnityEngine.UI
                 if (m_IsOn == value) return;
                 m_IsOn = value;
                 if (graphic != null) graphic.enabled = value;
+                // Turning one toggle of a group on turns the others off.
+                if (value && group != null)
+                    foreach (Toggle other in group.transform.root.GetComponentsInChildren<Toggle>(true))
+                        if (other != this && other.group == group) other.isOn = false;
                 onValueChanged.Invoke(value);
             }
         }
+
+        /// <summary>Host: a tap on the toggle (an "on" toggle of a group that must keep one on stays on).</summary>
+        public bool Press()
+        {
+            if (!isActiveAndEnabled || !interactable || (isOn && group != null && !group.allowSwitchOff)) return false;
+            isOn = !isOn;
+            return true;
+        }
+    }
+
+    public class ToggleGroup : Behaviour
+    {
+        public bool allowSwitchOff;
     }
 
     public class InputField : Selectable

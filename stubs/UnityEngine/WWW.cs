@@ -42,8 +42,9 @@ namespace UnityEngine
                     if (!response.IsSuccessStatusCode) errorText = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
                 catch (Exception ex) { errorText = ex.GetBaseException().Message; data = new byte[0]; }
-                finally { System.Threading.Interlocked.Decrement(ref open); }
             });
+            // Open until isDone is true, so no frame runs between the answer and the game seeing it.
+            task.ContinueWith(t => System.Threading.Interlocked.Decrement(ref open), TaskContinuationOptions.ExecuteSynchronously);
         }
 
         public bool isDone { get { return task.IsCompleted; } }
