@@ -57,9 +57,8 @@ public class UIRank_Reward : MonoBehaviour
                 imgItem.sprite = atlas.GetSprite(StringManager.GetImg(200 + int.Parse(szItem[1])));
                 imgItem.SetNativeSize();
 
-                // The amount shown comes from the player's current gold, not from the reward
-                // entry.
-                customDouble.Set(MonoSingleton<MoneyManager>.i.GetDouble(MONEY_TYPE.GOLD));
+                // The amount is the entry's last field.
+                customDouble.Set(double.Parse(szItem[szItem.Length - 1]));
 
                 // Values below 10000 get plain grouping, e.g. 9876 shows "9,876"; larger ones use
                 // CustomDouble's own text.
