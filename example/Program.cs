@@ -160,12 +160,15 @@ public static class Program
     }
 
     // Prints every active object that shows something: texts, buttons, toggles, inputs and sliders, indented by depth;
-    // then the world objects a touch can reach (tap).
+    // then the world's animated units with the clip each plays, and the world objects a touch can reach (tap).
     static void Look()
     {
         var sb = new StringBuilder();
         foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
             Describe(root.transform, 0, sb);
+        foreach (Animator a in UnityEngine.Object.FindObjectsOfType<Animator>())
+            if (!(a.transform is RectTransform) && a.GetCurrentAnimatorClipInfo(0).Length > 0)
+                sb.Append(a.transform.parent != null ? a.transform.parent.name : a.name).Append(" [").Append(a.GetCurrentAnimatorClipInfo(0)[0].clip.name).Append("]\n");
         foreach (MonoBehaviour b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
             if (b.GetComponent<Collider2D>() != null && b.GetType().GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)
                 sb.Append(PathOf(b.transform.parent != null ? b.transform.parent.gameObject : b.gameObject)).Append(" [tap]\n");

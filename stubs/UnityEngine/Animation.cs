@@ -41,6 +41,12 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
     }
 
+    public struct AnimatorClipInfo
+    {
+        public AnimationClip clip { get; internal set; }
+        public float weight { get; internal set; }
+    }
+
     public class Animator : Behaviour
     {
         readonly Dictionary<string, int> integers = new Dictionary<string, int>();
@@ -53,6 +59,11 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
             return new AnimatorStateInfo { normalizedTime = playing == null || playing.length <= 0 ? 1f : clipTime / playing.length };
+        }
+
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+        {
+            return playing == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = playing, weight = 1f } };
         }
 
         public void SetInteger(string name, int value) { integers[name] = value; }
