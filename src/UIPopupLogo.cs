@@ -8,8 +8,8 @@ using UnityEngine.UI;
 /// </summary>
 public class UIPopupLogo : MonoBehaviour
 {
-    // Shown before the string tables are downloaded, so it cannot come from them.
-    const string PATCH_ERROR = "Download failed. Retry?";
+    // Texts shown before the string tables are downloaded come from the bundled local strings (Config/StringLocal).
+    const int LOCAL_OK = 100, LOCAL_CHECK = 200, LOCAL_DOWNLOAD = 201, LOCAL_PATCH_ERROR = 202, LOCAL_LOADING = 203, LOCAL_LOGIN = 204;
 
     public Text textState;
     public Slider sliderPatch;
@@ -41,12 +41,12 @@ public class UIPopupLogo : MonoBehaviour
 
     void PatchCheck()
     {
-        SetState("Patch check");
+        SetState(StringManager.GetStringLocal(LOCAL_CHECK));
         MonoSingleton<PatchManager>.i.OnPatchCheck((result, size) =>
         {
             if (result != 0)
             {
-                UIPopup_Button.ShowButtonOk(PATCH_ERROR, (btn) => PatchCheck());
+                PatchError();
                 return;
             }
 
@@ -56,9 +56,9 @@ public class UIPopupLogo : MonoBehaviour
                 return;
             }
 
-            SetState(string.Format("Download {0:#,##0} bytes", size));
             MonoSingleton<PatchManager>.i.OnPatchDownLoad(OnPatchComplete, (progress) =>
             {
+                SetState(string.Format(StringManager.GetStringLocal(LOCAL_DOWNLOAD), (long)(size * progress), size));
                 if (sliderPatch != null)
                     sliderPatch.value = progress;
             });
@@ -69,10 +69,11 @@ public class UIPopupLogo : MonoBehaviour
     {
         if (result != 0)
         {
-            UIPopup_Button.ShowButtonOk(PATCH_ERROR, (btn) => PatchCheck());
+            PatchError();
             return;
         }
 
+        SetState(StringManager.GetStringLocal(LOCAL_LOADING));
         StringManager.Init();
         TableManager.Init();
         // The store lists the shop's money products (their prices show in the shop) once the tables are read.
@@ -80,9 +81,14 @@ public class UIPopupLogo : MonoBehaviour
         Login();
     }
 
+    void PatchError()
+    {
+        UIPopup_Button.ShowButtonOk(StringManager.GetStringLocal(LOCAL_PATCH_ERROR), StringManager.GetStringLocal(LOCAL_OK), (btn) => PatchCheck());
+    }
+
     void Login()
     {
-        SetState("Login");
+        SetState(StringManager.GetStringLocal(LOCAL_LOGIN));
         string acc = MonoSingleton<UserDataManager>.i.ACC_ID;
         if (string.IsNullOrEmpty(acc))
         {
@@ -113,7 +119,7 @@ public class UIPopupLogo : MonoBehaviour
 
     public void OnUserInfo()
     {
-        SetState("User info");
+        SetState(StringManager.GetStringLocal(LOCAL_LOADING));
         MonoSingleton<NetManager>.i.NetUserInfo((result) =>
         {
             if (result != NET_RESULT.SUCCESS)

@@ -200,6 +200,26 @@ namespace Tests.Jobs
             }
         }
 
+        [Fact]
+        public void AnItemForRealMoneyIsRefusedAndItsLimitHolds()
+        {
+            using (var game = new GameRun())
+            {
+                string run = game.PlayInMain("click ShopTab", "click Next", "click buttonBuy2", "look");
+                Assert.Contains("textName \"Gem pouch  <color=#a0f0ffff>0/1</color>\"", run);
+                Assert.Contains("Item/Get_Item_Inapp_Init_Info.aspx -> 0", run);
+                Assert.Contains("Message \"error code : -1\"", Last(run));
+
+                string state = Path.Combine(game.DataPath, "server-state.json");
+                JObject json = JObject.Parse(File.ReadAllText(state));
+                ((JObject)json["ByUKey"]).Properties().First().Value["Bought"] = new JObject { ["gem_pouch"] = 1 };
+                File.WriteAllText(state, json.ToString());
+                string again = game.Play("click ShopTab", "click buttonBuy2", "look");
+                Assert.Contains("textCash2 \"Sold out\"", again);
+                Assert.DoesNotContain("Get_Item_Inapp_Init_Info", again);
+            }
+        }
+
         // The paid path, in process: the test store pays, the server verifies the receipt and mails the gems.
         [Fact]
         public void APaidPackIsVerifiedAndItsGemsComeByMail()
