@@ -12,7 +12,7 @@ namespace Tests.Jobs
         {
             using (var game = new GameRun())
             {
-                string run = game.PlayInMain("click buttonOpen", "look");
+                string run = game.PlayInMain("click buttonOpen#1", "look");
                 Assert.Contains("textLevel \"Lv.1\"", run);
                 Assert.Contains("textGold \"0\"", run);
                 Assert.Contains("Label \"Restart\"", run);
@@ -24,10 +24,45 @@ namespace Tests.Jobs
         {
             using (var game = new GameRun())
             {
-                // two of the automated quest's 6-second rounds pay the 10 gold the level costs
-                game.PlayInMain("click buttonOpen", "click Next", "click buttonAutoCash", "wait 13");
-                string run = game.Play("click buttonUp", "look");
+                // two of the automated quest's 6-second rounds pay the 10 gold the level costs; the button wakes then
+                string run = game.PlayInMain("click buttonOpen#1", "click Next", "click buttonAutoCash", "wait 13", "click buttonUp", "look");
                 Assert.Contains("textLevel \"Lv.2\"", run);
+            }
+        }
+
+        [Fact]
+        public void QuickLevelUpsShowX10AndMaxWhichLevelTheQuestUp()
+        {
+            using (var game = new GameRun())
+            {
+                game.PlayInMain("click buttonOpen#1");
+                MatchPlay.EditSave(game, "MoneyData", m => m["moneyList"][0]["money"] = "100000");   // a player who saved gold
+                // four level-ups within a second each show x10 and the largest affordable step (100 levels: 64.5K)
+                string run = game.Play("wait 10", "click buttonOk", "click buttonUp", "click buttonUp", "click buttonUp", "click buttonUp",
+                                       "click buttonUpX10", "look", "click buttonUpMax", "look");
+                string[] looks = run.Split("\n--\n");
+                Assert.Contains("textLevel \"Lv.15\"", looks[0]);
+                Assert.Contains("textUpMax \"x100\"", looks[0]);
+                Assert.Contains("textUpGoldMax \"64.5K\"", looks[0]);
+                Assert.Contains("textLevel \"Lv.115\"", looks[1]);
+                Assert.Matches("textGold \"34\\.\\dK\"", looks[1]);                            // 98.9K less 64.5K
+            }
+        }
+
+        [Fact]
+        public void AutomatingAQuestWithGoldPaysItsGoldAndMovesToTheNextQuest()
+        {
+            using (var game = new GameRun())
+            {
+                // the first quest automated with gems and levelled to 7 earns the second quest's 1.7K gold in 650 s
+                string run = game.PlayInMain("click buttonOpen#1", "click Next", "click buttonAutoCash", "wait 300",
+                                             "click buttonUp", "wait 2", "click buttonUp", "wait 2", "click buttonUp", "wait 2",
+                                             "click buttonUp", "wait 2", "click buttonUp", "wait 2", "click buttonUp", "wait 2",
+                                             "click buttonOpen#1", "wait 650", "look", "click buttonAutoGold", "look");
+                string[] looks = run.Split("\n--\n");
+                Assert.Contains("textAutoQuest \"Next auto quest / Bake Bread\"", looks[looks.Length - 2]);
+                Assert.DoesNotContain("Label \"Restart\"", looks[looks.Length - 2]);
+                Assert.InRange(Gold(looks[looks.Length - 3]) - Gold(looks[looks.Length - 2]), 1700, 1750);   // kills may pay a little
             }
         }
 
@@ -36,7 +71,7 @@ namespace Tests.Jobs
         {
             using (var game = new GameRun())
             {
-                string run = game.PlayInMain("click buttonOpen", "click Next", "click buttonAutoCash", "look");
+                string run = game.PlayInMain("click buttonOpen#1", "click Next", "click buttonAutoCash", "look");
                 Assert.Contains("Stage/Get_Stage_Quest_Auto_Info.aspx -> 0", run);
                 Assert.Contains("textAutoQuest \"Next auto quest / Catch Fish\"", run);
             }
@@ -47,7 +82,7 @@ namespace Tests.Jobs
         {
             using (var game = new GameRun())
             {
-                string run = game.PlayInMain("click buttonOpen", "click Next", "click buttonReTime", "look", "wait 7", "look");
+                string run = game.PlayInMain("click buttonOpen#1", "click Next", "click buttonReTime", "look", "wait 7", "look");
                 string[] looks = run.Split("\n--\n");                // the quest's 6 seconds pass between the two looks
                 Assert.True(Gold(looks[looks.Length - 2]) >= Gold(looks[looks.Length - 3]) + 5, run);
             }
@@ -55,8 +90,8 @@ namespace Tests.Jobs
 
         static int Gold(string run)
         {
-            MatchCollection m = Regex.Matches(run, "textGold \"(\\d+)\"");
-            return int.Parse(m[m.Count - 1].Groups[1].Value);
+            MatchCollection m = Regex.Matches(run, "textGold \"([\\d,]+)\"");
+            return int.Parse(m[m.Count - 1].Groups[1].Value.Replace(",", ""));
         }
     }
 

@@ -77,7 +77,7 @@ namespace Tests.Jobs
                 string key = Regex.Match(save, @"\[clipboard\] (\w+)").Groups[1].Value;
                 Assert.Contains("textSave \"" + key + "\"", Screens.Last(save));
 
-                string load = game.Play("wait 10", "click buttonOk", "click buttonOpen", "wait 2", "click Next", "look",
+                string load = game.Play("wait 10", "click buttonOk", "click buttonOpen#1", "wait 2", "click Next", "look",
                     "click buttonOption", "click Load", "type inputCode " + key.ToLowerInvariant(), "click buttonLoad", "wait 15", "look");
                 Assert.Contains("Community/Get_User_Data_Load_Info.aspx -> 0", load);
                 string[] looks = load.Split("\n--");
