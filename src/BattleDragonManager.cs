@@ -53,9 +53,9 @@ public class BattleDragonManager : MonoSingleton<BattleDragonManager>
                     CameraManager.i.SetTarget(userMachine.transform);
                 }
             }
-            ++deadAllyCount;
             if (machine.getBaseDataInfo.camp_type == CHARACTER_CAMP.Ally)
             {
+                ++deadAllyCount;
                 int ally_count = CharacterManager.i.loadAlly.spawn_count;
                 if (ally_count <= deadAllyCount)
                     OnLose();

@@ -148,6 +148,41 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void LosingTheAllyPortalStepsBackAStage()
+        {
+            using (var game = new GameRun())
+            {
+                game.PlayInMain();
+                EditSave(game, "UserData", u => u["stage"] = 29);   // too far for a level-1 hero: the monsters reach the portal
+                string run = game.Play("wait 40", "look");
+                Assert.DoesNotContain("[exception]", run);
+                Assert.True(int.Parse(Last(run, "textStage")) < 29, run);
+                EditSave(game, "UserData", u => Assert.True((int)u["stage"] < 29, run));   // saved
+            }
+        }
+
+        [Fact]
+        public void AStrongHeroWinsTheDragonAndItsResultPaysGold()
+        {
+            using (var game = new GameRun())
+            {
+                game.PlayInMain();
+                EditSave(game, "UserData", u => u["stage"] = 10);
+                // the dragon's heroes fight at level 1, so the server's enchant level makes them strong
+                string state = Path.Combine(game.DataPath, "server-state.json");
+                JObject server = JObject.Parse(File.ReadAllText(state));
+                foreach (JToken item in server.SelectTokens("ByUKey.*.Items[*]")) item["ENCHANT"] = 200;
+                File.WriteAllText(state, server.ToString());
+                string run = game.Play("wait 60", "look", "click POPUP_DRAGON_RESULT(Clone)/OK", "wait 10", "look");
+                string[] looks = run.Split("\n--\n");
+                Assert.Contains("Win \"Victory\"", looks[0]);
+                Assert.Contains("textGold \"+100\"", looks[0]);   // quest gold (at least 1) x the dragon's gold_max 100
+                Assert.DoesNotContain("Victory", looks[1]);
+                Assert.True(int.Parse(Last(looks[1], "textGold").Replace(",", "")) >= 100, run);
+            }
+        }
+
+        [Fact]
         public void GameSpeedRunsTheBattleFasterAndTheBoostToggleHoldsItsTimer()
         {
             using (var game = new GameRun())

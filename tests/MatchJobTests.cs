@@ -305,5 +305,23 @@ namespace Tests.Jobs
                 Assert.Contains("textTitle \"Floor 1\"", result);              // floor 1 is still the open one
             }
         }
+
+        [Fact]
+        public void WinningAFloorOpensTheNextAndMailsTheReward()
+        {
+            using (var game = new GameRun())
+            {
+                game.PlayInMain();
+                // a saved tower team; the tower reads its LEVEL as the hero's enchant (wing) level
+                MatchPlay.EditSave(game, "HeroData", h => h["towerList"] = new JArray(
+                    new JObject { ["ukey"] = h["heroList"][0]["ukey"], ["ID"] = 111, ["LEVEL"] = 150, ["WING"] = "0" }));
+                string run = game.Play(MatchPlay.Then(MatchPlay.OpenTower, "click Enter", "wait 30", "look", "click buttonMail", "wait 2", "look"));
+                Assert.Contains("Stage/Get_Stage_Tower_Entry_End_Info.aspx -> 0", run);
+                string result = run.Substring(run.IndexOf("Tower_Entry_End_Info"));
+                Assert.Contains("Win \"Victory\"", result);
+                Assert.Contains("textTitle \"Floor 2\"", result);
+                Assert.Contains("textTitle \"Tower\"", MatchPlay.LastLook(run));   // the reward waits in the mailbox
+            }
+        }
     }
 }
