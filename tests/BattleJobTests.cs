@@ -27,18 +27,6 @@ namespace Tests.Jobs
             return Regex.Matches(run, name + " \"([^\"]*)\"").Last().Groups[1].Value;
         }
 
-        // What a player's save holds after some time away or some progress: edits the account's part of SaveData.es3.
-        static void EditSave(GameRun game, string key, Action<JObject> edit)
-        {
-            string path = Path.Combine(game.DataPath, "SaveData.es3");
-            JObject save = JObject.Parse(File.ReadAllText(path));
-            JProperty part = save.Properties().First(p => p.Name.StartsWith(key + "_"));
-            JObject value = JObject.Parse((string)part.Value);
-            edit(value);
-            part.Value = value.ToString();
-            File.WriteAllText(path, save.ToString());
-        }
-
         [Fact]
         public void BeatingTheStagePortalMovesToTheNextStage()
         {
@@ -121,7 +109,7 @@ namespace Tests.Jobs
             using (var game = new GameRun())
             {
                 game.PlayInMain();
-                EditSave(game, "UserData", u => u["date"] = DateTime.ParseExact((string)u["date"], "yyyyMMddHHmmss", null).AddHours(-2).ToString("yyyyMMddHHmmss"));
+                game.EditSave("UserData", u => u["date"] = DateTime.ParseExact((string)u["date"], "yyyyMMddHHmmss", null).AddHours(-2).ToString("yyyyMMddHHmmss"));
                 string run = game.Play("wait 10", "look", "click POPUP_DAILY_ATTEND_REWARD(Clone)/buttonOk", "wait 1",
                     "click POPUP_OFFLINE(Clone)/Collect", "wait 1", "look");
                 string[] looks = run.Split("\n--\n");
@@ -137,8 +125,8 @@ namespace Tests.Jobs
             using (var game = new GameRun())
             {
                 game.PlayInMain();
-                EditSave(game, "UserData", u => u["stage"] = 10);
-                EditSave(game, "HeroData", h => { foreach (JObject hero in h["heroList"]) hero["LEVEL"] = 50; });
+                game.EditSave("UserData", u => u["stage"] = 10);
+                game.EditSave("HeroData", h => { foreach (JObject hero in h["heroList"]) hero["LEVEL"] = 50; });
                 string run = game.Play("wait 60", "look", "click POPUP_DRAGON_RESULT(Clone)/OK", "wait 1", "look");
                 string[] looks = run.Split("\n--\n");
                 Assert.Matches("(Defeat|Victory)", looks[0]);   // the dragon's result, shown back in Main
@@ -153,11 +141,11 @@ namespace Tests.Jobs
             using (var game = new GameRun())
             {
                 game.PlayInMain();
-                EditSave(game, "UserData", u => u["stage"] = 29);   // too far for a level-1 hero: the monsters reach the portal
+                game.EditSave("UserData", u => u["stage"] = 29);   // too far for a level-1 hero: the monsters reach the portal
                 string run = game.Play("wait 40", "look");
                 Assert.DoesNotContain("[exception]", run);
                 Assert.True(int.Parse(Last(run, "textStage")) < 29, run);
-                EditSave(game, "UserData", u => Assert.True((int)u["stage"] < 29, run));   // saved
+                game.EditSave("UserData", u => Assert.True((int)u["stage"] < 29, run));   // saved
             }
         }
 
@@ -167,12 +155,9 @@ namespace Tests.Jobs
             using (var game = new GameRun())
             {
                 game.PlayInMain();
-                EditSave(game, "UserData", u => u["stage"] = 10);
+                game.EditSave("UserData", u => u["stage"] = 10);
                 // the dragon's heroes fight at level 1, so the server's enchant level makes them strong
-                string state = Path.Combine(game.DataPath, "server-state.json");
-                JObject server = JObject.Parse(File.ReadAllText(state));
-                foreach (JToken item in server.SelectTokens("ByUKey.*.Items[*]")) item["ENCHANT"] = 200;
-                File.WriteAllText(state, server.ToString());
+                game.EditServer(server => { foreach (JToken item in server.SelectTokens("ByUKey.*.Items[*]")) item["ENCHANT"] = 200; });
                 string run = game.Play("wait 60", "look", "click POPUP_DRAGON_RESULT(Clone)/OK", "wait 10", "look");
                 string[] looks = run.Split("\n--\n");
                 Assert.Contains("Win \"Victory\"", looks[0]);
@@ -204,7 +189,7 @@ namespace Tests.Jobs
             using (var game = new GameRun())
             {
                 game.PlayInMain();
-                EditSave(game, "UserData", u => u["stage"] = 30);
+                game.EditSave("UserData", u => u["stage"] = 30);
                 string run = game.Play("wait 5", "click buttonRebirth", "wait 1", "click RebornGems", "wait 2", "click infoGet/OK", "wait 1", "look");
                 Assert.Contains("[server] Community/Get_Play_Revive_Info.aspx -> 0", run);
                 Assert.Equal("1", Last(run, "textStage"));

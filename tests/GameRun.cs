@@ -6,6 +6,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using Newtonsoft.Json.Linq;
 
 namespace Tests
 {
@@ -34,6 +35,30 @@ namespace Tests
             var all = new System.Collections.Generic.List<string>(FirstRun);
             all.AddRange(commands);
             return Play(all.ToArray());
+        }
+
+        /// <summary>Rewrites one of the game's own saved records (SaveData.es3: "KEY_ukey" holds a JSON text).</summary>
+        public void EditSave(string key, Action<JObject> edit)
+        {
+            string file = Path.Combine(DataPath, "SaveData.es3");
+            JObject save = JObject.Parse(File.ReadAllText(file));
+            foreach (JProperty p in save.Properties())
+                if (p.Name.StartsWith(key + "_"))
+                {
+                    JObject record = JObject.Parse((string)p.Value);
+                    edit(record);
+                    p.Value = record.ToString(Newtonsoft.Json.Formatting.None);
+                }
+            File.WriteAllText(file, save.ToString());
+        }
+
+        /// <summary>Rewrites what the stand-in server keeps between starts (server-state.json).</summary>
+        public void EditServer(Action<JObject> edit)
+        {
+            string file = Path.Combine(DataPath, "server-state.json");
+            JObject state = JObject.Parse(File.ReadAllText(file));
+            edit(state);
+            File.WriteAllText(file, state.ToString());
         }
 
         /// <summary>Runs one start of the game with these commands (quit is added); returns everything it printed.</summary>

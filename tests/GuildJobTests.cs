@@ -31,14 +31,6 @@ namespace Tests.Jobs
             return run.Substring(run.LastIndexOf("\n--", end - 1) + 1);
         }
 
-        static void EditState(GameRun game, System.Action<JObject> edit)
-        {
-            string file = Path.Combine(game.DataPath, "server-state.json");
-            JObject state = JObject.Parse(File.ReadAllText(file));
-            edit(state);
-            File.WriteAllText(file, state.ToString());
-        }
-
         static int Count(string text, string what)
         {
             return text.Split(what).Length - 1;
@@ -54,7 +46,7 @@ namespace Tests.Jobs
         {
             game.As("Tester");
             game.PlayInMain();
-            EditState(game, s => s["ByUKey"].First().First()["Money"]["GEM"] = 2000);
+            game.EditServer(s => s["ByUKey"].First().First()["Money"]["GEM"] = 2000);
             return game.Play(Then(OpenGuild, Then(new[] { "click Create", "type inputName Alpha", "type inputNotice Hello all", "click Demon",
                                                           approval ? "click Approval" : "click Auto", "click CreateGuild", "wait 2" }, commands)));
         }
@@ -65,7 +57,7 @@ namespace Tests.Jobs
             using (var game = new GameRun())
             {
                 game.PlayInMain();
-                EditState(game, s =>
+                game.EditServer(s =>
                 {
                     for (int i = 0; i < 12; i++)
                         ((JArray)s["Guilds"]).Add(new JObject { ["Id"] = 20000000 + i, ["Name"] = "Guild" + i.ToString("00"), ["Intro"] = "",
@@ -95,7 +87,7 @@ namespace Tests.Jobs
                 Assert.Contains("Message \"Not enough gems.\"", LastLook(poor));
                 Assert.DoesNotContain("Guild_Create", poor);
 
-                EditState(game, s => s["ByUKey"].First().First()["Money"]["GEM"] = 2000);
+                game.EditServer(s => s["ByUKey"].First().First()["Money"]["GEM"] = 2000);
                 string run = game.Play(Then(OpenGuild, "click Create", "type inputName A", "click CreateGuild", "look", "click OK",
                                             "type inputName Alpha", "type inputNotice Hello all", "click Demon", "click CreateGuild", "wait 2", "look"));
                 Assert.Contains("Message \"Enter at least two characters.\"", run);

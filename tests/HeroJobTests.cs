@@ -36,7 +36,7 @@ namespace Tests.Jobs
             using (var game = new GameRun())
             {
                 game.PlayInMain("click buttonOpen#1");
-                MatchPlay.EditSave(game, "MoneyData", m => m["moneyList"][0]["money"] = "100000");   // a player who saved gold
+                game.EditSave("MoneyData", m => m["moneyList"][0]["money"] = "100000");   // a player who saved gold
                 // four level-ups within a second each show x10 and the largest affordable step (100 levels: 64.5K)
                 string run = game.Play("wait 10", "click buttonOk", "click buttonUp", "click buttonUp", "click buttonUp", "click buttonUp",
                                        "click buttonUpX10", "look", "click buttonUpMax", "look");

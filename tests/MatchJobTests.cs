@@ -8,28 +8,13 @@ namespace Tests.Jobs
 {
     static class MatchPlay
     {
-        /// <summary>Rewrites one of the game's own saved records (SaveData.es3, "KEY_ukey" holds a JSON text).</summary>
-        public static void EditSave(GameRun game, string key, Action<JObject> edit)
-        {
-            string file = Path.Combine(game.DataPath, "SaveData.es3");
-            JObject save = JObject.Parse(File.ReadAllText(file));
-            foreach (JProperty p in save.Properties())
-                if (p.Name.StartsWith(key + "_"))
-                {
-                    JObject record = JObject.Parse((string)p.Value);
-                    edit(record);
-                    p.Value = record.ToString(Newtonsoft.Json.Formatting.None);
-                }
-            File.WriteAllText(file, save.ToString());
-        }
-
         /// <summary>A new player who reached stage 50 and is reborn (the ad rebirth); returns the first run's screen,
         /// where PVP and the daily challenge were tried before the rebirth.</summary>
         public static string Reborn(GameRun game)
         {
             string before = game.PlayInMain("click PVPTab", "click Next", "click buttonEnter#1", "look", "click OK",
                                             "click buttonEnter#3", "look", "click OK");
-            EditSave(game, "UserData", u => u["stage"] = 50);
+            game.EditSave("UserData", u => u["stage"] = 50);
             string reborn = game.Play("wait 3", "click buttonOk", "click Collect", "click buttonRebirth", "click RebornAd", "wait 1", "look");
             Assert.Contains("Community/Get_Play_Revive_Info.aspx -> 0", reborn);
             return before;
@@ -76,7 +61,7 @@ namespace Tests.Jobs
 
                 // no ticket left (the next one due in an hour): the ad lets the player in
                 long hour = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 3600000;
-                MatchPlay.EditSave(game, "DungeonData", d => { d["enterCount"] = 0; d["enterTime"] = hour; });
+                game.EditSave("DungeonData", d => { d["enterCount"] = 0; d["enterTime"] = hour; });
                 string ad = game.Play("wait 3", "click buttonOk", "click Collect", "click DungeonTab", "look", "click buttonEnter#1",
                                       "click buttonEnter#1", "look", "click OK", "wait 3", "look");
                 Assert.Contains("textCount \"0/5\"", ad);
@@ -313,7 +298,7 @@ namespace Tests.Jobs
             {
                 game.PlayInMain();
                 // a saved tower team; the tower reads its LEVEL as the hero's enchant (wing) level
-                MatchPlay.EditSave(game, "HeroData", h => h["towerList"] = new JArray(
+                game.EditSave("HeroData", h => h["towerList"] = new JArray(
                     new JObject { ["ukey"] = h["heroList"][0]["ukey"], ["ID"] = 111, ["LEVEL"] = 150, ["WING"] = "0" }));
                 string run = game.Play(MatchPlay.Then(MatchPlay.OpenTower, "click Enter", "wait 30", "look", "click buttonMail", "wait 2", "look"));
                 Assert.Contains("Stage/Get_Stage_Tower_Entry_End_Info.aspx -> 0", run);

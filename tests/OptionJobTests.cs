@@ -129,10 +129,7 @@ namespace Tests.Jobs
             using (var game = new GameRun())
             {
                 game.PlayInMain();
-                string state = Path.Combine(game.DataPath, "server-state.json");
-                JObject json = JObject.Parse(File.ReadAllText(state));
-                ((JObject)json["ByUKey"]).Properties().First().Value["Money"]["GEM"] = 5000;      // a guild costs 1000
-                File.WriteAllText(state, json.ToString());
+                game.EditServer(json => ((JObject)json["ByUKey"]).Properties().First().Value["Money"]["GEM"] = 5000);      // a guild costs 1000
 
                 string run = game.Play("wait 10", "click buttonOk", "click Guild", "click Create", "type inputName Knights",
                     "click CreateGuild", "back", "click Chat", "wait 2", "type Input for the guild", "click Send", "wait 1", "look",

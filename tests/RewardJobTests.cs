@@ -21,27 +21,6 @@ namespace Tests.Jobs
 
         static string Cash(string screen) { return Regex.Matches(screen, "textCash \"([^\"]*)\"").First().Groups[1].Value; }
 
-        // What the player's save holds: edits the account's part of SaveData.es3.
-        static void EditSave(GameRun game, string key, Action<JObject> edit)
-        {
-            string path = Path.Combine(game.DataPath, "SaveData.es3");
-            JObject save = JObject.Parse(File.ReadAllText(path));
-            JProperty part = save.Properties().First(p => p.Name.StartsWith(key + "_"));
-            JObject value = JObject.Parse((string)part.Value);
-            edit(value);
-            part.Value = value.ToString();
-            File.WriteAllText(path, save.ToString());
-        }
-
-        // What the server keeps: edits its state file (the accounts by their key).
-        static void EditServer(GameRun game, Action<JObject> edit)
-        {
-            string path = Path.Combine(game.DataPath, "server-state.json");
-            JObject state = JObject.Parse(File.ReadAllText(path));
-            edit((JObject)state["ByUKey"]);
-            File.WriteAllText(path, state.ToString());
-        }
-
         static JObject Player(JObject accounts) { return (JObject)accounts.Properties().First().Value; }
 
         [Fact]
@@ -51,13 +30,13 @@ namespace Tests.Jobs
             {
                 game.PlayInMain();
                 // Today's quests include "Advance" (reach stage 5), and the player stands at stage 4.
-                EditSave(game, "MissionDatae", m =>
+                game.EditSave("MissionDatae", m =>
                 {
                     var quests = ((JArray)m["questList"]).Where(q => (int)q["key"] != 2003).Take(4).ToList();
                     quests.Add(new JObject { ["key"] = 2003, ["index"] = 5, ["complete_value"] = 0, ["complete_max"] = 5, ["result_type"] = 0 });
                     m["questList"] = new JArray(quests);
                 });
-                EditSave(game, "UserData", u => u["stage"] = 4);
+                game.EditSave("UserData", u => u["stage"] = 4);
                 string run = game.Play("click buttonOk", "wait 90", "click DailyQuest", "wait 1", "look", "click buttonReward", "wait 1", "look");
                 Assert.Contains("buttonText \"Claim / 5/5\"", run);
                 Assert.Contains("[server] Community/Get_Daily_Quest_Reward_Info.aspx -> 0", run);
@@ -87,7 +66,7 @@ namespace Tests.Jobs
             using (var game = new GameRun())
             {
                 game.PlayInMain();
-                EditServer(game, a => Player(a)["Level"] = 5);     // a player of user level 5
+                game.EditServer(s => Player((JObject)s["ByUKey"])["Level"] = 5);     // a player of user level 5
                 string run = game.Play("click buttonOk", "click Achievements", "wait 1", "click buttonReward", "wait 1",
                     "click Levels", "click buttonReward", "wait 1", "look");
                 Assert.Equal(2, Regex.Matches(run, @"Community/Get_Achieve_Reward_Info\.aspx -> 0").Count);
@@ -118,9 +97,9 @@ namespace Tests.Jobs
             using (var game = new GameRun())
             {
                 game.PlayInMain();
-                EditServer(game, a =>
+                game.EditServer(s =>
                 {
-                    JArray mails = (JArray)Player(a)["Mails"];
+                    JArray mails = (JArray)Player((JObject)s["ByUKey"])["Mails"];
                     mails.Add(new JObject { ["Key"] = "901", ["Title"] = "Gift", ["Contents"] = "Some gems", ["Attach"] = "1,1,30", ["Created"] = DateTime.Now });
                     mails.Add(new JObject { ["Key"] = "902", ["Title"] = "Hero of your choice", ["Contents"] = "Pick one", ["Attach"] = "2,4,2", ["Created"] = DateTime.Now });
                 });
@@ -164,9 +143,10 @@ namespace Tests.Jobs
             using (var game = new GameRun())
             {
                 game.PlayInMain();
-                EditSave(game, "UserData", u => u["stage"] = 30);      // the ranking opens after the first rebirth
-                EditServer(game, a =>
+                game.EditSave("UserData", u => u["stage"] = 30);      // the ranking opens after the first rebirth
+                game.EditServer(s =>
                 {
+                    JObject a = (JObject)s["ByUKey"];
                     JObject rival = (JObject)Player(a).DeepClone();
                     rival["AccId"] = "rival";
                     rival["UKey"] = "19999999";

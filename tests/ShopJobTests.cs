@@ -52,10 +52,7 @@ namespace Tests.Jobs
                 Assert.Contains("TextName \"Crusader Ring\"", Last(run));          // a new offer in place of the first
                 Assert.DoesNotContain("TextName \"Traveler Helm\"", Last(run));
 
-                string state = Path.Combine(game.DataPath, "server-state.json");
-                JObject json = JObject.Parse(File.ReadAllText(state));
-                ((JObject)json["ByUKey"]).Properties().First().Value["RelicShopTime"] = DateTime.Now.AddMinutes(-1);
-                File.WriteAllText(state, json.ToString());
+                game.EditServer(json => ((JObject)json["ByUKey"]).Properties().First().Value["RelicShopTime"] = DateTime.Now.AddMinutes(-1));
                 string free = game.Play(With("click buttonChang", "look"));
                 Assert.Contains("Item/Get_Item_Shop_Relic_Refresh_Info.aspx -> 0", free);
                 Assert.DoesNotContain("Message \"Refresh the relic shop?\"", free);
@@ -184,14 +181,14 @@ namespace Tests.Jobs
                 Assert.DoesNotContain("Get_Item_Inapp_Verify_Info", run);
                 Assert.Contains("Message \"error code : -1\"", Last(run));
 
-                string state = Path.Combine(game.DataPath, "server-state.json");
-                JObject json = JObject.Parse(File.ReadAllText(state));
-                JToken account = ((JObject)json["ByUKey"]).Properties().First().Value;
-                account["Bought"] = new JObject { ["starter_pack"] = 1 };
-                account["MonthOrder"] = "monthly_gems";
-                account["MonthStart"] = DateTime.Now;
-                account["MonthEnd"] = DateTime.Now.AddDays(10);
-                File.WriteAllText(state, json.ToString());
+                game.EditServer(json =>
+                {
+                    JToken account = ((JObject)json["ByUKey"]).Properties().First().Value;
+                    account["Bought"] = new JObject { ["starter_pack"] = 1 };
+                    account["MonthOrder"] = "monthly_gems";
+                    account["MonthStart"] = DateTime.Now;
+                    account["MonthEnd"] = DateTime.Now.AddDays(10);
+                });
                 string again = game.Play("click ShopTab", "click ItemTab", "click CashTab", "click buttonBuy#4", "look", "click OK",
                     "click buttonBuy#5", "look");
                 Assert.Contains("Message \"This item is sold out.\"", again);
@@ -210,10 +207,7 @@ namespace Tests.Jobs
                 Assert.Contains("Item/Get_Item_Inapp_Init_Info.aspx -> 0", run);
                 Assert.Contains("Message \"error code : -1\"", Last(run));
 
-                string state = Path.Combine(game.DataPath, "server-state.json");
-                JObject json = JObject.Parse(File.ReadAllText(state));
-                ((JObject)json["ByUKey"]).Properties().First().Value["Bought"] = new JObject { ["gem_pouch"] = 1 };
-                File.WriteAllText(state, json.ToString());
+                game.EditServer(json => ((JObject)json["ByUKey"]).Properties().First().Value["Bought"] = new JObject { ["gem_pouch"] = 1 });
                 string again = game.Play("click ShopTab", "click buttonBuy2", "look");
                 Assert.Contains("textCash2 \"Sold out\"", again);
                 Assert.DoesNotContain("Get_Item_Inapp_Init_Info", again);

@@ -108,12 +108,12 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
         internal static readonly List<Touch> touches = new List<Touch>();
-        internal static bool mouseDown;
         public static Vector3 mousePosition { get; set; }
         public static int touchCount { get { return touches.Count; } }
         public static Touch GetTouch(int index) { return touches[index]; }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
+        // The host presses no point of the screen (it touches objects with tap), so no button goes down.
+        public static bool GetMouseButtonDown(int button) { return false; }
 
         /// <summary>Host: the key is released in the next frame only.</summary>
         public static void PressKeyForOneFrame(KeyCode key) { keysUp.Add(key); EngineLoop.AfterFrame(() => keysUp.Remove(key)); }
