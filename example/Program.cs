@@ -26,8 +26,20 @@ public static class Program
         int i = Array.IndexOf(args, "--port");
         if (i >= 0 && i + 1 < args.Length) port = int.Parse(args[i + 1]);
 
+        server::GameServer.Server server = null;
         if (!args.Contains("--no-server"))
-            new server::GameServer.Server { StateFile = Path.Combine(Application.persistentDataPath, "server-state.json") }.Start(port, FindUp("AssetData"));
+        {
+            server = new server::GameServer.Server
+            {
+                StateFile = Path.Combine(Application.persistentDataPath, "server-state.json"),
+                EventsFile = Path.Combine(Application.persistentDataPath, "open-events.json"),
+            };
+            server.Start(port, FindUp("AssetData"));
+            // One clock for the game and its server: the engine's time since the start (the game's own clock counts
+            // from the login with it), from where the last start on this data folder left it.
+            DateTime begin = DateTime.Now.AddSeconds(server.Store.Ahead);
+            server::GameServer.Store.Clock = () => begin.AddSeconds(Time.realtimeSinceStartup);
+        }
 
         SceneManager.buildScenes = Enum.GetNames(typeof(GSceneManager.SCENE_TYPE));
         SceneManager.sceneBuilder = BuildScene;
@@ -62,6 +74,11 @@ public static class Program
             Settle();
         }
         EngineLoop.SendApplicationMessage("OnApplicationQuit");
+        if (server != null)
+        {
+            server.Store.Ahead = (server::GameServer.Store.Now - DateTime.Now).TotalSeconds;
+            server.Save();
+        }
         return 0;
     }
 
@@ -112,6 +129,7 @@ public static class Program
             case "tap":
                 GameObject tapped = Find(target);
                 if (tapped == null) { Console.WriteLine("nothing to tap named " + target); break; }
+                Press(tapped);
                 // The touch lands on the colliders of the object and of its children, as a ray would.
                 foreach (Collider2D hit in tapped.GetComponentsInChildren<Collider2D>())
                 {
@@ -131,6 +149,9 @@ public static class Program
 
     // NAME is an object's name or its path from a root ("Canvas/Popup/OK"); the last active match wins (the top popup).
     // NAME#N picks the N-th match in screen order instead (rows copied from one template share a name).
+    // While a popup is open a touch reaches only the top one (the last in screen order), as it covers the screen
+    // behind it, unless its prefab lets touches through (a CanvasGroup that does not block raycasts); the device
+    // keyboard lies above the game.
     static GameObject Find(string name)
     {
         int n = 0, hash = name.LastIndexOf('#');
@@ -138,8 +159,24 @@ public static class Program
         var all = new System.Collections.Generic.List<GameObject>();
         foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
             all.AddRange(root.GetComponentsInChildren<Transform>().Select(t => t.gameObject));
+        GameObject top = all.LastOrDefault(g => g.name.StartsWith("POPUP_") && g.transform.parent?.GetComponent<PopupManager>() != null
+                                                && (g.GetComponent<CanvasGroup>() == null || g.GetComponent<CanvasGroup>().blocksRaycasts));
+        if (top != null) all = all.Where(g => g.transform.root.name == "keyboard" || Under(g.transform, top.transform)).ToList();
         GameObject[] found = all.Where(g => g.name == name || PathOf(g) == name || PathOf(g).EndsWith("/" + name)).ToArray();
         return n > 0 ? found.ElementAtOrDefault(n - 1) : found.LastOrDefault();
+    }
+
+    static bool Under(Transform t, Transform top)
+    {
+        for (; t != null; t = t.parent) if (t == top) return true;
+        return false;
+    }
+
+    // A touch goes down at the object's screen point: mouse button 0 for one frame, as a finger's press.
+    static void Press(GameObject go)
+    {
+        Camera camera = go.transform is RectTransform ? null : Camera.current;
+        Input.PressMouseForOneFrame(RectTransformUtility.WorldToScreenPoint(camera, go.transform.position));
     }
 
     static string PathOf(GameObject g)
@@ -154,13 +191,15 @@ public static class Program
         GameObject go = Find(name);
         Button button = go?.GetComponent<Button>();
         Toggle toggle = go?.GetComponent<Toggle>();
+        if (go != null) Press(go);
         if (button != null) { if (!button.Press()) Console.WriteLine(name + " does not respond"); }
         else if (toggle != null) { if (!toggle.Press()) Console.WriteLine(name + " does not respond"); }
         else Console.WriteLine("no button or toggle " + name);
     }
 
     // Prints every active object that shows something: texts, buttons, toggles, inputs and sliders, indented by depth;
-    // then the world's animated units with the clip each plays, and the world objects a touch can reach (tap).
+    // then the world's animated units with the clip each plays, the world objects a touch can reach (tap) and the
+    // effects playing on the screen (a touch's, say).
     static void Look()
     {
         var sb = new StringBuilder();
@@ -172,6 +211,8 @@ public static class Program
         foreach (MonoBehaviour b in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
             if (b.GetComponent<Collider2D>() != null && b.GetType().GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)
                 sb.Append(PathOf(b.transform.parent != null ? b.transform.parent.gameObject : b.gameObject)).Append(" [tap]\n");
+        foreach (ObjectPlayEnable e in UnityEngine.Object.FindObjectsOfType<ObjectPlayEnable>())
+            if (e.transform is RectTransform) sb.Append(PathOf(e.gameObject)).Append(" [effect]\n");
         Console.Write(sb.ToString());
         Console.WriteLine("--");
     }

@@ -57,8 +57,10 @@ public class UIPopup_Reborn : MonoBehaviour
         // Wings: a tenth of the stage reached, raised by the rebirth wing buff (percent).
         MonoSingleton<SystemManager>.i.CheckHeroLevel();
         total_wing = System.Math.Floor(stage * 0.1 * (100 + MonoSingleton<SystemManager>.i.rebornLevelStat.wing_buff) / 100);
-        event_wing = MonoSingleton<OpenEventManager>.i.IsOpenEvent(OpenEventManager.OPEN_EVENT_TYPE.REBORN_ADD_WING)
-            ? MonoSingleton<OpenEventManager>.i.GetOpentEventValue(OpenEventManager.OPEN_EVENT_TYPE.REBORN_ADD_WING) : 0;
+        // A running REBORN_ADD_WING event adds its wings while the player has uses of it left.
+        OpenEventManager events = MonoSingleton<OpenEventManager>.i;
+        event_wing = events.IsOpenEvent(OpenEventManager.OPEN_EVENT_TYPE.REBORN_ADD_WING) && events.GetOpentEventCount(OpenEventManager.OPEN_EVENT_TYPE.REBORN_ADD_WING) > 0
+            ? events.GetOpentEventValue(OpenEventManager.OPEN_EVENT_TYPE.REBORN_ADD_WING) : 0;
 
         double wing = total_wing + event_wing;
         if (textWing != null) textWing.text = wing.ToString();

@@ -190,7 +190,7 @@ namespace Tests.Jobs
             {
                 game.PlayInMain();
                 game.EditSave("UserData", u => u["stage"] = 30);
-                string run = game.Play("wait 5", "click buttonRebirth", "wait 1", "click RebornGems", "wait 2", "click infoGet/OK", "wait 1", "look");
+                string run = game.Play("wait 5", "click buttonOk", "click buttonRebirth", "wait 1", "click RebornGems", "wait 2", "click infoGet/OK", "wait 1", "look");
                 Assert.Contains("[server] Community/Get_Play_Revive_Info.aspx -> 0", run);
                 Assert.Equal("1", Last(run, "textStage"));
                 Assert.Equal("650", Last(run, "textCash"));   // REVIVE_ADD_MEDAL_GEM

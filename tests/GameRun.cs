@@ -22,17 +22,18 @@ namespace Tests
         /// <summary>Plays the next starts as another player (a save folder of its own); the server's state goes along.</summary>
         public void As(string player) { account = player; }
 
-        /// <summary>A new player's first start up to the Main scene: nickname, tutorial talks, tutorial reward.</summary>
+        /// <summary>A new player's first start up to the Main scene: nickname, tutorial talks, tutorial reward; the day's
+        /// attendance popup then shows over Main (at every start until it is claimed).</summary>
         public static readonly string[] FirstRun =
         {
             "wait 20", "type Nickname Tester", "click OK", "wait 3", "click Next", "wait 3", "click Next", "wait 3",
             "click Next", "wait 3", "click OK", "wait 5",
         };
 
-        /// <summary>Plays the first run to Main, then these commands.</summary>
+        /// <summary>Plays the first run to Main, closes the attendance popup, then these commands.</summary>
         public string PlayInMain(params string[] commands)
         {
-            var all = new System.Collections.Generic.List<string>(FirstRun);
+            var all = new System.Collections.Generic.List<string>(FirstRun) { "click buttonOk", "wait 1" };
             all.AddRange(commands);
             return Play(all.ToArray());
         }

@@ -9,7 +9,8 @@ namespace Tests.Jobs
 {
     public class GuildJobTests
     {
-        static readonly string[] OpenGuild = { "wait 5", "click Guild", "wait 2" };
+        // The attendance and offline popups show over Main at a start (until attendance is claimed; after a minute away).
+        static readonly string[] OpenGuild = { "wait 5", "click buttonOk", "click Collect", "click Guild", "wait 2" };
         const string JoinRow = "click UIGuild_list_item(Clone)/Join";
 
         static string[] Then(string[] first, params string[] more)

@@ -1,5 +1,6 @@
 // Gold quests (jobs 12-16), heroes (17-26), block skills (27-28) and the read-only hero info and books, played through
 // the host as a user does.
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -114,6 +115,20 @@ namespace Tests.Jobs
             {
                 string run = game.PlayInMain(With(Heroes, "click buttonUp", "look"));
                 Assert.Contains("textLevel \"Lv.2\"", run);
+            }
+        }
+
+        [Fact]
+        public void ALevelUpToAnOpenEventsLevelMailsItsReward()
+        {
+            using (var game = new GameRun())
+            {
+                Directory.CreateDirectory(game.DataPath);
+                File.WriteAllText(Path.Combine(game.DataPath, "open-events.json"), "[{\"EVENT_UKEY\": \"L2\", \"TYPE_OPEN\": 12, " +
+                    "\"START_TIME\": \"20000101000000\", \"END_TIME\": \"20991231235959\", \"CONDITION_NUM\": 1, \"CONDITION_VALUE\": 2, \"REWARD\": \"1,1,100\"}]");
+                string run = game.PlayInMain(With(Heroes, "click buttonUp", "wait 1", "click buttonMail", "wait 1", "look"));
+                Assert.Contains("Community/Get_Play_Open_Event_Reward_Info.aspx -> 0", run);
+                Assert.Contains("textTitle \"Open event\"", run);
             }
         }
 

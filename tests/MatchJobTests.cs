@@ -300,7 +300,7 @@ namespace Tests.Jobs
                 // a saved tower team; the tower reads its LEVEL as the hero's enchant (wing) level
                 game.EditSave("HeroData", h => h["towerList"] = new JArray(
                     new JObject { ["ukey"] = h["heroList"][0]["ukey"], ["ID"] = 111, ["LEVEL"] = 150, ["WING"] = "0" }));
-                string run = game.Play(MatchPlay.Then(MatchPlay.OpenTower, "click Enter", "wait 30", "look", "click buttonMail", "wait 2", "look"));
+                string run = game.Play(MatchPlay.Then(MatchPlay.OpenTower, "click Enter", "wait 30", "look", "click OK", "wait 2", "click buttonMail", "wait 2", "look"));
                 Assert.Contains("Stage/Get_Stage_Tower_Entry_End_Info.aspx -> 0", run);
                 string result = run.Substring(run.IndexOf("Tower_Entry_End_Info"));
                 Assert.Contains("Win \"Victory\"", result);

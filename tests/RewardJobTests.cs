@@ -82,8 +82,8 @@ namespace Tests.Jobs
         {
             using (var game = new GameRun())
             {
-                string run = game.PlayInMain("look", "click Day1/buttonGet", "wait 1", "click buttonOk", "click buttonOption",
-                    "click buttonReward", "wait 1", "look");
+                string run = game.Play(GameRun.FirstRun.Concat(new[] { "look", "click Day1/buttonGet", "wait 1", "click buttonOk", "click buttonOption",
+                    "click buttonReward", "wait 1", "look" }).ToArray());
                 Assert.Contains("objGlove \"Today\"", run);
                 Assert.Contains("[server] Community/Get_Daily_Attend_Reward_Info.aspx -> 0", run);
                 Assert.Contains("OpeningText \"Daily attendance\"", Last(run));

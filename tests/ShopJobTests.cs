@@ -53,7 +53,7 @@ namespace Tests.Jobs
                 Assert.DoesNotContain("TextName \"Traveler Helm\"", Last(run));
 
                 game.EditServer(json => ((JObject)json["ByUKey"]).Properties().First().Value["RelicShopTime"] = DateTime.Now.AddMinutes(-1));
-                string free = game.Play(With("click buttonChang", "look"));
+                string free = game.Play(new[] { "click buttonOk" }.Concat(With("click buttonChang", "look")).ToArray());
                 Assert.Contains("Item/Get_Item_Shop_Relic_Refresh_Info.aspx -> 0", free);
                 Assert.DoesNotContain("Message \"Refresh the relic shop?\"", free);
             }
@@ -89,7 +89,7 @@ namespace Tests.Jobs
             using (var game = new GameRun())
             {
                 string run = game.PlayInMain(With("click buttonBuy", "click Buy", "click buttonBack", "click buttonUp", "click buttonRelic",
-                    "click Sell", "look", "click Sell#2", "look"));
+                    "click Sell", "look", "click Sell", "look"));
                 Assert.Contains("Label \"Gem fee (enchanted relic):\"", run);
                 Assert.Contains("Item/Get_Item_Equip_Sell_Info.aspx -> 0", run);
                 Assert.Contains("textState \"Relics 0/10\"", Last(run));
@@ -189,7 +189,7 @@ namespace Tests.Jobs
                     account["MonthStart"] = DateTime.Now;
                     account["MonthEnd"] = DateTime.Now.AddDays(10);
                 });
-                string again = game.Play("click ShopTab", "click ItemTab", "click CashTab", "click buttonBuy#4", "look", "click OK",
+                string again = game.Play("click buttonOk", "click ShopTab", "click ItemTab", "click CashTab", "click buttonBuy#4", "look", "click OK",
                     "click buttonBuy#5", "look");
                 Assert.Contains("Message \"This item is sold out.\"", again);
                 Assert.Contains("Message \"Your monthly pass runs until 9 day.\"", Last(again));
@@ -208,7 +208,7 @@ namespace Tests.Jobs
                 Assert.Contains("Message \"error code : -1\"", Last(run));
 
                 game.EditServer(json => ((JObject)json["ByUKey"]).Properties().First().Value["Bought"] = new JObject { ["gem_pouch"] = 1 });
-                string again = game.Play("click ShopTab", "click buttonBuy2", "look");
+                string again = game.Play("click buttonOk", "click ShopTab", "click buttonBuy2", "look");
                 Assert.Contains("textCash2 \"Sold out\"", again);
                 Assert.DoesNotContain("Get_Item_Inapp_Init_Info", again);
             }

@@ -112,8 +112,11 @@ namespace UnityEngine
         public static int touchCount { get { return touches.Count; } }
         public static Touch GetTouch(int index) { return touches[index]; }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
-        // The host presses no point of the screen (it touches objects with tap), so no button goes down.
-        public static bool GetMouseButtonDown(int button) { return false; }
+        static bool pressed;
+        public static bool GetMouseButtonDown(int button) { return button == 0 && pressed; }
+
+        /// <summary>Host: a touch at that screen point; mouse button 0 is down in the next frame only.</summary>
+        public static void PressMouseForOneFrame(Vector3 at) { mousePosition = at; pressed = true; EngineLoop.AfterFrame(() => pressed = false); }
 
         /// <summary>Host: the key is released in the next frame only.</summary>
         public static void PressKeyForOneFrame(KeyCode key) { keysUp.Add(key); EngineLoop.AfterFrame(() => keysUp.Remove(key)); }

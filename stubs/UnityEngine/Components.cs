@@ -57,6 +57,9 @@ namespace UnityEngine
 
     public class Canvas : Behaviour { }
 
+    // Read by the host: a popup with a CanvasGroup that does not block raycasts lets touches through to what lies behind.
+    public class CanvasGroup : Behaviour { public bool blocksRaycasts = true; }
+
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }

@@ -26,6 +26,20 @@ namespace GameServer
 
     public class HeroOffer { public int Type, Count, Max, Result, ID, Cash, Ads; }
 
+    // An open event as GAME_PLAY_OPEN_EVENT_INFO carries it to the client (TYPE_OPEN an OpenEventManager.OPEN_EVENT_TYPE,
+    // times "yyyyMMddHHmmss", CONDITION_NUM the uses an account has, CONDITION_VALUE its price, minutes, wings, percent
+    // or hero level), and REWARD, what a HERO_LEVEL_UP_REWARD use mails ("type,id,count|...").
+    public class OpenEvent
+    {
+        public string EVENT_UKEY, START_TIME, END_TIME, REWARD;
+        public int TYPE_OPEN, CONDITION_NUM, CONDITION_VALUE;
+
+        public bool Running
+        {
+            get { string now = Store.Stamp(Store.Now); return string.CompareOrdinal(START_TIME, now) <= 0 && string.CompareOrdinal(now, END_TIME) < 0; }
+        }
+    }
+
     public class PvpLeague
     {
         public int Point = 1000, Win, Lose, WinTotal, PlayTotal;
@@ -74,6 +88,7 @@ namespace GameServer
         public HashSet<string> Trades = new HashSet<string>();
         public Dictionary<string, int> Bought = new Dictionary<string, int>();     // in-app order id -> purchases
         public string MonthOrder = "";                                              // the monthly product and its days
+        public Dictionary<string, int> EventUses = new Dictionary<string, int>();   // open event key -> uses so far
         public DateTime MonthStart, MonthEnd;
 
         public string M(string k) { BigInteger v; return (Money.TryGetValue(k, out v) ? v : BigInteger.Zero).ToString(); }
@@ -138,6 +153,7 @@ namespace GameServer
 
         [JsonIgnore] public Tables T;
         [JsonIgnore] public List<string> CouponCodes;
+        [JsonIgnore] public List<OpenEvent> Events = new List<OpenEvent>();
         public Dictionary<string, Account> ByUKey = new Dictionary<string, Account>();
         public List<Guild> Guilds = new List<Guild>();
         public Dictionary<string, string> Saves = new Dictionary<string, string>();
@@ -147,7 +163,11 @@ namespace GameServer
         public Store(Tables t, List<string> coupons) { T = t; CouponCodes = coupons; }
 
         public string NextKey() { return (++next).ToString(); }
-        public static DateTime Now { get { return DateTime.Now; } }
+        // The server's clock: the machine's, or the one the host sets, the game's own (a --fast run moves it ahead of the
+        // machine's); Ahead keeps how far ahead it was when the last start ended, so the next start goes on from there.
+        public static Func<DateTime> Clock = () => DateTime.Now;
+        public double Ahead;
+        public static DateTime Now { get { return Clock(); } }
         public static string Stamp(DateTime t) { return t.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture); }
         public static string Today { get { return Now.ToString("yyyyMMdd", CultureInfo.InvariantCulture); } }
         public static DateTime WeekStart { get { return Now.Date.AddDays(-(((int)Now.DayOfWeek + 6) % 7)); } }   // Monday
@@ -155,6 +175,28 @@ namespace GameServer
         public string RandomText(int n, string chars)
         {
             return new string(Enumerable.Range(0, n).Select(_ => chars[rnd.Next(chars.Length)]).ToArray());
+        }
+
+        // The open event of that type while it runs (the first of that type, as the client looks it up), else null.
+        public OpenEvent Event(int type)
+        {
+            OpenEvent e = Events.Find(x => x.TYPE_OPEN == type);
+            return e != null && e.Running ? e : null;
+        }
+
+        // Counts one of the account's uses of a running event; false when it has none left.
+        public bool UseEvent(Account a, OpenEvent e)
+        {
+            int used = a.EventUses.GetValueOrDefault(e.EVENT_UKEY);
+            if (!e.Running || used >= e.CONDITION_NUM) return false;
+            a.EventUses[e.EVENT_UKEY] = used + 1;
+            return true;
+        }
+
+        // USER_PLAY_OPEN_EVENT_INFO: the uses the account has made of each event.
+        public static object EventUses(Account a)
+        {
+            return a.EventUses.Select(u => new { EVENT_UKEY = u.Key, CONDITION_NUM = u.Value }).ToArray();
         }
 
         public Account Find(Func<Account, bool> f) { return ByUKey.Values.FirstOrDefault(f); }
@@ -233,11 +275,13 @@ namespace GameServer
             a.RelicShopTime = Now.AddMinutes(Game["HERO_REFRESH_RECRUIT"]);
         }
 
-        // Recruit tickets come back one per HERO_REFRESH_RECRUIT minutes up to HERO_REFRESH_RECRUIT_MAX.
+        // Recruit tickets come back one per HERO_REFRESH_RECRUIT minutes up to HERO_REFRESH_RECRUIT_MAX, each the
+        // HERO_SHOP_CHANG_TIME event's minutes earlier while it runs.
         public void Recharge(Account a)
         {
             int max = Game["HERO_REFRESH_RECRUIT_MAX"];
-            while (Now >= a.TicketTime)
+            OpenEvent early = Event(3);
+            while (Now >= a.TicketTime.AddMinutes(early == null ? 0 : -early.CONDITION_VALUE))
             {
                 if (a.Get("RECRUIT_TICKET") < max) a.Add("RECRUIT_TICKET", 1);
                 a.TicketTime = a.Get("RECRUIT_TICKET") < max ? a.TicketTime.AddMinutes(Game["HERO_REFRESH_RECRUIT"]) : Now.AddMinutes(Game["HERO_REFRESH_RECRUIT"]);

@@ -27,7 +27,7 @@ namespace GameServer
             { "Community/Get_Accrue_Rank_User_Info.aspx", RankUser },
             { "Community/Get_User_Data_Save_Info.aspx", SaveData },
             { "Community/Get_User_Data_Load_Info.aspx", LoadData },
-            { "Community/Get_Play_Open_Event_Reward_Info.aspx", r => Fail(DATA_ERROR) },   // no open events are running
+            { "Community/Get_Play_Open_Event_Reward_Info.aspx", OpenEventReward },
         };
 
         // The first nickname is free, later changes cost NICK_CREATE_GEM; a name another account holds gets 1001.
@@ -111,8 +111,8 @@ namespace GameServer
         }
 
         // Rebirth at STAGE (at least REVIVE_ABLE_NUM): the wings (MEDAL) are added, ADD_MEDAL 1 pays REVIVE_ADD_MEDAL_GEM
-        // for the doubled amount; the knight level is one more than the rebirths, the rebirth tribe that of the
-        // highest-star hero in a slot.
+        // for the doubled amount, a running REBORN_ADD_WING event counts one of its uses; the knight level is one more than
+        // the rebirths, the rebirth tribe that of the highest-star hero in a slot.
         static object Revive(Req r)
         {
             Account a = r.A;
@@ -128,6 +128,7 @@ namespace GameServer
             a.StageTotal += stage;
             a.ReviveNum++;
             a.Level = a.ReviveNum + 1;
+            if (r.S.Event(1) != null) r.S.UseEvent(a, r.S.Event(1));
             Tables.Hero best = a.Heroes(1).Select(i => r.T.GetHero(i.ID)).Where(h => h != null).OrderByDescending(h => h.Star).FirstOrDefault();
             if (best != null) a.ReviveHero = best.Tribe;
             string ranks = Join("|", r.T.Leagues.Select(l => l + "," + PvpRank(r.S, a, l)));
@@ -138,8 +139,17 @@ namespace GameServer
                     ACCURE_STAGE_MAX = a.StageMax.ToString(), ACCURE_STAGE_TOTAL = a.StageTotal.ToString(), GEM = a.M("GEM"), MEDAL = a.M("MEDAL"),
                     NEW_POST_NUM = a.Unread, STAGE_PVP_RANK_INFO = ranks } },
                 USER_STAGE_HERO_DECK_INFO = Decks(a),
-                USER_PLAY_OPEN_EVENT_INFO = new object[0],
+                USER_PLAY_OPEN_EVENT_INFO = Store.EventUses(a),
             };
+        }
+
+        // A HERO_LEVEL_UP_REWARD event's reward: one of the account's uses of the running event, its REWARD by mail.
+        static object OpenEventReward(Req r)
+        {
+            OpenEvent e = r.S.Events.Find(x => x.EVENT_UKEY == r.Str("EVENT_UKEY"));
+            if (e == null || e.TYPE_OPEN != 12 || !r.S.UseEvent(r.A, e)) return Fail(DATA_ERROR);
+            r.S.SendMail(r.A, "Open event", "Hero level " + e.CONDITION_VALUE + " reached", e.REWARD);
+            return new { RETURN_V = 0, PLAY_OPEN_EVENT_REWARD_INFO = new[] { new { e.EVENT_UKEY, CONDITION_NUM = r.A.EventUses[e.EVENT_UKEY], NEW_POST_NUM = r.A.Unread } } };
         }
 
         // A reward as a mail attachment: the streak's REWARD_TYPE 1 gem, 2 ruby, 3 hero, 4 relic, 6 recruit ticket.

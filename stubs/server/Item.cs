@@ -96,7 +96,8 @@ namespace GameServer
             };
         }
 
-        // New offers for a recruit ticket, or HERO_REFRESH_GEM gems when the account has none.
+        // New offers for a recruit ticket, or HERO_REFRESH_GEM gems (the HERO_SHOP_CHANG_CASH event's price while it runs)
+        // when the account has none.
         static object HeroShopRefresh(Req r)
         {
             Account a = r.A;
@@ -106,7 +107,7 @@ namespace GameServer
                 if (a.Get("RECRUIT_TICKET") >= Store.Game["HERO_REFRESH_RECRUIT_MAX"]) a.TicketTime = Store.Now.AddMinutes(Store.Game["HERO_REFRESH_RECRUIT"]);
                 a.Pay("RECRUIT_TICKET", 1);
             }
-            else if (!a.Pay("GEM", Store.Game["HERO_REFRESH_GEM"])) return Fail(GEM_LOW);
+            else if (!a.Pay("GEM", r.S.Event(2) != null ? r.S.Event(2).CONDITION_VALUE : Store.Game["HERO_REFRESH_GEM"])) return Fail(GEM_LOW);
             r.S.NewHeroShop(a);
             return new { RETURN_V = 0, ITEM_SHOP_HERO_REFRESH_INFO = new[] { new { GEM = a.M("GEM"), RECRUIT_TICKET = a.M("RECRUIT_TICKET"),
                 SHOP_BUY_EQUIP_INFO = Join("|", a.HeroShop.Select(Store.OfferText)), SHOP_BUY_REFRESH_TIME = Store.Stamp(a.TicketTime) } } };
@@ -376,12 +377,15 @@ namespace GameServer
             return new { RETURN_V = 0, ITEM_SHOP_RELIC_BUY_INFO = new[] { Row(a, new { ITEM_ID = id }, RelicMoney) }, ITEM_ADD_INFO = new[] { AddInfo(added) } };
         }
 
-        // New relic offers, free once the refresh time has come and for RELIC_REFRESH_GEM gems before, leaving out the
-        // relics the client says it has (EXIST_ITEM_INFO).
+        // New relic offers, free once the refresh time has come (the RELICS_SHOP_CHANG_TIME event's minutes earlier while
+        // it runs) and for RELIC_REFRESH_GEM gems before (the RELICS_SHOP_CHANG_CASH event's price while it runs), leaving
+        // out the relics the client says it has (EXIST_ITEM_INFO).
         static object RelicShopRefresh(Req r)
         {
             Account a = r.A;
-            if (Store.Now < a.RelicShopTime && !a.Pay("GEM", Store.Game["RELIC_REFRESH_GEM"])) return Fail(GEM_LOW);
+            OpenEvent early = r.S.Event(5), price = r.S.Event(4);
+            if (Store.Now < a.RelicShopTime.AddMinutes(early == null ? 0 : -early.CONDITION_VALUE)
+                && !a.Pay("GEM", price != null ? price.CONDITION_VALUE : Store.Game["RELIC_REFRESH_GEM"])) return Fail(GEM_LOW);
             a.ShopRound++;
             r.S.NewRelicShop(a, r.Str("EXIST_ITEM_INFO").Split(',').Where(x => x.Length > 0).Select(x => int.TryParse(x, out int v) ? v : 0).ToList());
             return new { RETURN_V = 0, ITEM_SHOP_RELIC_REFRESH_INFO = new[] { new { GEM = a.M("GEM"), SHOP_BUY_EQUIP_INFO = Join(",", a.RelicShop), SHOP_BUY_REFRESH_TIME = Store.Stamp(a.RelicShopTime) } } };

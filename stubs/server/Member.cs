@@ -127,10 +127,10 @@ namespace GameServer
                                                              WIN_TOTAL = p.Value.WinTotal, PLAY_TOTAL = p.Value.PlayTotal }),
                 USER_STAGE_TOWER_INFO = a.Tower.Select(p => new { ID = p.Key, RESULT = p.Value[0], IS_REWARD = p.Value[1] }),
                 USER_STAGE_HERO_DECK_INFO = Decks(a),
-                USER_PLAY_OPEN_EVENT_INFO = new object[0],
+                USER_PLAY_OPEN_EVENT_INFO = Store.EventUses(a),
                 USER_STAGE_OPEN_EVENT_INFO = new[] { MatchInfo(r) },
                 SERVICE_URL_INFO = new object[0],
-                GAME_PLAY_OPEN_EVENT_INFO = new object[0],
+                GAME_PLAY_OPEN_EVENT_INFO = r.S.Events,
             };
         }
 

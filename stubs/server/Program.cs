@@ -49,6 +49,7 @@ namespace GameServer
         public List<string> Coupons = new List<string> { "WELCOME" };
         public bool Plain;              // Config.txt says ENCRYPT false; replies follow the form of each request anyway
         public string StateFile;        // where the accounts, guilds and saves are kept between starts (none: memory only)
+        public string EventsFile;       // the running open events, a JSON list of OpenEvent (none: no events)
         public string DataDir { get; private set; }
         public int Port { get; private set; }
         public Store Store { get; private set; }
@@ -68,6 +69,7 @@ namespace GameServer
             if (DataDir != null) DataDir = Path.GetFullPath(DataDir);
             Store = new Store(new Tables(DataDir), Coupons);
             if (StateFile != null && File.Exists(StateFile)) JsonConvert.PopulateObject(File.ReadAllText(StateFile), Store, StateSettings);
+            if (EventsFile != null && File.Exists(EventsFile)) Store.Events = JsonConvert.DeserializeObject<List<OpenEvent>>(File.ReadAllText(EventsFile));
             routes = Api.Routes();
             for (int attempt = 0; ; attempt++)
             {
@@ -164,9 +166,15 @@ namespace GameServer
                 reply = req.A == null && !login ? Api.Fail(106) : handler(req);             // SESSION_ERROR
             }
             string text = JsonConvert.SerializeObject(reply);
-            if (StateFile != null) File.WriteAllText(StateFile, JsonConvert.SerializeObject(Store, StateSettings));
+            Save();
             Console.WriteLine("[server] {0} -> {1}", path, JObject.Parse(text)["RETURN_V"]);
             return sealedRequest ? Cipher.Seal(text) : text;
+        }
+
+        /// <summary>Writes the state to StateFile, when there is one.</summary>
+        public void Save()
+        {
+            lock (gate) if (StateFile != null) File.WriteAllText(StateFile, JsonConvert.SerializeObject(Store, StateSettings));
         }
 
         byte[] Get(string path)

@@ -27,8 +27,8 @@ namespace GameServer
             { "Stage/Get_Stage_Pvp_Rank_list_Info.aspx", PvpRankList },
             { "Stage/Get_Stage_Pvp_History_list_Info.aspx", PvpHistory },
             { "Stage/Get_Stage_Hero_Deck_Save_Info.aspx", DeckSave },
-            { "Stage/Get_Stage_Open_Event_Info.aspx", r => new { RETURN_V = 0, USER_PLAY_OPEN_EVENT_INFO = new object[0],
-                                                                  USER_STAGE_OPEN_EVENT_INFO = new[] { MatchInfo(r) }, GAME_PLAY_OPEN_EVENT_INFO = new object[0] } },
+            { "Stage/Get_Stage_Open_Event_Info.aspx", r => new { RETURN_V = 0, USER_PLAY_OPEN_EVENT_INFO = Store.EventUses(r.A),
+                                                                  USER_STAGE_OPEN_EVENT_INFO = new[] { MatchInfo(r) }, GAME_PLAY_OPEN_EVENT_INFO = r.S.Events } },
         };
 
         // Today's daily challengers, best stage first.
