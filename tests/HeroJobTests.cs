@@ -209,6 +209,8 @@ namespace Tests.Jobs
                 Assert.Contains("Message \"You need to keep at least one hero.\"", run);
                 Assert.Contains("Item/Get_Item_Equip_Sell_Info.aspx -> 0", run);
                 Assert.Contains("textCash \"710\"", run);      // 720 less the 10 gems of a hero enchanted five times
+                Assert.Contains("MedalsBack \"10\"", run);
+                Assert.Contains("textWing \"100\"", run.Substring(run.LastIndexOf("Equip_Sell_Info")));   // 40, and the 10 and 50 medals shown
             }
         }
 

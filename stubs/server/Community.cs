@@ -184,13 +184,14 @@ namespace GameServer
             return new { RETURN_V = 0, DAILY_QUEST_RESET_INFO = new[] { new { GEM = a.M("GEM") } } };
         }
 
-        // Mission rewards from the mission table: reward type 1 is gems, 3 rubies (gold and medals are the client's).
+        // Mission rewards from the mission table as the client's MissionData reads it: reward type 1 is gems, any other
+        // but 0 (gold, which only the client keeps) medals; the client shows the medals from its next reply that carries them.
         static void PayMission(Account a, Tables.Mission m, int fallbackGem)
         {
             if (m == null) { a.Add("GEM", fallbackGem); return; }
             for (int i = 0; i < 2; i++)
                 if (m.RewardType[i] == 1) a.Add("GEM", m.RewardValue[i]);
-                else if (m.RewardType[i] == 3) a.Add("RUBY", m.RewardValue[i]);
+                else if (m.RewardType[i] != 0) a.Add("MEDAL", m.RewardValue[i]);
         }
 
         static object QuestReward(Req r)

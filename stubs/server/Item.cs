@@ -230,8 +230,10 @@ namespace GameServer
             return new { RETURN_V = 0, ITEM_EQUIP_BUY_INFO = new[] { Row(a, new { ITEM_UKEY = i.UKEY }, new[] { "MEDAL" }.Concat(RelicMoney).ToArray()) } };
         }
 
-        // Back to the inventory, losing its enchantment: a hero enchanted HERO_EQUIP_SELL_ENCHANT times or more costs
-        // HERO_EQUIP_SELL_GEM gems, an enchanted relic RELIC_EQUIP_SELL_GEM; the last hero in a slot stays.
+        // Back to the inventory, losing its enchantment, for what its slot and its enchantment cost, as the sell popups
+        // show them (a hero's EQUIP_BUY_MEDAL and the medals of its wings, a relic's equip and enchant materials): a hero
+        // enchanted HERO_EQUIP_SELL_ENCHANT times or more costs HERO_EQUIP_SELL_GEM gems, an enchanted relic
+        // RELIC_EQUIP_SELL_GEM; the last hero in a slot stays.
         static object Unequip(Req r)
         {
             Account a = r.A;
@@ -240,6 +242,9 @@ namespace GameServer
             int gem = i.CATEGORY == 1 ? (i.ENCHANT >= Store.Game["HERO_EQUIP_SELL_ENCHANT"] ? Store.Game["HERO_EQUIP_SELL_GEM"] : 0)
                                       : (i.ENCHANT > 0 ? Store.Game["RELIC_EQUIP_SELL_GEM"] : 0);
             if (!a.Pay("GEM", gem)) return Fail(GEM_LOW);
+            string[] m = EnchantMoney(r, i);
+            foreach (var c in EquipCost(r, i).Concat(new[] { Cost(m[0], Store.Big(i.CASH1)), Cost(m[1], Store.Big(i.CASH2)) }))
+                if (c.Key != null) a.Add(c.Key, c.Value);
             i.EQUIP = 0;
             i.ENCHANT = 0;
             i.CASH1 = i.CASH2 = "0";
@@ -255,15 +260,23 @@ namespace GameServer
             int n = r.Int("ENCHANT_NUM");
             if (i == null || n < 1) return Fail(DATA_ERROR);
             BigInteger c1 = Store.Big(r.Str("ENCHANT_USE_CASH_1")), c2 = Store.Big(r.Str("ENCHANT_USE_CASH_2"));
-            Tables.Relic x = i.CATEGORY == 2 ? r.T.GetRelic(i.ID) : null;
-            string m1 = i.CATEGORY == 1 ? "MEDAL" : x != null && x.Enchant.Length > 0 ? Store.MaterialName(x.Enchant[0].Split(',')[0]) : "RELIC_CLOTH";
-            string m2 = i.CATEGORY == 1 ? null : x != null && x.Enchant.Length > 0 ? Store.MaterialName(x.Enchant[1].Split(',')[0]) : "RELIC_LEATHER";
-            if (!PayAll(a, new[] { Cost(m1, c1), Cost(m2, c2) })) return Fail(DATA_ERROR);
+            string[] m = EnchantMoney(r, i);
+            if (!PayAll(a, new[] { Cost(m[0], c1), Cost(m[1], c2) })) return Fail(DATA_ERROR);
             i.ENCHANT += n;
             i.CASH1 = (Store.Big(i.CASH1) + c1).ToString();
             i.CASH2 = (Store.Big(i.CASH2) + c2).ToString();
             return new { RETURN_V = 0, ITEM_ENCHANT_INFO = new[] { Row(a, new { ITEM_UKEY = i.UKEY, ENCHANT_NUM = n, ENCHANT_USE_CASH_1 = c1.ToString(), ENCHANT_USE_CASH_2 = c2.ToString() },
                 new[] { "MEDAL" }.Concat(RelicMoney).ToArray()) } };
+        }
+
+        // What an item's enchantment is paid in: a hero's medals, a relic's two RelicsDB enchant materials (cloth and
+        // leather without the table).
+        static string[] EnchantMoney(Req r, Item i)
+        {
+            Tables.Relic x = i.CATEGORY == 2 ? r.T.GetRelic(i.ID) : null;
+            if (i.CATEGORY == 1) return new[] { "MEDAL", null };
+            if (x == null || x.Enchant.Length == 0) return new[] { "RELIC_CLOTH", "RELIC_LEATHER" };
+            return x.Enchant.Select(pair => Store.MaterialName(pair.Split(',')[0])).ToArray();
         }
 
         // One more hero slot (TYPE 1) or relic slot (2), priced by Store.SlotPrices, up to HERO_SLOT_MAX / RELIC_SLOT_MAX.
