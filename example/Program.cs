@@ -226,6 +226,7 @@ public static class Program
         if (go.GetComponent<Toggle>() is Toggle tg) shown += tg.isOn ? " [toggle: on]" : " [toggle: off]";
         if (go.GetComponent<InputField>() is InputField f) shown += " [input: \"" + f.text + "\"]";
         if (go.GetComponent<Slider>() is Slider s) shown += string.Format(" [slider: {0:0.##}]", s.value);
+        if (go.GetComponent<Image>() is Image im && im.sprite != null) shown += " [image: " + im.sprite.name + "]";
         if (go.GetComponent<Text>() is Text x && x.enabled && !string.IsNullOrEmpty(x.text)) shown += " \"" + x.text.Replace("\n", " / ") + "\"";
         if (shown.Length > 0) sb.Append(new string(' ', depth * 2)).Append(go.name).Append(shown).Append('\n');
         for (int i = 0; i < t.childCount; i++) Describe(t.GetChild(i), shown.Length > 0 ? depth + 1 : depth, sb);

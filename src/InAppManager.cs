@@ -1,24 +1,24 @@
 using System;
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Buys a shop item with real money: the server opens a trade (Net_InApp_Init), the store takes the payment with
-/// the trade key as developer payload, the server checks the receipt (Net_InApp_Verify) and the store consumes the
-/// item. The publisher sells through Google Play (UnityIAPManager); OneStore is used when the config names a
-/// OneStore app. The callback gets 0 on success (a limited product then counts one more purchase), otherwise the
-/// store's code (1..100: cancelled, no message) or the server's NET_RESULT; a store that never answers (none on this
-/// device) or answers without a receipt gives STORE_NOT_ANSWERED: UnityIAPManager reports a purchase that failed as
-/// PurchasingUnavailable with code 0 and the receipt-less purchase it started.
+/// Buys a shop item with real money. The player confirms first: POPUP_SHOP_BUY_MYCARD for an item with a MyCard price
+/// (ShopData's PAY_LETTER column), POPUP_SHOP_BUY otherwise; Cancel ends there. The store path: the server opens a
+/// trade (Net_InApp_Init), the store takes the payment with the trade key as developer payload, the server checks the
+/// receipt (Net_InApp_Verify) and the store consumes the item. The publisher sells through Google Play
+/// (UnityIAPManager); OneStore is used when the config names a OneStore app. The MyCard path: the server opens the
+/// trade (Net_InApp_Init_MyCard), the MyCard SDK takes the payment with the auth code, and the server certifies a paid
+/// trade (Net_InApp_PayCompleted_MyCard). The callback gets 0 on success (a limited product then counts one more
+/// purchase), otherwise the store's code (1..100: cancelled, no message) or the server's NET_RESULT; a payment the
+/// store or MyCard refuses without a code (UnityIAPManager reports a failed purchase as PurchasingUnavailable with
+/// code 0 and no receipt) gives STORE_REFUSED.
 /// </summary>
 public class InAppManager : MonoSingleton<InAppManager>
 {
-    const int STORE_NOT_ANSWERED = -1;
-    const float STORE_WAIT = 10f;   // seconds of real time
+    const int STORE_REFUSED = -1;
+    const string MYCARD_SDK = "tw.com.mycard.paymentsdk.unity.MyCardSDK";
 
     bool bBillingInit = false;
-    int purchaseSerial = 0;
-    int waitSerial = 0;             // the purchase still waiting for the store, 0 for none
 
     bool isOneStore
     {
@@ -36,6 +36,35 @@ public class InAppManager : MonoSingleton<InAppManager>
 
         BillingInit();
 
+        Action<int> done = (code) =>
+        {
+            if (code == 0 && db.BUY_NUM_LIMIT > 0)
+                MonoSingleton<ShopManager>.i.AddInappLimit(db.ORDER_ID);
+            cb(code);
+        };
+        // Cancel closes the popup itself; the other choices leave it to the caller.
+        Action<SHOP_BUY_RESULT> choice = (result) =>
+        {
+            if (result == SHOP_BUY_RESULT.CANCEL)
+            {
+                cb((int)UnityEngine.Purchasing.PurchaseFailureReason.UserCancelled);
+                return;
+            }
+            MonoSingleton<PopupManager>.i.BackPopup();
+            if (result == SHOP_BUY_RESULT.MYCARD)
+                BuyMyCard(data, db, done);
+            else
+                BuyMarket(data, db, done);
+        };
+
+        if (data.order_price[(int)PUBLICHER_CODE.PAY_LETTER] > 0)
+            MonoSingleton<PopupManager>.i.ShowPopup<UIPopup_Shop_Buy_MyCard>(POPUP_TYPE.POPUP_SHOP_BUY_MYCARD).SetData(data, choice);
+        else
+            MonoSingleton<PopupManager>.i.ShowPopup<UIPopup_Shop_Buy>(POPUP_TYPE.POPUP_SHOP_BUY).SetData(data, choice);
+    }
+
+    void BuyMarket(ShopData.Data data, ShopData.ShopDB db, Action<int> cb)
+    {
         MonoSingleton<NetManager>.i.Net_InApp_Init(data.order_id, (result, TRADE_UKEY) =>
         {
             if (result != NET_RESULT.SUCCESS)
@@ -43,12 +72,26 @@ public class InAppManager : MonoSingleton<InAppManager>
                 cb((int)result);
                 return;
             }
-            Purchase(db.PRODUCT_ID, TRADE_UKEY, (code) =>
+            Purchase(db.PRODUCT_ID, TRADE_UKEY, cb);
+        });
+    }
+
+    void BuyMyCard(ShopData.Data data, ShopData.ShopDB db, Action<int> cb)
+    {
+        MonoSingleton<NetManager>.i.Net_InApp_Init_MyCard(data.order_id, db.PRODUCT_ID, StringManager.GetShop(data.string_table_1), (result, AUTH_CODE, TRADE_UKEY) =>
+        {
+            if (result != NET_RESULT.SUCCESS)
             {
-                if (code == 0 && db.BUY_NUM_LIMIT > 0)
-                    MonoSingleton<ShopManager>.i.AddInappLimit(db.ORDER_ID);
-                cb(code);
-            });
+                cb((int)result);
+                return;
+            }
+            // The MyCard SDK (as UIPopup_Shop_Buy_MyCard opens it) takes the payment and tells whether it was paid.
+            if (!new AndroidJavaClass(MYCARD_SDK).CallStatic<bool>("StartPay", AUTH_CODE))
+            {
+                cb(STORE_REFUSED);
+                return;
+            }
+            MonoSingleton<NetManager>.i.Net_InApp_PayCompleted_MyCard(AUTH_CODE, TRADE_UKEY, (paid) => cb((int)paid));
         });
     }
 
@@ -72,19 +115,12 @@ public class InAppManager : MonoSingleton<InAppManager>
 
     void Purchase(string sku, string TRADE_UKEY, Action<int> cb)
     {
-        int serial = ++purchaseSerial;
-        waitSerial = serial;
-
         Action<int, PurchaseData> onStore = (code, purchase) =>
         {
-            if (waitSerial != serial)
-                return;
-            waitSerial = 0;
-
             if (code != 0)
                 cb(code);
             else if (purchase == null || string.IsNullOrEmpty(purchase.OriginalJson))
-                cb(STORE_NOT_ANSWERED);
+                cb(STORE_REFUSED);
             else
                 Verify(sku, TRADE_UKEY, purchase, cb);
         };
@@ -93,21 +129,6 @@ public class InAppManager : MonoSingleton<InAppManager>
             MonoSingleton<OneStoreIAPManager>.i.Purchase(sku, TRADE_UKEY, sku, onStore);
         else
             MonoSingleton<UnityIAPManager>.i.Purchase(sku, TRADE_UKEY, sku, onStore);
-
-        if (waitSerial == serial)
-            StartCoroutine(coroutineWaitStore(serial, cb));
-    }
-
-    IEnumerator coroutineWaitStore(int serial, Action<int> cb)
-    {
-        yield return new WaitForSecondsRealtime(STORE_WAIT);
-
-        if (waitSerial != serial)
-            yield break;
-        waitSerial = 0;
-
-        LogManager.LogWarning("InAppManager: the store did not answer");
-        cb(STORE_NOT_ANSWERED);
     }
 
     void Verify(string sku, string TRADE_UKEY, PurchaseData purchase, Action<int> cb)

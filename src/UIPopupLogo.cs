@@ -128,9 +128,13 @@ public class UIPopupLogo : MonoBehaviour
                 return;
             }
 
-            UserDataManager user = MonoSingleton<UserDataManager>.i;
-            bool tutorial = user.server_info.CHANGE_NICK_NUM == 0 || !user.TUTORIAL_IS_REWARD;
-            MonoSingleton<GSceneManager>.i.OnLoadScene(tutorial ? GSceneManager.SCENE_TYPE.Tutorial : GSceneManager.SCENE_TYPE.Main);
+            // The hero book: every hero the account has owned, kept by the server.
+            MonoSingleton<NetManager>.i.Net_HeroGetList((book) =>
+            {
+                UserDataManager user = MonoSingleton<UserDataManager>.i;
+                bool tutorial = user.server_info.CHANGE_NICK_NUM == 0 || !user.TUTORIAL_IS_REWARD;
+                MonoSingleton<GSceneManager>.i.OnLoadScene(tutorial ? GSceneManager.SCENE_TYPE.Tutorial : GSceneManager.SCENE_TYPE.Main);
+            });
         });
     }
 

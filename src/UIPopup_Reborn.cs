@@ -82,12 +82,18 @@ public class UIPopup_Reborn : MonoBehaviour
         return wing - (wing % 1);
     }
 
+    // A rebirth goes through the anti-macro check first; the check's OK does it.
     void OnReborn(REBORN_CASH select)
+    {
+        if (MonoSingleton<UserDataManager>.i.stage < Local_Info.REVIVE_ABLE_NUM)
+            return;
+        MonoSingleton<PopupManager>.i.ShowPopup<UIPopup_Macro>(POPUP_TYPE.POPUP_MACRO).SetData(() => Reborn(select));
+    }
+
+    void Reborn(REBORN_CASH select)
     {
         Select_Cash = select;
         int stage = MonoSingleton<UserDataManager>.i.stage;
-        if (stage < Local_Info.REVIVE_ABLE_NUM)
-            return;
 
         // cash 1 asks the server to charge the gems for the doubled wings.
         int cash = select == REBORN_CASH.BLUE_CASH ? 1 : 0;

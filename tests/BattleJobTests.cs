@@ -190,7 +190,7 @@ namespace Tests.Jobs
             {
                 game.PlayInMain();
                 game.EditSave("UserData", u => u["stage"] = 30);
-                string run = game.Play("wait 5", "click buttonOk", "click buttonRebirth", "wait 1", "click RebornGems", "wait 2", "click infoGet/OK", "wait 1", "look");
+                string run = game.Play("wait 5", "click buttonOk", "click buttonRebirth", "wait 1", "click RebornGems", GameRun.Macro, "click OK", "wait 2", "click infoGet/OK", "wait 1", "look");
                 Assert.Contains("[server] Community/Get_Play_Revive_Info.aspx -> 0", run);
                 Assert.Equal("1", Last(run, "textStage"));
                 Assert.Equal("650", Last(run, "textCash"));   // REVIVE_ADD_MEDAL_GEM
@@ -203,10 +203,13 @@ namespace Tests.Jobs
         {
             using (var game = new GameRun())
             {
-                string run = game.PlayInMain("click buttonRotation", "wait 1", "look", "click buttonRotation", "wait 1", "look");
+                string run = game.PlayInMain("click buttonRotation", "wait 1", "look", "click buttonLandRotation", "wait 1", "look");
                 string[] looks = run.Split("\n--\n");
                 Assert.DoesNotContain("QuestTab", looks[0]);   // landscape shows the battle without the menu panels
+                Assert.Contains("buttonLandRotation [button]", looks[0]);           // and the landscape menu
+                Assert.DoesNotContain("buttonRotation", looks[0]);
                 Assert.Contains("QuestTab", looks[1]);
+                Assert.Contains("buttonRotation [button]", looks[1]);
             }
         }
     }

@@ -3,6 +3,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -29,6 +30,10 @@ namespace Tests
             "wait 20", "type Nickname Tester", "click OK", "wait 3", "click Next", "wait 3", "click Next", "wait 3",
             "click Next", "wait 3", "click OK", "wait 5",
         };
+
+        /// <summary>A command for Play: passes the anti-macro check on the screen (a look), tapping its heroes in the order
+        /// it shows.</summary>
+        public const string Macro = "macro";
 
         /// <summary>Plays the first run to Main, closes the attendance popup, then these commands.</summary>
         public string PlayInMain(params string[] commands)
@@ -95,12 +100,38 @@ namespace Tests
                 p.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
                 p.BeginOutputReadLine();
                 p.BeginErrorReadLine();
-                foreach (string c in commands) p.StandardInput.WriteLine(c);
+                int looks = 0;
+                foreach (string c in commands)
+                {
+                    if (c == "look" || c == Macro) { p.StandardInput.WriteLine("look"); looks++; }
+                    if (c == Macro) foreach (string hero in MacroOrder(WaitForLook(output, looks))) p.StandardInput.WriteLine("click " + hero);
+                    else if (c != "look") p.StandardInput.WriteLine(c);
+                }
                 p.StandardInput.WriteLine("quit");
                 if (!p.WaitForExit(120000)) { p.Kill(true); throw new TimeoutException("the game did not end:\n" + output); }
                 p.WaitForExit();
             }
             return output.ToString();
+        }
+
+        // The screen of the n-th look, once the game has printed it.
+        static string WaitForLook(StringBuilder output, int n)
+        {
+            for (Stopwatch w = Stopwatch.StartNew(); w.Elapsed < TimeSpan.FromSeconds(60); System.Threading.Thread.Sleep(20))
+                lock (output)
+                {
+                    string[] looks = output.ToString().Split("\n--\n");
+                    if (looks.Length > n) return looks[n - 1];
+                }
+            throw new TimeoutException("no look:\n" + output);
+        }
+
+        // The anti-macro popup shows the order as four hero icons, then the heroes to tap, each with its icon.
+        static string[] MacroOrder(string screen)
+        {
+            string[] lines = screen.Substring(screen.LastIndexOf("Tap the heroes")).Split('\n');
+            var order = lines.Where(l => l.StartsWith("Icon [image: ")).Take(4).ToList();
+            return order.Select(icon => lines[Array.FindIndex(lines, l => l == "  " + icon) - 1].Split(' ')[0]).ToArray();
         }
 
         static int FreePort()

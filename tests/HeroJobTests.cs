@@ -1,7 +1,9 @@
 // Gold quests (jobs 12-16), heroes (17-26), block skills (27-28) and the read-only hero info and books, played through
 // the host as a user does.
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests.Jobs
@@ -211,6 +213,19 @@ namespace Tests.Jobs
                 Assert.Contains("textCash \"710\"", run);      // 720 less the 10 gems of a hero enchanted five times
                 Assert.Contains("MedalsBack \"10\"", run);
                 Assert.Contains("textWing \"100\"", run.Substring(run.LastIndexOf("Equip_Sell_Info")));   // 40, and the 10 and 50 medals shown
+            }
+        }
+
+        [Fact]
+        public void TheHeroBookLightsEveryHeroTheAccountEverOwnedAfterARestart()
+        {
+            using (var game = new GameRun())
+            {
+                game.PlayInMain();
+                game.EditServer(s => ((JArray)((JObject)s["ByUKey"]).Properties().First().Value["Book"]).Add(121));   // owned once, gone since
+                string run = game.Play("wait 3", "click buttonOk", "click Book", "click HeroBook", "look");
+                Assert.Contains("[server] Member/User_Hero_Get_List.aspx -> 0", run);
+                Assert.Matches(@"icon_hero_121\]\n.*\n.*\nbutton \[button\]\n", run);
             }
         }
 

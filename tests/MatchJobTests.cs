@@ -15,7 +15,7 @@ namespace Tests.Jobs
             string before = game.PlayInMain("click PVPTab", "click Next", "click buttonEnter#1", "look", "click OK",
                                             "click buttonEnter#3", "look", "click OK");
             game.EditSave("UserData", u => u["stage"] = 50);
-            string reborn = game.Play("wait 3", "click buttonOk", "click Collect", "click buttonRebirth", "click RebornAd", "wait 1", "look");
+            string reborn = game.Play("wait 3", "click buttonOk", "click Collect", "click buttonRebirth", "click RebornAd", GameRun.Macro, "click OK", "wait 1", "look");
             Assert.Contains("Community/Get_Play_Revive_Info.aspx -> 0", reborn);
             return before;
         }

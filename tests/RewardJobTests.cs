@@ -155,14 +155,14 @@ namespace Tests.Jobs
                     rival["Items"] = new JArray(new JObject { ["UKEY"] = "19999998", ["ID"] = 121, ["CATEGORY"] = 1, ["GRADE"] = 1, ["EQUIP"] = 1, ["ENCHANT"] = 2 });
                     a["19999999"] = rival;
                 });
-                string run = game.Play("click buttonOk", "click buttonRebirth", "wait 1", "click RebornGems", "wait 2", "click infoGet/OK", "wait 1",
+                string run = game.Play("click buttonOk", "click buttonRebirth", "wait 1", "click RebornGems", GameRun.Macro, "click OK", "wait 2", "click infoGet/OK", "wait 1",
                     "click buttonRank", "wait 1", "look", "click Total", "wait 1", "look", "click UIRankItem(Clone)/Deck#1", "wait 1", "look");
-                string[] looks = run.Split("\n--");
+                string[] looks = run.Split("\n--");                // the first is the anti-macro check's
                 Assert.Contains("[server] Community/Get_Weekly_Rank_List.aspx -> 0", run);
-                Assert.Contains("Weekly medals", looks[0]);
-                Assert.Contains("textName \"Rival\"", looks[0]);
+                Assert.Contains("Weekly medals", looks[1]);
+                Assert.Contains("textName \"Rival\"", looks[1]);
                 Assert.Contains("[server] Community/Get_Accrue_Rank_list_Info.aspx -> 0", run);
-                Assert.Contains("Title \"Total ranking: medals\"", looks[1]);
+                Assert.Contains("Title \"Total ranking: medals\"", looks[2]);
                 Assert.Contains("[server] Community/Get_Accrue_Rank_User_Info.aspx -> 0", run);
                 Assert.Contains("Nick \"Rival\"", Last(run));
                 Assert.Contains("Level \"+2\"", Last(run));

@@ -176,10 +176,13 @@ namespace Tests.Jobs
             using (var game = new GameRun())
             {
                 string run = game.PlayInMain("click ShopTab", "click Next", "click ItemTab", "click CashTab", "click buttonBuy#1",
-                    "click OK", "look");
+                    "click OK", "click Buy", "look", "click OK", "click buttonBuy#1", "click OK", "click MyCard", "wait 1", "look");
                 Assert.Contains("Item/Get_Item_Inapp_Init_Info.aspx -> 0", run);
                 Assert.DoesNotContain("Get_Item_Inapp_Verify_Info", run);
+                Assert.Contains("Message \"error code : -1\"", run.Split("\n--")[0]);
+                Assert.Contains("payment/mycard/Mycard_Auth.aspx -> 0", run);            // the gem packs have a MyCard price
                 Assert.Contains("Message \"error code : -1\"", Last(run));
+                Assert.DoesNotContain("Mycard_Certifying", run);
 
                 game.EditServer(json =>
                 {
@@ -202,9 +205,11 @@ namespace Tests.Jobs
         {
             using (var game = new GameRun())
             {
-                string run = game.PlayInMain("click ShopTab", "click Next", "click buttonBuy2", "look");
+                string run = game.PlayInMain("click ShopTab", "click Next", "click buttonBuy2", "look", "click Cancel", "click buttonBuy2",
+                    "click Buy", "look");
                 Assert.Contains("textName \"Gem pouch  <color=#a0f0ffff>0/1</color>\"", run);
-                Assert.Contains("Item/Get_Item_Inapp_Init_Info.aspx -> 0", run);
+                Assert.Contains("textTitle \"Gem pouch\"", run.Split("\n--")[0]);          // the confirmation; Cancel sends nothing
+                Assert.Single(Regex.Matches(run, "Item/Get_Item_Inapp_Init_Info.aspx -> 0"));
                 Assert.Contains("Message \"error code : -1\"", Last(run));
 
                 game.EditServer(json => ((JObject)json["ByUKey"]).Properties().First().Value["Bought"] = new JObject { ["gem_pouch"] = 1 });
@@ -239,6 +244,8 @@ namespace Tests.Jobs
                     Run(() => false, 15);
                     int result = int.MinValue;
                     MonoSingleton<InAppManager>.i.Buy(ShopData.i.dataList.Find(d => d.order_id == "gem_100"), r => result = r);
+                    Run(() => false, 0.1f);
+                    MonoSingleton<PopupManager>.i.GetPopupObject(POPUP_TYPE.POPUP_SHOP_BUY_MYCARD).GetComponent<UIPopup_Shop_Buy_MyCard>().buttonOK.onClick.Invoke();
                     Run(() => result != int.MinValue, 15);
                     Assert.Equal(0, result);
                     Assert.Equal(1, MonoSingleton<UserDataManager>.i.CountMail);

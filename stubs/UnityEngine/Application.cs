@@ -142,9 +142,17 @@ namespace UnityEngine
         }
     }
 
+    // There is no Android runtime: calls are printed, and a static call answers its type's default (the MyCard SDK's
+    // payment: not paid).
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { }
+        readonly string className;
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        public T CallStatic<T>(string methodName, params object[] args)
+        {
+            Console.WriteLine("[android] " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
+            return default(T);
+        }
         public T GetStatic<T>(string fieldName) { return default(T); }
         public void Call(string methodName, params object[] args) { Console.WriteLine("[android] " + methodName + "(" + string.Join(", ", args) + ")"); }
         public void Dispose() { }
