@@ -84,9 +84,10 @@ namespace Tests.Jobs
         {
             using (var game = new GameRun())
             {
-                string poor = game.PlayInMain(Then(OpenGuild, "click Create", "type inputName Alpha", "click CreateGuild", "look"));
-                Assert.Contains("Message \"Not enough gems.\"", LastLook(poor));
+                string poor = game.PlayInMain(Then(OpenGuild, "click Create", "type inputName Alpha", "click CreateGuild", "look", "click OK", "wait 1", "look"));
+                Assert.Contains("Message \"Not enough gems.\"", poor);
                 Assert.DoesNotContain("Guild_Create", poor);
+                Assert.Contains("CashTab [toggle: on]", LastLook(poor));             // "Go to shop" opens the gem packs
 
                 game.EditServer(s => s["ByUKey"].First().First()["Money"]["GEM"] = 2000);
                 string run = game.Play(Then(OpenGuild, "click Create", "type inputName A", "click CreateGuild", "look", "click OK",

@@ -67,11 +67,12 @@ namespace Tests.Jobs
             {
                 game.PlayInMain();
                 game.EditServer(s => Player((JObject)s["ByUKey"])["Level"] = 5);     // a player of user level 5
-                string run = game.Play("click buttonOk", "click Achievements", "wait 1", "click buttonReward", "wait 1",
+                string run = game.Play("click buttonOk", "click Achievements", "wait 1", "click buttonReward", "wait 1", "look",
                     "click Levels", "click buttonReward", "wait 1", "look");
                 Assert.Equal(2, Regex.Matches(run, @"Community/Get_Achieve_Reward_Info\.aspx -> 0").Count);
+                Assert.Contains("textTitle \"Survivor II\"", run.Split("\n--")[0]);   // the next step after "Survivor I"
                 string screen = Last(run);
-                Assert.Contains("textTitle \"Survivor II\"", screen);   // the next step after "Survivor I"
+                Assert.DoesNotContain("Survivor", screen);                           // one tab's list at a time
                 Assert.Contains("objComplete \"Claimed\"", screen);
                 Assert.Equal("730", Cash(screen));                     // 10 and 20 gems
             }
