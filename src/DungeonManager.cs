@@ -142,7 +142,7 @@ public class DungeonManager : MonoSingleton<DungeonManager>
 		{
 			// The refill timer starts only when a run begins from a full count; below max the
 			// running timer is kept.
-			enterTime = GDateTimeUTC.Now.GetTimeMilliSecond() + Local_Info.DUNGEON_PLAY_TIME_SEC * 1000;
+			enterTime = GDateTimeUTC.Now.GetTimeMilliSecond() + Local_Info.DUNGEON_TICKET_TIME_SEC * 1000L;
 		}
 
 		if( ViewAds == false)

@@ -62,15 +62,14 @@ public class UIRelicsInvenItem : MonoBehaviour
 			{
 				//돈이 충분한지~
 				RelicsData.RelicsDB relicsDB = RelicsData.i.GetRelicsDB(relicsInven.ID);
-				// The first price is always checked; the second check below replaces this result
-				// instead of combining with it.
+				// The first price is always checked; the second check below joins it.
 				bool bClose = relicsDB.EQUIP_BUY_NUM_CASH_1 > MonoSingleton<MaterialManager>.i.GetMaterial(relicsDB.EQUIP_BUY_TYPE_CASH_1);
 
 				// The second price counts only when its material type lies strictly between
 				// GEM_SILVER and PORTAL_BLUE in enum order.
 				if (relicsDB.EQUIP_BUY_TYPE_CASH_2 > MATERIAL_TYPE.GEM_SILVER && relicsDB.EQUIP_BUY_TYPE_CASH_2 < MATERIAL_TYPE.PORTAL_BLUE)
 				{
-					bClose = relicsDB.EQUIP_BUY_NUM_CASH_2 > MonoSingleton<MaterialManager>.i.GetMaterial(relicsDB.EQUIP_BUY_TYPE_CASH_2);
+					bClose |= relicsDB.EQUIP_BUY_NUM_CASH_2 > MonoSingleton<MaterialManager>.i.GetMaterial(relicsDB.EQUIP_BUY_TYPE_CASH_2);
 				}
 
 				if (bClose == true)

@@ -36,7 +36,7 @@ public class UIRelicsShopItem : MonoBehaviour {
 			// two values mean the relic has no second material.
 			if(db.EQUIP_BUY_TYPE_CASH_2 > MATERIAL_TYPE.NONE && db.EQUIP_BUY_TYPE_CASH_2 < MATERIAL_TYPE.MAX)
 			{
-				bcanbuy = db.EQUIP_BUY_NUM_CASH_2 > MonoSingleton<MaterialManager>.i.GetMaterial(db.EQUIP_BUY_TYPE_CASH_2);
+				bcanbuy |= db.EQUIP_BUY_NUM_CASH_2 > MonoSingleton<MaterialManager>.i.GetMaterial(db.EQUIP_BUY_TYPE_CASH_2);
 			}
 			if(bcanbuy)
 			{

@@ -109,7 +109,7 @@ public class UITower : MonoBehaviour
 
         towers = list.ToArray();
 
-        GDateTime sdate = new GDateTime(MonoSingleton<UserDataManager>.i.match_info.STAGE_DAILY_END_TIME, "yyyyMMddHHmmss");
+        GDateTime sdate = new GDateTime(MonoSingleton<UserDataManager>.i.match_info.STAGE_TOWER_END_TIME, "yyyyMMddHHmmss");
         long value = sdate.GetTimeSecond() - GDateTime.Now.GetTimeSecond();
         if (value <= 0)
         {

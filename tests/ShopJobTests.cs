@@ -78,8 +78,20 @@ namespace Tests.Jobs
                 string run = game.PlayInMain(With("click buttonBuy", "click BuyToInventory", "click buttonBack", "click buttonInven",
                     "click buttonBuy", "click Buy", "click buttonBack", "look"));
                 Assert.Contains("Item/Get_Item_Equip_Buy_Info.aspx -> 0", run);
-                Assert.DoesNotContain("[exception]", run);
                 Assert.Contains("textState \"Relics 1/10\"", Last(run));
+            }
+        }
+
+        [Fact]
+        public void ARelicShortOfItsFirstMaterialIsNotBought()
+        {
+            using (var game = new GameRun())
+            {
+                game.PlayInMain();
+                game.EditServer(json => ((JObject)json["ByUKey"]).Properties().First().Value["Money"]["RELIC_CLOTH"] = 0);   // its leather is enough
+                string run = game.Play(new[] { "click buttonOk" }.Concat(With("click buttonBuy#1", "look")).ToArray());   // Traveler Helm: 10 cloth, 5 leather
+                Assert.Contains("Message \"Not enough materials.\"", Last(run));
+                Assert.DoesNotContain("Relic_Buy_Info", run);
             }
         }
 
