@@ -42,9 +42,7 @@ using UnityEngine;
 			,KR = KO
 			,JP = JA
 			,cn = zh_CH
-			,CH_S = zh_CH
 			,SP = ES
-			,IT = 14 //이탈리아: the column after ES, so string rows need a 15th text column for it
 		};
 
 		public enum STRING_TYPE

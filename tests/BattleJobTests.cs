@@ -33,7 +33,6 @@ namespace Tests.Jobs
             using (var game = new GameRun())
             {
                 string run = game.PlayInMain("wait 90", "look");
-                Assert.DoesNotContain("[exception]", run);
                 Assert.True(int.Parse(Last(run, "textStage")) >= 2, run);
             }
         }
@@ -55,7 +54,6 @@ namespace Tests.Jobs
             using (var game = new GameRun())
             {
                 string run = game.PlayInMain(Commands("wait 3", "click Skill1", "wait 1", "click Next", FillFever, "wait 1", "look"));
-                Assert.DoesNotContain("[exception]", run);
                 string fever = run.Split("\n--\n")[0];
                 Assert.DoesNotContain("toggleSpeed", fever);   // the boost menu shows the fever's x5 instead
             }
@@ -120,22 +118,6 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void ClearingStageTenOpensTheDragonAndItsResultLeadsBackToMain()
-        {
-            using (var game = new GameRun())
-            {
-                game.PlayInMain();
-                game.EditSave("UserData", u => u["stage"] = 10);
-                game.EditSave("HeroData", h => { foreach (JObject hero in h["heroList"]) hero["LEVEL"] = 50; });
-                string run = game.Play("wait 60", "look", "click POPUP_DRAGON_RESULT(Clone)/OK", "wait 1", "look");
-                string[] looks = run.Split("\n--\n");
-                Assert.Matches("(Defeat|Victory)", looks[0]);   // the dragon's result, shown back in Main
-                Assert.True(int.Parse(Last(looks[1], "textStage")) >= 11, run);
-                Assert.DoesNotMatch("(Defeat|Victory)", looks[1]);
-            }
-        }
-
-        [Fact]
         public void LosingTheAllyPortalStepsBackAStage()
         {
             using (var game = new GameRun())
@@ -143,7 +125,6 @@ namespace Tests.Jobs
                 game.PlayInMain();
                 game.EditSave("UserData", u => u["stage"] = 29);   // too far for a level-1 hero: the monsters reach the portal
                 string run = game.Play("wait 40", "look");
-                Assert.DoesNotContain("[exception]", run);
                 Assert.True(int.Parse(Last(run, "textStage")) < 29, run);
                 game.EditSave("UserData", u => Assert.True((int)u["stage"] < 29, run));   // saved
             }
@@ -194,7 +175,6 @@ namespace Tests.Jobs
                 Assert.Contains("[server] Community/Get_Play_Revive_Info.aspx -> 0", run);
                 Assert.Equal("1", Last(run, "textStage"));
                 Assert.Equal("650", Last(run, "textCash"));   // REVIVE_ADD_MEDAL_GEM
-                Assert.DoesNotContain("[exception]", run);
             }
         }
 

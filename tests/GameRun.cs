@@ -111,6 +111,8 @@ namespace Tests
                 if (!p.WaitForExit(120000)) { p.Kill(true); throw new TimeoutException("the game did not end:\n" + output); }
                 p.WaitForExit();
             }
+            // An exception the game or the host printed fails the run, as it would stop the player's game.
+            if (output.ToString().Contains("[exception]")) throw new Xunit.Sdk.XunitException("the game threw:\n" + output);
             return output.ToString();
         }
 

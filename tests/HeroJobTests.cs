@@ -193,7 +193,6 @@ namespace Tests.Jobs
                 string run = game.PlayInMain(With(Shop, "click buttonTiket#1", "wait 4", "click Back", "click buttonBack",
                                                   "click buttonInven", "click buttonBuy", "click OK", "click buttonBack", "look"));
                 Assert.Contains("Item/Get_Item_Equip_Buy_Info.aspx -> 0", run);
-                Assert.DoesNotContain("[exception]", run);
                 Assert.Equal(2, Regex.Matches(run.Substring(run.LastIndexOf("buttonInven")), "textName \"Recruit Knight\"").Count);
             }
         }

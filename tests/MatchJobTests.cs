@@ -8,13 +8,13 @@ namespace Tests.Jobs
 {
     static class MatchPlay
     {
-        /// <summary>A new player who reached stage 50 and is reborn (the ad rebirth); returns the first run's screen,
+        /// <summary>A new player who reached stage 30 and is reborn (the ad rebirth); returns the first run's screen,
         /// where PVP and the daily challenge were tried before the rebirth.</summary>
         public static string Reborn(GameRun game)
         {
             string before = game.PlayInMain("click PVPTab", "click Next", "click buttonEnter#1", "look", "click OK",
                                             "click buttonEnter#3", "look", "click OK");
-            game.EditSave("UserData", u => u["stage"] = 50);
+            game.EditSave("UserData", u => u["stage"] = 30);
             string reborn = game.Play("wait 3", "click buttonOk", "click Collect", "click buttonRebirth", "click RebornAd", GameRun.Macro, "click OK", "wait 1", "look");
             Assert.Contains("Community/Get_Play_Revive_Info.aspx -> 0", reborn);
             return before;

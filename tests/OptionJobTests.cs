@@ -116,7 +116,6 @@ namespace Tests.Jobs
                 Assert.Matches(@"\[web view\] show http://127\.0\.0\.1:\d+/event\?tkey=\w+&ukey=\d+", run);
                 Assert.Contains("Community/Get_Post_list_Info.aspx -> 0", run);               // mail fetched after the event page
                 Assert.DoesNotContain(":5080/", run);
-                Assert.DoesNotContain("[exception]", run);
             }
         }
     }

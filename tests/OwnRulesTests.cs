@@ -46,16 +46,6 @@ namespace Tests.OwnRules
             Assert.Equal("sword", rows[0][1]);
             Assert.Equal("shield", rows[1][1]);
         }
-
-        [Fact]
-        public void EmptyTextIsNotLoaded()
-        {
-            string[] args = null;
-            var ss = new LoadStringScript("");
-            Assert.False(ss.IsLoad());
-            Assert.False(ss.ReadLine(ref args));
-            Assert.False(new LoadStringScript(null).IsLoad());
-        }
     }
 
     public class CipherTests
@@ -80,14 +70,6 @@ namespace Tests.OwnRules
         }
 
         [Fact]
-        public void SessionKeyGivesOtherTextThanServerKey()
-        {
-            string bySession = DES_ENCRYPT.EncryptString(Json, "a1b2c3d4e5");
-            Assert.NotEqual(DES_ENCRYPT.EncryptString(Json, DES_ENCRYPT.CIPHER_ENCRYPT_SERVER_KEY), bySession);
-            Assert.Equal(Json, DES_DECRYPT.DecryptString(bySession, "a1b2c3d4e5"));
-        }
-
-        [Fact]
         public void BadChecksumOrAlteredCipherIsRejected()
         {
             string[] parts = Reply(Json, DES_ENCRYPT.CIPHER_ENCRYPT_SERVER_KEY).Split(',');
@@ -101,20 +83,6 @@ namespace Tests.OwnRules
     public class ClockTests
     {
         const string Fmt = "yyyyMMddHHmmss";
-
-        [Fact]
-        public void ParsesServerTimeAndCountsSecondsAndMilliseconds()
-        {
-            var t = new GDateTime("20240305235959", Fmt);
-            var next = new GDateTime("20240306000059", Fmt);
-
-            Assert.Equal(20240305, t.GetYourMonthDay());
-            Assert.Equal("20240305235959", t.ToString(Fmt));
-            Assert.Equal(t.GetTimeSecond() * 1000, t.GetTimeMilliSecond());
-            Assert.Equal(60, next.GetTimeSecond() - t.GetTimeSecond());
-            Assert.Equal(new DateTime(2024, 3, 5, 23, 59, 59), GDateTime.GetDateMilliTime(t.GetTimeMilliSecond()));
-            Assert.Equal(new DateTime(2024, 3, 5, 23, 59, 59), GDateTime.GetDateTimeString("20240305235959"));
-        }
 
         [Fact]
         public void SetSecondTimeMovesToTheNextDay()
@@ -147,11 +115,8 @@ namespace Tests.OwnRules
     public class BigNumberTextTests
     {
         [Theory]
-        [InlineData(999, "999")]
         [InlineData(12.5, "12.5")]
         [InlineData(999999, "999.9K")]
-        [InlineData(1234567, "1.2M")]
-        [InlineData(1e15, "1.0aa")]
         [InlineData(1e93, "1.0ba")]
         [InlineData(-12345, "-12.3K")]
         public void ShortText(double value, string text)

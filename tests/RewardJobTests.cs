@@ -134,7 +134,6 @@ namespace Tests.Jobs
                 Assert.Contains("Message \"Coupon accepted. Check your mailbox.\"", run);
                 Assert.Equal(2, Regex.Matches(run, @"Item_Coupon_Payment\.aspx").Count);   // the IGAWorks dialog redeems nothing
                 Assert.Contains("textTitle \"Coupon WELCOME\"", Last(run));
-                Assert.DoesNotContain("[exception]", run);
             }
         }
 

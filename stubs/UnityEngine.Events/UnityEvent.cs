@@ -15,7 +15,6 @@ namespace UnityEngine.Events
     {
         public List<Object> persistentTargets = new List<Object>();
         public Object GetPersistentTarget(int index) { return index < persistentTargets.Count ? persistentTargets[index] : null; }
-        public int GetPersistentEventCount() { return persistentTargets.Count; }
         public List<string> persistentMethods = new List<string>();
         public List<Object> persistentArguments = new List<Object>();     // an object the call passes, or null
 

@@ -14,7 +14,6 @@ namespace UnityEngine.SceneManagement
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
         internal int handle;
-        public bool isLoaded { get { return handle != 0; } }
     }
 
     public static class SceneManager
@@ -30,10 +29,6 @@ namespace UnityEngine.SceneManagement
         internal static int activeHandle = 1;
         static readonly List<Scene> loaded = new List<Scene>();
         static readonly List<(Scene scene, LoadSceneMode mode, AsyncOperation op)> pending = new List<(Scene, LoadSceneMode, AsyncOperation)>();
-
-        public static int sceneCount { get { return loaded.Count; } }
-
-        public static Scene GetActiveScene() { return loaded.FirstOrDefault(s => s.handle == activeHandle); }
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 

@@ -31,7 +31,6 @@ namespace UnityEngine.UI
     public class Selectable : Behaviour
     {
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic;
     }
 
     public class Button : Selectable
@@ -131,7 +130,6 @@ namespace UnityEngine.UI
     public class LayoutElement : Behaviour
     {
         public float preferredHeight { get; set; } = -1f;
-        public float preferredWidth { get; set; } = -1f;
     }
 
     public class Shadow : Behaviour

@@ -12,7 +12,6 @@ namespace UnityEngine
         public string functionName { get; set; }
         public string stringParameter { get; set; }
         public int intParameter { get; set; }
-        public float floatParameter { get; set; }
     }
 
     public class AnimationClip : Object

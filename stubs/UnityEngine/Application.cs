@@ -24,8 +24,6 @@ namespace UnityEngine
         public static bool runInBackground { get; set; }
         public static string version { get; set; } = "1.0.0";
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        /// <summary>Every URL the game asked to open, in order.</summary>
-        public static readonly List<string> openedUrls = new List<string>();
         public static bool quitRequested { get; private set; }
 
         public static string persistentDataPath
@@ -43,7 +41,7 @@ namespace UnityEngine
             set { dataPath = value; Directory.CreateDirectory(value); }
         }
 
-        public static void OpenURL(string url) { openedUrls.Add(url); Console.WriteLine("[open url] " + url); }
+        public static void OpenURL(string url) { Console.WriteLine("[open url] " + url); }
 
         public static void Quit() { quitRequested = true; }
     }
@@ -79,7 +77,6 @@ namespace UnityEngine
     {
         public static string deviceModel { get { return "headless"; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-        public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
     }
 
     public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }

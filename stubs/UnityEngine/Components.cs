@@ -17,7 +17,6 @@ namespace UnityEngine
     {
         public Color color { get; set; } = Color.white;
         public Sprite sprite { get; set; }
-        public bool flipX { get; set; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -46,13 +45,6 @@ namespace UnityEngine
             Vector3 c = transform.position;
             return new Vector3((p.x - c.x) * unit + Screen.width / 2f, (p.y - c.y) * unit + Screen.height / 2f, p.z);
         }
-
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            float unit = Screen.height / (orthographicSize * 2f);
-            Vector3 c = transform.position;
-            return new Vector3((p.x - Screen.width / 2f) / unit + c.x, (p.y - Screen.height / 2f) / unit + c.y, p.z);
-        }
     }
 
     public class Canvas : Behaviour { }
@@ -66,7 +58,6 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool loop { get; set; }
         public float pitch { get; set; } = 1f;
-        public float volume { get; set; } = 1f;
         float playedAt = -1f;
         public bool isPlaying { get { return playedAt >= 0 && (loop || Time.unscaledTime - playedAt < (clip != null ? clip.length : 0f)); } }
         public void Play() { playedAt = Time.unscaledTime; }

@@ -21,7 +21,7 @@ namespace UnityEngine
         static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
         static readonly List<InvokeTimer> invokes = new List<InvokeTimer>();
 
-        class InvokeTimer { public MonoBehaviour owner; public string method; public float at; public float repeat; }
+        class InvokeTimer { public MonoBehaviour owner; public string method; public float at; }
 
         /// <summary>Runs one frame of <paramref name="seconds"/> real seconds.</summary>
         public static void Tick(float seconds)
@@ -227,9 +227,9 @@ namespace UnityEngine
 
         // --- Invoke ---
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void Invoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new InvokeTimer { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+            invokes.Add(new InvokeTimer { owner = owner, method = method, at = Time.time + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method) { invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method)); }
@@ -241,7 +241,7 @@ namespace UnityEngine
             foreach (InvokeTimer i in invokes.ToArray())
             {
                 if (i.at > Time.time) continue;
-                if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
+                invokes.Remove(i);
                 if (i.owner.isActiveAndEnabled) Call(i.owner, i.method);
             }
         }

@@ -36,9 +36,7 @@ namespace UnityEngine
 
         public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
 
-        public void Invoke(string methodName, float time) { EngineLoop.Invoke(this, methodName, time, -1f); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.Invoke(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { EngineLoop.Invoke(this, methodName, time); }
 
         public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
 

@@ -15,7 +15,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objectName; } set { objectName = value ?? ""; } }
 
-        public int GetInstanceID() { return instanceId; }
 
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 

@@ -1,8 +1,6 @@
 // Part of the stand-in for the game's server: the HTTP listener on 127.0.0.1, the routing of the client's POSTs
-// (form fields TKEY and TDATA) to the handlers, and the static files (Config.txt, crc.txt and the patch files).
-//   GameServer [--port N] [--data ASSETDATA_DIR] [--coupons A,B] [--plain]
-// Settings also come from GAME_SERVER_PORT, GAME_ASSETDATA_PATH and GAME_COUPONS; defaults: port 5080, the nearest
-// "AssetData" folder above the current directory or the program, coupon WELCOME.
+// (form fields TKEY and TDATA) to the handlers, and the static files (Config.txt, crc.txt and the patch files). The
+// host (example/) starts it in its own process; the coupon it knows is WELCOME.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,37 +15,9 @@ using Newtonsoft.Json.Linq;
 
 namespace GameServer
 {
-    public static class Program
-    {
-        public static int Main(string[] args)
-        {
-            Func<string, string> arg = name =>
-            {
-                int i = Array.IndexOf(args, name);
-                return i >= 0 && i + 1 < args.Length ? args[i + 1] : null;
-            };
-            Server server = new Server();
-            string coupons = arg("--coupons") ?? Environment.GetEnvironmentVariable("GAME_COUPONS");
-            if (!string.IsNullOrEmpty(coupons)) server.Coupons = coupons.Split(',').Select(c => c.Trim()).Where(c => c.Length > 0).ToList();
-            server.Plain = args.Contains("--plain");
-            int port;
-            if (!int.TryParse(arg("--port") ?? Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out port)) port = 5080;
-            port = server.Start(port, arg("--data") ?? Environment.GetEnvironmentVariable("GAME_ASSETDATA_PATH"));
-            Console.WriteLine("[server] listening on http://127.0.0.1:{0}/ (AssetData: {1}, {2}, coupons: {3})", port,
-                server.DataDir ?? "none", server.Plain ? "plain" : "encrypted", string.Join(",", server.Coupons));
-            ManualResetEvent quit = new ManualResetEvent(false);
-            Console.CancelKeyPress += (s, e) => { e.Cancel = true; quit.Set(); };
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => quit.Set();
-            quit.WaitOne();
-            server.Stop();
-            return 0;
-        }
-    }
-
     public class Server
     {
         public List<string> Coupons = new List<string> { "WELCOME" };
-        public bool Plain;              // Config.txt says ENCRYPT false; replies follow the form of each request anyway
         public string StateFile;        // where the accounts, guilds and saves are kept between starts (none: memory only)
         public string EventsFile;       // the running open events, a JSON list of OpenEvent (none: no events)
         public string DataDir { get; private set; }
@@ -61,11 +31,11 @@ namespace GameServer
 
         /// <summary>
         /// Starts listening on 127.0.0.1:port (0 picks a free port) with the patch taken from dataDir (null: the
-        /// setting or the nearest AssetData folder); returns the port.
+        /// nearest AssetData folder); returns the port.
         /// </summary>
         public int Start(int port, string dataDir)
         {
-            DataDir = dataDir ?? Environment.GetEnvironmentVariable("GAME_ASSETDATA_PATH") ?? FindUp("AssetData");
+            DataDir = dataDir ?? FindUp("AssetData");
             if (DataDir != null) DataDir = Path.GetFullPath(DataDir);
             Store = new Store(new Tables(DataDir), Coupons);
             if (StateFile != null && File.Exists(StateFile)) JsonConvert.PopulateObject(File.ReadAllText(StateFile), Store, StateSettings);
@@ -205,7 +175,6 @@ namespace GameServer
             foreach (JProperty p in config.Properties())
                 if (p.Value.Type == JTokenType.String) p.Value = ((string)p.Value).Replace("http://127.0.0.1:5080/", here);
             config["URL"] = config["PATCH"] = config["Config_URL"] = here;
-            if (Plain) config["ENCRYPT"] = false;
             return config.ToString(Formatting.None);
         }
 
