@@ -1,11 +1,10 @@
 // Plays the game the way a user does: the host (example/) with its stand-in server on a free port, a save folder of
 // the test's own and a config that points the game at that port; typed commands in, the screen's text out.
+extern alias server;
 using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using Newtonsoft.Json.Linq;
 
@@ -13,7 +12,7 @@ namespace Tests
 {
     public sealed class GameRun : IDisposable
     {
-        static readonly string root = FindRoot();
+        internal static readonly string root = FindRoot();
         readonly string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
         string account = "data", last;
@@ -76,7 +75,7 @@ namespace Tests
                 File.Copy(Path.Combine(last, "server-state.json"), Path.Combine(DataPath, "server-state.json"), true);
             }
             last = DataPath;
-            int port = FreePort();
+            int port = server::GameServer.Server.FreePort();
             string config = Path.Combine(folder, "res", "Config");
             Directory.CreateDirectory(config);
             File.WriteAllText(Path.Combine(config, "Config.json"),
@@ -134,15 +133,6 @@ namespace Tests
             string[] lines = screen.Substring(screen.LastIndexOf("Tap the heroes")).Split('\n');
             var order = lines.Where(l => l.StartsWith("Icon [image: ")).Take(4).ToList();
             return order.Select(icon => lines[Array.FindIndex(lines, l => l == "  " + icon) - 1].Split(' ')[0]).ToArray();
-        }
-
-        static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
         }
 
         static string FindRoot()

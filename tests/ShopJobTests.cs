@@ -238,7 +238,7 @@ namespace Tests.Jobs
             using (var game = new GameRun())
             {
                 game.PlayInMain();
-                string root = FindRoot();
+                string root = GameRun.root;
                 var host = new server::GameServer.Server { StateFile = Path.Combine(game.DataPath, "server-state.json") };
                 int port = host.Start(0, Path.Combine(root, "AssetData"));
                 string res = Path.Combine(game.DataPath, "..", "inproc");
@@ -278,13 +278,6 @@ namespace Tests.Jobs
                 while (WWW.AnyOpen) System.Threading.Thread.Sleep(2);
                 EngineLoop.Tick(1f / 30);
             }
-        }
-
-        static string FindRoot()
-        {
-            for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-                if (File.Exists(Path.Combine(d.FullName, "Game.sln"))) return d.FullName;
-            throw new DirectoryNotFoundException("Game.sln");
         }
     }
 }

@@ -58,7 +58,8 @@ namespace GameServer
             try { listener.Stop(); listener.Close(); } catch (ObjectDisposedException) { }
         }
 
-        static int FreePort()
+        /// <summary>A port on 127.0.0.1 that nothing listens on now.</summary>
+        public static int FreePort()
         {
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
