@@ -82,7 +82,7 @@ public class UIPopup_Reborn : MonoBehaviour
         return wing - (wing % 1);
     }
 
-    // A rebirth goes through the anti-macro check first; the check's OK does it.
+    // A rebirth goes through the anti-macro check first; the check's OK does it if the stage still allows it.
     void OnReborn(REBORN_CASH select)
     {
         if (MonoSingleton<UserDataManager>.i.stage < Local_Info.REVIVE_ABLE_NUM)
@@ -94,6 +94,8 @@ public class UIPopup_Reborn : MonoBehaviour
     {
         Select_Cash = select;
         int stage = MonoSingleton<UserDataManager>.i.stage;
+        if (stage < Local_Info.REVIVE_ABLE_NUM)
+            return;
 
         // cash 1 asks the server to charge the gems for the doubled wings.
         int cash = select == REBORN_CASH.BLUE_CASH ? 1 : 0;

@@ -135,9 +135,9 @@ public class UITower : MonoBehaviour
         while (!MonoSingleton<UserDataManager>.i.isTowerEnterMax)
         {
             // Remaining milliseconds to the next ticket, as whole seconds; 3725000 ms shows as
-            // 01:02::05.
+            // 01:02:05.
             int sec = (int)((MonoSingleton<UserDataManager>.i.TOWER_ENTER_TIME - GDateTimeUTC.Now.GetTimeMilliSecond()) / 1000L);
-            textTiket.text = string.Format(StringManager.GetGUI(6502), MonoSingleton<UserDataManager>.i.TOWER_ENTER_NUM, Local_Info.TOWER_ENTER_MAX) + string.Format(" [{0:D2}:{1:D2}::{2:D2}]", sec / 3600, (sec / 60) % 60, (sec % 60));
+            textTiket.text = string.Format(StringManager.GetGUI(6502), MonoSingleton<UserDataManager>.i.TOWER_ENTER_NUM, Local_Info.TOWER_ENTER_MAX) + string.Format(" [{0:D2}:{1:D2}:{2:D2}]", sec / 3600, (sec / 60) % 60, (sec % 60));
             yield return new WaitForSecondsRealtime(1f);
             // The ticket check runs after the wait, so the loop ends on the tick after the count
             // reaches the maximum.

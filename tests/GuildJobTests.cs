@@ -84,10 +84,13 @@ namespace Tests.Jobs
         {
             using (var game = new GameRun())
             {
-                string poor = game.PlayInMain(Then(OpenGuild, "click Create", "type inputName Alpha", "click CreateGuild", "look", "click OK", "wait 1", "look"));
+                string poor = game.PlayInMain(Then(OpenGuild, "click Create", "type inputName Alpha", "click CreateGuild", "look", "click OK", "wait 1", "look",
+                                                    "click Next", "click QuestTab", "wait 1", "look"));
                 Assert.Contains("Message \"Not enough gems.\"", poor);
                 Assert.DoesNotContain("Guild_Create", poor);
-                Assert.Contains("CashTab [toggle: on]", LastLook(poor));             // "Go to shop" opens the gem packs
+                Assert.Contains("CashTab [toggle: on]", poor.Split("\n--")[1]);       // "Go to shop" opens the gem packs
+                Assert.Contains("textName \"Chop Wood\"", LastLook(poor));         // a tap on the tab still on brings its panel back
+                Assert.DoesNotContain("CashTab", LastLook(poor));
 
                 game.EditServer(s => s["ByUKey"].First().First()["Money"]["GEM"] = 2000);
                 string run = game.Play(Then(OpenGuild, "click Create", "type inputName A", "click CreateGuild", "look", "click OK",

@@ -74,11 +74,13 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>Host: a tap on the toggle (an "on" toggle of a group that must keep one on stays on).</summary>
+        /// <summary>Host: a tap on the toggle (an "on" toggle of a group that must keep one on stays on and
+        /// still reports itself on).</summary>
         public bool Press()
         {
-            if (!isActiveAndEnabled || !interactable || (isOn && group != null && !group.allowSwitchOff)) return false;
-            isOn = !isOn;
+            if (!isActiveAndEnabled || !interactable) return false;
+            if (isOn && group != null && !group.allowSwitchOff) onValueChanged.Invoke(true);
+            else isOn = !isOn;
             return true;
         }
     }
