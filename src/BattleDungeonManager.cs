@@ -54,7 +54,7 @@ public class BattleDungeonManager : MonoSingleton<BattleDungeonManager>
 
         InitBattle();
 
-        // Taken after InitBattle as the landscape position of the skill panel.
+        // Taken after InitBattle as the portrait position of the skill panel.
         pos_skill = tr_skill.localPosition;
     }
 
@@ -63,7 +63,7 @@ public class BattleDungeonManager : MonoSingleton<BattleDungeonManager>
     {
         actionOrientation = (ScreenOrientation orientation) => {
             print("------------- actionOrientation orientation = " + Screen.orientation);
-            if (orientation == ScreenOrientation.LandscapeLeft || orientation == ScreenOrientation.LandscapeRight)
+            if (orientation == ScreenOrientation.PortraitUpsideDown || orientation == ScreenOrientation.Portrait)
             {
                 MonoSingleton<CameraManager>.i.viewrect.ResetView();
                 foreach (var one in tr_main)
@@ -74,7 +74,7 @@ public class BattleDungeonManager : MonoSingleton<BattleDungeonManager>
                 MonoSingleton<PopupUpMenu>.i.SetVertical();
                 tr_skill.anchoredPosition = pos_skill;
             }
-            else if (orientation == ScreenOrientation.PortraitUpsideDown || orientation == ScreenOrientation.Portrait)
+            else if (orientation == ScreenOrientation.LandscapeLeft || orientation == ScreenOrientation.LandscapeRight)
             {
                 MonoSingleton<CameraManager>.i.viewrect.UpdateFullView();
                 foreach (var one in tr_main)
@@ -83,7 +83,7 @@ public class BattleDungeonManager : MonoSingleton<BattleDungeonManager>
                         one.gameObject.SetActive(false);
                 }
                 MonoSingleton<PopupUpMenu>.i.SetHorizontal();
-                // Remembers the landscape position before moving the panel, so the landscape
+                // Remembers the portrait position before moving the panel, so the portrait
                 // branch can restore it.
                 pos_skill = tr_skill.anchoredPosition;
                 var pos = tr_skill.anchoredPosition;

@@ -215,7 +215,8 @@ public class GSceneManager : MonoSingleton<GSceneManager>
             ViewCameraShake shake = sceneManager.transform.GetComponentInChildren<ViewCameraShake>();
             shake.Init();
 
-            UIPopupMain popupMain = sceneManager.GetComponentInChildren<UIPopupMain>();
+            // Found while hidden too: the camera's Init above hides the main panel when the player comes back in landscape.
+            UIPopupMain popupMain = sceneManager.GetComponentInChildren<UIPopupMain>(true);
             popupMain.Init();
 
             UISkillManager skillMan = sceneManager.GetComponentInChildren<UISkillManager>();

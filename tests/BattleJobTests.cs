@@ -183,13 +183,22 @@ namespace Tests.Jobs
         {
             using (var game = new GameRun())
             {
-                string run = game.PlayInMain("click buttonRotation", "wait 1", "look", "click buttonLandRotation", "wait 1", "look");
+                string run = game.PlayInMain("click buttonRotation", "wait 1", "look", "click buttonLandRotation", "wait 1", "look",
+                    "click DungeonTab", "click Next", "click buttonEnter#1", "wait 1", "click buttonEnter#1", "wait 2",
+                    "click buttonRotation", "wait 1", "look", "click buttonLandRotation", "wait 1", "look",
+                    "click buttonRotation", "wait 1", "click buttonBack", "click OK", "wait 3", "look");
                 string[] looks = run.Split("\n--\n");
                 Assert.DoesNotContain("QuestTab", looks[0]);   // landscape shows the battle without the menu panels
                 Assert.Contains("buttonLandRotation [button]", looks[0]);           // and the landscape menu
                 Assert.DoesNotContain("buttonRotation", looks[0]);
                 Assert.Contains("QuestTab", looks[1]);
                 Assert.Contains("buttonRotation [button]", looks[1]);
+                Assert.Contains("Material0", looks[2]);        // the dungeon turns with its own menu
+                Assert.Contains("buttonLandRotation [button]", looks[2]);
+                Assert.DoesNotContain("buttonRotation", looks[2]);
+                Assert.Contains("buttonRotation [button]", looks[3]);
+                Assert.DoesNotContain("buttonLandRotation", looks[3]);
+                Assert.Contains("Lose \"Defeat\"", looks[4]);  // left in landscape, back in Main with its result
             }
         }
     }
