@@ -128,7 +128,8 @@ namespace GameServer
             a.StageTotal += stage;
             a.ReviveNum++;
             a.Level = a.ReviveNum + 1;
-            if (r.S.Event(1) != null) r.S.UseEvent(a, r.S.Event(1));
+            OpenEvent rebirthEvent = r.S.Event(1);
+            if (rebirthEvent != null) r.S.UseEvent(a, rebirthEvent);
             Tables.Hero best = a.Heroes(1).Select(i => r.T.GetHero(i.ID)).Where(h => h != null).OrderByDescending(h => h.Star).FirstOrDefault();
             if (best != null) a.ReviveHero = best.Tribe;
             string ranks = Join("|", r.T.Leagues.Select(l => l + "," + PvpRank(r.S, a, l)));

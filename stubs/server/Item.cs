@@ -107,7 +107,7 @@ namespace GameServer
                 if (a.Get("RECRUIT_TICKET") >= Store.Game["HERO_REFRESH_RECRUIT_MAX"]) a.TicketTime = Store.Now.AddMinutes(Store.Game["HERO_REFRESH_RECRUIT"]);
                 a.Pay("RECRUIT_TICKET", 1);
             }
-            else if (!a.Pay("GEM", r.S.Event(2) != null ? r.S.Event(2).CONDITION_VALUE : Store.Game["HERO_REFRESH_GEM"])) return Fail(GEM_LOW);
+            else if (!a.Pay("GEM", r.S.Event(2)?.CONDITION_VALUE ?? Store.Game["HERO_REFRESH_GEM"])) return Fail(GEM_LOW);
             r.S.NewHeroShop(a);
             return new { RETURN_V = 0, ITEM_SHOP_HERO_REFRESH_INFO = new[] { new { GEM = a.M("GEM"), RECRUIT_TICKET = a.M("RECRUIT_TICKET"),
                 SHOP_BUY_EQUIP_INFO = Join("|", a.HeroShop.Select(Store.OfferText)), SHOP_BUY_REFRESH_TIME = Store.Stamp(a.TicketTime) } } };
