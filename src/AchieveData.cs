@@ -43,10 +43,10 @@ public class AchieveData : TableData {
                 string[] texts = null;
 
                 datas.Clear();
-                // Only the first line is read. The loop adds texts[0] again on every pass, so any
+                // Every line is read. The loop adds texts[0] again on every pass, so any
                 // line with three or more columns makes Add throw a duplicate key error, which the
                 // catch below only logs.
-                if (ss.ReadLine(ref texts))
+                while (ss.ReadLine(ref texts))
                 {
                     for(int i = 0; i < texts.Length-1; ++i)
                     {
