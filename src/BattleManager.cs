@@ -80,7 +80,7 @@ public class BattleManager : MonoBehaviour {
                 // PortraitUpsideDown is recorded as Portrait so the landscape branch still saves
                 // the skill position.
                 nowOrientation = ScreenOrientation.Portrait;
-            } else if(orientation == ScreenOrientation.LandscapeLeft || orientation == ScreenOrientation.Landscape) {
+            } else if(orientation == ScreenOrientation.LandscapeLeft || orientation == ScreenOrientation.LandscapeRight) {
                 MonoSingleton<CameraManager>.i.viewrect.UpdateFullView();
                 for (int i = 0; i < tr_main.Length; i++) {
                     if(tr_main[i].gameObject.activeInHierarchy) {

@@ -29,7 +29,7 @@ public class CameraManager : MonoSingleton<CameraManager>
 	{
 		get 
 		{
-			return orientation == ScreenOrientation.LandscapeLeft ||  orientation == ScreenOrientation.LandscapeLeft;
+			return orientation == ScreenOrientation.LandscapeLeft ||  orientation == ScreenOrientation.LandscapeRight;
 		}
 	}
 
