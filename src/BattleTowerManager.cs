@@ -194,10 +194,11 @@ public class BattleTowerManager : MonoSingleton<BattleTowerManager>
 
         Color blackColor = colorBlack;
         blackColor.a = 0f;
-        sprite_black.DOBlendableColor(blackColor, fadeTime).onComplete = delegate ()
-        {
-            sprite_black.enabled = false;
-        };
+        if (sprite_black != null)
+            sprite_black.DOBlendableColor(blackColor, fadeTime).onComplete = delegate ()
+            {
+                sprite_black.enabled = false;
+            };
         MonoSingleton<CharacterManager>.i.StartSpawnAlly();
         MonoSingleton<CharacterManager>.i.StartSpawnEnemy();
 
@@ -281,7 +282,11 @@ public class BattleTowerManager : MonoSingleton<BattleTowerManager>
 
     public void OnWin()
     {
-        // No isResuslt latch here, so repeated wins each send a completion.
+        // Uses the isResuslt latch, so only the first result sends a completion.
+        if (isResuslt)
+            return;
+        isResuslt = true;
+
         result = TOWER_RESULT.WIN;
 
         // Uses PVP_PLAY_TIME_SEC even though the deadline uses DUNGEON_PLAY_TIME_SEC.
@@ -312,7 +317,7 @@ public class BattleTowerManager : MonoSingleton<BattleTowerManager>
     }
 
     /// <summary>
-    /// Shared by OnLose and OnAway, so only one of them reports.
+    /// Shared by OnWin, OnLose and OnAway, so only one of them reports.
     /// </summary>
     bool isResuslt;
     public void OnLose()
