@@ -174,6 +174,7 @@ public class BattleTowerManager : MonoSingleton<BattleTowerManager>
 
         MonoSingleton<MapManager>.i.LoadTowerStage(towerData);
         MonoSingleton<HeroManager>.i.UpdateStat();
+        MonoSingleton<BuffManager>.i.UpdateTowerAllySkillBuffList();
 
         MonoSingleton<CharacterManager>.i.LoadCharacter();
 

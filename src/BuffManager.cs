@@ -707,7 +707,7 @@ public class BuffManager : MonoSingleton<BuffManager> {
                 }
                 else
                 {
-                    if (data.tribe == TARGET_TRIBE.ALL)
+                    if (data.tribe == TARGET_TRIBE.ALL && data.skill_option < 500)
                         AddOpen(TARGET_TRIBE.NONE, data.skill_option, data.value);
                     // Tribes are bit flags, so one entry can feed several tribe buckets at once.
                     if ((data.tribe & TARGET_TRIBE.HUMAN) == TARGET_TRIBE.HUMAN)
@@ -885,7 +885,7 @@ public class BuffManager : MonoSingleton<BuffManager> {
         stat.attack_speed = heroData.base_atk_spd * (1 + GetBuffPvP(SKILL_BUFF_TYPE.ATTACK_SPEED, stat) * 0.01f);
         stat.move_speed = heroData.base_move_speed * (1 + GetBuffPvP(SKILL_BUFF_TYPE.MOVE_SPEED, stat) * 0.01f);
         stat.attack_range = heroData.base_atk_range * (1 + GetBuffPvP(SKILL_BUFF_TYPE.ATTACK_RANGE, stat) * 0.01f);
-        stat.revival_time = heroData.base_revival_time * (100f / (100f + GetBuff(SKILL_BUFF_TYPE.REVIVAL_TIME, stat)));
+        stat.revival_time = heroData.base_revival_time * (100f / (100f + GetBuffPvP(SKILL_BUFF_TYPE.REVIVAL_TIME, stat)));
 
         data.stun_resist = heroData.stun_resist + GetResistancePvP(SKILL_RESISTANCE_TYPE.STUN, stat);
         data.provoke_resist = heroData.provoke_resist + GetResistancePvP(SKILL_RESISTANCE_TYPE.AGGROS, stat);
@@ -968,14 +968,14 @@ public class BuffManager : MonoSingleton<BuffManager> {
     public float GetBuffPvPEnemy(SKILL_BUFF_TYPE type, HeroStat stat)
     {
         int skill_option = GetSkillToOption(SKILL_TYPE.BUFF, (int)type);
-        double value = heroPvpSkill.GetValueSkill(skill_option, stat);
+        double value = heroPvpEnemySkill.GetValueSkill(skill_option, stat);
         return (float)value;
     }
 
     public float GetResistancePvPEnemy(SKILL_RESISTANCE_TYPE type, HeroStat stat)
     {
         int skill_option = GetSkillToOption(SKILL_TYPE.RESISTANCE, (int)type);
-        double value = heroPvpSkill.GetValueSkill(skill_option, stat);
+        double value = heroPvpEnemySkill.GetValueSkill(skill_option, stat);
         return (float)value;
     }
 
@@ -1075,7 +1075,7 @@ public class BuffManager : MonoSingleton<BuffManager> {
 	            // the percent buffs. Attack speed, move speed and range are computed afterwards
 	            // and are not affected.
 	            stat.def_physical *= 0.30000001192092896f;
-	            magic_def_buff *= 0.30000001192092896f;
+	            stat.def_magic *= 0.30000001192092896f;
                 break;
             case CHARACTER_TRIBE.DEMON:
 	            stat.damage *= 0.30000001192092896f;
@@ -1125,7 +1125,7 @@ public class BuffManager : MonoSingleton<BuffManager> {
         data.Defense_Magic = stat.def_magic;
         data.attack_range = stat.attack_range;
         data.attack_speed = stat.attack_speed;
-        data.attack_delay = heroData.base_atk_delay / (100 + GetBuffPvP(SKILL_BUFF_TYPE.ATTACK_SPEED, stat)) * 100;
+        data.attack_delay = heroData.base_atk_delay / (100 + GetBuffPvPEnemy(SKILL_BUFF_TYPE.ATTACK_SPEED, stat)) * 100;
         data.move_speed = stat.move_speed;
         data.revival_time = stat.revival_time;
         data.critical_probability = stat.critical_per;
@@ -1365,7 +1365,7 @@ public class BuffManager : MonoSingleton<BuffManager> {
 
                 for (int i = 0; i < 5; i++)
                 {
-                    heroPvpSkill.AddSkillBuffList(heroSkill.target_choice, heroSkill.option_type[i], heroSkill.option_value[i]);
+                    heroTowerSkill.AddSkillBuffList(heroSkill.target_choice, heroSkill.option_type[i], heroSkill.option_value[i]);
                 }
             }
         }
@@ -1377,14 +1377,14 @@ public class BuffManager : MonoSingleton<BuffManager> {
     public float GetBuffTower(SKILL_BUFF_TYPE type, HeroStat stat)
     {
         int skill_option = GetSkillToOption(SKILL_TYPE.BUFF, (int)type);
-        double value = heroPvpSkill.GetValueSkill(skill_option, stat);
+        double value = heroTowerSkill.GetValueSkill(skill_option, stat);
         return (float)value;
     }
 
     public float GetResistanceTower(SKILL_RESISTANCE_TYPE type, HeroStat stat)
     {
         int skill_option = GetSkillToOption(SKILL_TYPE.RESISTANCE, (int)type);
-        double value = heroPvpSkill.GetValueSkill(skill_option, stat);
+        double value = heroTowerSkill.GetValueSkill(skill_option, stat);
         return (float)value;
     }
 
@@ -1415,22 +1415,22 @@ public class BuffManager : MonoSingleton<BuffManager> {
             switch (stat.tribe)
             {
                 case CHARACTER_TRIBE.HUMAN:
-	                base_def *= 0.30000001192092896f;
-	                base_magic_def *= 0.30000001192092896f;
+	                base_def += base_def * tribeAttackReValue;
+	                base_magic_def += base_magic_def * tribeAttackReValue;
                     break;
                 case CHARACTER_TRIBE.DEMON:
-	                tribeAttackReValue *= 0.30000001192092896f;
+	                tribeAttackReValue += 0.30000001192092896f;
                     break;
                 case CHARACTER_TRIBE.UNDEAD:
-	                stat.hp *= 0.30000001192092896f;
+	                base_hp += base_hp * tribeAttackReValue;
                     break;
                 case CHARACTER_TRIBE.FURRY:
-	                base_cri_probability *= 0.30000001192092896f;
-	                base_cri_atk *= 0.30000001192092896f;
+	                base_cri_probability += base_cri_probability * tribeAttackReValue;
+	                base_cri_atk += base_cri_atk * tribeAttackReValue;
                     break;
             }
 
-            base_atk *= tribeAttackReValue;
+            base_atk += base_atk * tribeAttackReValue;
         }
 
         double value = 0;
@@ -1476,7 +1476,7 @@ public class BuffManager : MonoSingleton<BuffManager> {
         stat.attack_range = heroData.base_atk_range * (1 + GetBuffTower(SKILL_BUFF_TYPE.ATTACK_RANGE, stat) * 0.01f);
         stat.critical_per = (float)(base_cri_probability + GetBuffTower(SKILL_BUFF_TYPE.CRITICAL, stat));
         stat.critical_damage = (float)(base_cri_atk + GetBuffTower(SKILL_BUFF_TYPE.CRITICAL_DAMAGE, stat));
-        stat.revival_time = heroData.base_revival_time * (100f / (100f + GetBuff(SKILL_BUFF_TYPE.REVIVAL_TIME, stat)));
+        stat.revival_time = heroData.base_revival_time * (100f / (100f + GetBuffTower(SKILL_BUFF_TYPE.REVIVAL_TIME, stat)));
 
         data.stun_resist = heroData.stun_resist + GetResistanceTower(SKILL_RESISTANCE_TYPE.STUN, stat);
         data.provoke_resist = heroData.provoke_resist + GetResistanceTower(SKILL_RESISTANCE_TYPE.AGGROS, stat);

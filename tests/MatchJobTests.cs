@@ -1,6 +1,7 @@
 // The match jobs (40-52): dungeon, PVP, the daily ranking challenge and the tower, played through the host.
 using System;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -281,13 +282,36 @@ namespace Tests.Jobs
         {
             using (var game = new GameRun())
             {
-                string run = game.PlayInMain(MatchPlay.Then(MatchPlay.OpenTower, "click Team", "click Hero(Clone)", "click Close",
-                                                            "click Enter", "wait 200", "look"));
+                game.PlayInMain();
+                // floors 1 to 8 won on the server: floor 9, the top row, is open and too strong for a new knight
+                game.EditServer(s =>
+                {
+                    var tower = new JObject();
+                    for (int floor = 1; floor <= 8; floor++) tower[floor.ToString()] = new JArray(3, 1);
+                    ((JObject)s["ByUKey"]).Properties().First().Value["Tower"] = tower;
+                });
+                string run = game.Play(MatchPlay.Then(MatchPlay.OpenTower, "click buttonPortal#1", "click Team", "click Hero(Clone)",
+                                                      "click Close", "click Enter", "wait 200", "look"));
                 Assert.Contains("Stage/Get_Stage_Tower_Entry_End_Info.aspx -> 0", run);
                 string result = run.Substring(run.IndexOf("Tower_Entry_End_Info"));
                 Assert.Contains("Lose \"Defeat\"", result);
                 Assert.Contains("textTiket \"Tickets 4/5", result);
-                Assert.Contains("textTitle \"Floor 1\"", result);              // floor 1 is still the open one
+                Assert.Contains("textTitle \"Floor 9\"", result);              // floor 9 is still the open one
+                Assert.DoesNotContain("Floor 10", result);
+            }
+        }
+
+        [Fact]
+        public void AHeroOfThePlayersTribeGetsTheTribeBonusInTheTower()
+        {
+            using (var game = new GameRun())
+            {
+                // the new knight is human, as the player's first hero makes the player
+                string run = game.PlayInMain(MatchPlay.Then(MatchPlay.OpenTower, "click Team", "click Hero(Clone)", "click Close",
+                                                            "click Enter", "wait 200", "look"));
+                string result = run.Substring(run.IndexOf("Tower_Entry_End_Info"));
+                Assert.Contains("Win \"Victory\"", result);
+                Assert.Contains("textTitle \"Floor 2\"", result);
             }
         }
 
