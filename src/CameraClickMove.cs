@@ -71,10 +71,10 @@ public class CameraClickMove : MonoBehaviour
 
 		if (rcCamera.xMin < rcMap.xMin)
 		{
-			// This branch takes the bound from CameraManager.rcMap and the position from tr_move,
-			// while the right edge uses local values.
-			pos = MonoSingleton<CameraManager>.i.tr_move.position;
-			pos.x = MonoSingleton<CameraManager>.i.rcMap.xMin + rcCamera.width / 2.0f;
+			// This branch takes the bound from the local map rect and the position from the
+			// camera, as the right edge does.
+			pos = tr_camera.position;
+			pos.x = rcMap.xMin + rcCamera.width / 2.0f;
 			tr_camera.position = pos;
 		}
 		else if (rcCamera.xMax > rcMap.xMax)
