@@ -69,7 +69,7 @@ public class CameraViewRect : MonoBehaviour
 		float num = 0.53125f;
 		// The portrait view always fills a fixed 0.53125 of the height, placed at the top of the
 		// safe area.
-		_camera.rect = new Rect(safeAreaRect.x, 1f - num - safeAreaRect.y, safeAreaRect.width, num);
+		_camera.rect = new Rect(safeAreaRect.x, safeAreaRect.y + safeAreaRect.height - num, safeAreaRect.width, num);
 	}
 
 	public void UpdateFullView()
