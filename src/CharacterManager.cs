@@ -173,10 +173,9 @@ public class CharacterManager : MonoSingleton<CharacterManager>
 	{
 
 
-		if(GSceneManager.IsScene(GSceneManager.SCENE_TYPE.PVP) || GSceneManager.IsScene(GSceneManager.SCENE_TYPE.Dragon))
+		if(loadAlly != null && (GSceneManager.IsScene(GSceneManager.SCENE_TYPE.PVP) || GSceneManager.IsScene(GSceneManager.SCENE_TYPE.Dragon)))
 		{
-			// PVP and Dragon scenes force single spawning; loadAlly must be set here, before its
-			// null check.
+			// PVP and Dragon scenes force single spawning when an ally loader is assigned.
 			loadAlly.spawn_type = CharacterLoad.SPAWN_TYPE.one;
 		}
 		if (loadAlly != null)
