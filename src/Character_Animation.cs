@@ -130,6 +130,7 @@ public class Character_Animation : MonoBehaviour
             // and GetComponentInChildren cannot return it again in the same frame.
             DestroyImmediate(ani_com.gameObject);
             ani_com = null;
+            play = ANIMATION_TRIGGER.MAX;
         }
         if (ani_com == null)
         {
