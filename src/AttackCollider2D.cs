@@ -176,10 +176,9 @@ public class AttackCollider2D : MonoBehaviour
         {
             case PIVOT_TYPE.BODY:
                 {
-                    localPos.Set(machine.char_collider.BodyOffset.x + offset.x, machine.char_collider.BodyOffset.y + offset.y, 0);
-                    // Multiplying by transform.right.x mirrors the x offset when the character
-                    // faces left. For example, x=1.5 facing left gives -1.5.
-                    localPos.x = localPos.x * machine.transform.right.x;
+                    // BodyOffset is already mirrored; multiplying by transform.right.x mirrors the x
+                    // offset when the character faces left. For example, x=1.5 facing left gives -1.5.
+                    localPos.Set(machine.char_collider.BodyOffset.x + offset.x * machine.transform.right.x, machine.char_collider.BodyOffset.y + offset.y, 0);
                     break;
                 }
             case PIVOT_TYPE.ROOT:

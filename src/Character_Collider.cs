@@ -57,10 +57,9 @@ public class Character_Collider : MonoBehaviour
     [HideInInspector] public Vector3 getBodyPivot
     {
         get { 
-            _atk.y = BodyOffset.y;
-            // BodyOffset is already mirrored and scaled, and this multiplies by facing and scale
-            // again; for a left-facing unit the two signs cancel.
-            _atk.x = BodyOffset.x * transform.right.x;
+            _atk.y = bodyCollider.offset.y;
+            // The raw collider offset is mirrored by facing and scaled once here.
+            _atk.x = bodyCollider.offset.x * transform.right.x;
             if (char_scale != 1)
             {
                 _atk.x *= char_scale;
@@ -235,7 +234,7 @@ public class Character_Collider : MonoBehaviour
 
         if (!_target.gameObject.activeSelf || Target_Machine.isDeath)
         {
-            _target = null;
+            if (Target_Machine == aggros_Machine) aggros_Machine = null; else _target = null;
             return false;
         }
         // Range is measured on x only, from this body pivot to the target's front edge, and
