@@ -125,6 +125,7 @@ public class Character_Data_Info
         class_type = info.class_type;
         damage_type = info.damage_type;
         atk_class = info.atk_class;
+        atk_range = info.atk_range;
 
         isMoveLock = info.isMoveLock;
         isHero = info.isHero;
