@@ -61,6 +61,6 @@ public class Character_Hp : MonoBehaviour
         sprMask.frontSortingOrder = sortingOrder + 3;
         if(spr == null )
             spr = sprMask.GetComponent<SpriteRenderer>();
-        spr.sortingOrder = sortingOrder + 4;
+        sprMask.sortingOrder = sortingOrder + 4;
     }
 }
