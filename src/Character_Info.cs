@@ -194,8 +194,8 @@ public class Character_Info : MonoBehaviour
     public List<Option_Skill_Data> enterSpawnCooltimekillList = new List<Option_Skill_Data>();
     public List<Option_Skill_Data> deadSkillList = new List<Option_Skill_Data>();
     /// <summary>
-    /// Normal and super skills are cleared first. The key tests use ||, so a positive hero key is
-    /// enough on its own, whatever option key the loop is looking at.
+    /// Normal and super skills are cleared first. A skill is taken from the loop only when the
+    /// option key matches and the hero has a positive key for it.
     /// </summary>
     public void InitSkill(HeroData.Data heroData)
     {
@@ -210,7 +210,7 @@ public class Character_Info : MonoBehaviour
                 foreach (Skill_Option_Data option_info in attack_info.optionList)
                 {
                     skil_key = option_info.skill_key;
-                    if (skil_key == SKILL_KEY_TYPE.normal_action_skil_key || heroData.normal_action_skil_key > 0)
+                    if (skil_key == SKILL_KEY_TYPE.normal_action_skil_key && heroData.normal_action_skil_key > 0)
                     {
                         HeroData.HeroSkillData data = HeroData.i.GetHeroSkillData(heroData.normal_action_skil_key);
                         if (data != null)
@@ -218,7 +218,7 @@ public class Character_Info : MonoBehaviour
                             normal_skill = new Option_Skill_Data(data);
                         }
                     }
-                    if (skil_key == SKILL_KEY_TYPE.super_action_skil_key ||heroData.super_action_skil_key > 0)
+                    if (skil_key == SKILL_KEY_TYPE.super_action_skil_key && heroData.super_action_skil_key > 0)
                     {
                         HeroData.HeroSkillData data = HeroData.i.GetHeroSkillData(heroData.super_action_skil_key);
                         if (data != null)
@@ -229,9 +229,9 @@ public class Character_Info : MonoBehaviour
                 }
             }
 
-            // Both fallbacks test super_action_skil_key > 0. A normal or super skill that was not
+            // Each fallback tests its own hero key. A normal or super skill that was not
             // set in the loop is registered as a passive through StartSkillData instead.
-            if (heroData.super_action_skil_key > 0 && normal_skill == null)
+            if (heroData.normal_action_skil_key > 0 && normal_skill == null)
             {
                 HeroData.HeroSkillData data = HeroData.i.GetHeroSkillData(heroData.normal_action_skil_key);
                 if (data != null)
@@ -1034,8 +1034,8 @@ public class Character_Info : MonoBehaviour
 
     public GameObject OnEffect(Effect_Info info, float scale=1.0f)
     {
-        // A hit_eff_type of 0 means no effect and returns null. A ROOT pivot gives the local
-        // origin, not the world position.
+        // A hit_eff_type of 0 means no effect and returns null. A ROOT pivot gives the
+        // character's world position.
         if (info == null || (int)info.hit_eff_type == 0)
         {
             return null;
@@ -1051,7 +1051,7 @@ public class Character_Info : MonoBehaviour
                     pos = char_collider.getBodyPivot;
                     break;
                 case PIVOT_TYPE.ROOT:
-                    pos = Vector3.zero;
+                    pos = this.char_machine.transform.position;
                     break;
                 case PIVOT_TYPE.HEAD:
                     pos = char_collider.getHeadPivot;
