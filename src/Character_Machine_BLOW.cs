@@ -5,6 +5,7 @@ using DG.Tweening;
 public class Character_Machine_BLOW : Character_Machine_Component
 {
     private Vector3 pos = Vector3.zero;
+    private Tween jump_tween = null;
 
     public Character_Machine_BLOW( Machine_Character machine ) : base( machine ) {
     }
@@ -19,7 +20,9 @@ public class Character_Machine_BLOW : Character_Machine_Component
         pos.x                       += UnityEngine.Random.Range( -0.1f, 0.1f );
         pos.x                       = Mathf.Clamp( pos.x, MapManager.i.rect.xMin, MapManager.i.rect.xMax );
         char_machine.char_skill.SetShieldSkill( SKILL_SHIELD_TYPE.INVINCIBILITY, 0f );
-        char_machine.char_move.rigidbody2d.DOJump( pos, 1, 1, 0.7f, false ).onComplete = () => {
+        jump_tween = char_machine.char_move.rigidbody2d.DOJump( pos, 1, 1, 0.7f, false );
+        jump_tween.onComplete = () => {
+            jump_tween = null;
             // Skipped during scene load, when the unit may already be gone.
             if( GSceneManager.isSceneLoad == true ) {
                 return;
@@ -35,6 +38,11 @@ public class Character_Machine_BLOW : Character_Machine_Component
     /// leave the unit in the air.
     /// </summary>
     public override void OnExit() {
+        if( jump_tween != null && jump_tween.IsActive() ) {
+            jump_tween.Kill();
+            char_machine.char_skill.RemoveShieldSkill( SKILL_SHIELD_TYPE.INVINCIBILITY, 0f );
+        }
+        jump_tween = null;
         pos.x                       = char_machine.transform.position.x;
         char_machine.transform.position = pos;
         base.OnExit();

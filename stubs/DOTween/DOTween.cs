@@ -144,5 +144,12 @@ namespace DG.Tweening
             }
             return t;
         }
+
+        public static bool IsActive(this Tween t) => t != null && !t.killed;
+
+        public static void Kill(this Tween t)
+        {
+            if (t != null) t.killed = true;
+        }
     }
 }
