@@ -163,6 +163,6 @@ public class Character_Move : MonoBehaviour
         };
         // Faces away from the travel direction, so the unit moves backward while it returns.
         SetDirection(velocity.x < 0 ? Vector3.right : Vector3.left);
-        isTarget = true;
+        isTarget = false;
     }
 }
