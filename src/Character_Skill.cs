@@ -31,6 +31,7 @@ public class Character_Skill : MonoBehaviour
             foreach (var map in activeObjMap) { ObjectManager.i.Destroy(map.Value); }
             activeObjMap.Clear();
         }
+        activeSkill.Clear();
     }
 
     void SetActiveSkill(Skill_Option_Data option)
