@@ -97,7 +97,11 @@ public class CustomBigInteger : BigInteger2
         int pos0 = str.LastIndexOf('E');
 
         if (pos0 == -1)
-            SetData(value.ToString(CultureInfo.InvariantCulture), 10);
+        {
+            int dot = str.IndexOf('.');
+            var whole = dot == -1 ? str : str.Substring(0, dot);
+            SetData(whole == "-0" ? "0" : whole, 10);
+        }
         else
         {
             int exp = int.Parse(str.Substring(pos0 + 1), CultureInfo.InvariantCulture);
@@ -105,13 +109,16 @@ public class CustomBigInteger : BigInteger2
 
             var sb = new StringBuilder(tmp);
             // Worked case "1.5E+20": pos0 3 and offset 1 give 20 - 2 + 1 = 19 zeros after "15".
-            int offset = Math.Max(0, str.LastIndexOf('.'));
+            int offset = str.IndexOf('.') >= 0 ? str.LastIndexOf('.') : pos0 - 1;
             exp -= pos0 - offset;
             exp++;
+            if (exp < 0)
+                sb.Length = Math.Max(0, sb.Length + exp);
             while (exp-- > 0)
                 sb.Append("0");
 
-            SetData(sb.ToString(), 10);
+            var digits = sb.ToString();
+            SetData(digits.Length == 0 || digits == "-" ? "0" : digits, 10);
         }
     }
 
