@@ -53,10 +53,10 @@ public class UIBattleDungeon : MonoBehaviour
         // Runs before SetData so the hero list is filled before the rows are bound.
         BattleDungeonManager.i.OnDungeonHero();
         SetData();
-        // OnEnable below also starts coroutineTime, so two timer coroutines run from the first
-        // frame.
+        // OnEnable below stops and restarts coroutineTime, so one timer coroutine runs from the
+        // first frame.
         StartCoroutine("coroutineTime");
-        EventManager.i.AddEvent(EventManager.EVENT_ACTION.DAMAGE, () => { SetData(); });
+        EventManager.i.AddEvent(EventManager.EVENT_ACTION.DAMAGE, SetData);
 
         bstart = true;
 
@@ -80,7 +80,14 @@ public class UIBattleDungeon : MonoBehaviour
 
         UpdateStat();
 
+        StopCoroutine("coroutineTime");
         StartCoroutine("coroutineTime");
+    }
+
+    void OnDestroy()
+    {
+        if (EventManager.IsInstance() == true)
+            EventManager.i.RemoveEvent(EventManager.EVENT_ACTION.DAMAGE, SetData);
     }
 
     void SetData()
