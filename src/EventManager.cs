@@ -129,14 +129,17 @@ public class EventManager : MonoSingleton<EventManager>
             foreach( var db in dicEventTimer)
             {
                 if( db.Value.time > Time.realtimeSinceStartup) continue;
-                // Actions run during the dictionary enumeration, so an action that calls
-                // OnEventTimer with a new key changes the dictionary mid-loop.
-                db.Value.act();
+                // Actions run after the dictionary enumeration, so an action may call
+                // OnEventTimer with any key.
                 deleteList.Add(db.Key);
             }
             foreach( var db in deleteList)
             {
+                EventTimerStat stat;
+                if( dicEventTimer.TryGetValue(db, out stat) == false || stat.time > Time.realtimeSinceStartup) continue;
+                System.Action act = stat.act;
                 dicEventTimer.Remove(db);
+                act();
             }
 
             yield return new WaitForEndOfFrame();
