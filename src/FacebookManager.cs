@@ -162,7 +162,7 @@ public class FacebookManager : MonoSingleton<FacebookManager>
     }
 
     /// <summary>
-    /// Passes 0 to the callback on success. A cancel, an error or a returned post id all pass -1.
+    /// Passes 0 to the callback on success, with or without a returned post id. A cancel or an error passes -1.
     /// </summary>
     public void ShareLink(System.Action<int> action)
     {
@@ -181,7 +181,7 @@ public class FacebookManager : MonoSingleton<FacebookManager>
                 else if (!String.IsNullOrEmpty(result.PostId))
                 {
                     LogManager.Log(result.PostId);
-                    action(-1);
+                    action(0);
                 }
                 else
                 {
