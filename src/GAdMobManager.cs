@@ -16,6 +16,9 @@ public class GAdMobManager : MonoSingleton<GAdMobManager>
     /// </summary>
     System.Action<int> actionRewardResunt = delegate (int a) { };
 
+    // Set when the current rewarded video earns its reward; reported once on close.
+    bool rewardEarned = false;
+
     public override void Init()
     {
 
@@ -203,9 +206,12 @@ public class GAdMobManager : MonoSingleton<GAdMobManager>
     {
         LogManager.Log("HandleRewardBasedVideoClosed event received");
 
-        // Both close and reward pass 2, so the caller cannot tell a skipped video from a rewarded
-        // one. A rewarded view usually fires the callback twice.
-        actionRewardResunt(2);
+        // The reward code is passed once, and only when the video earned its reward.
+        if (rewardEarned)
+        {
+            rewardEarned = false;
+            actionRewardResunt(2);
+        }
 
         // Starts loading the next rewarded video after each close, so IsRewardLoaded can become
         // true again.
@@ -219,7 +225,7 @@ public class GAdMobManager : MonoSingleton<GAdMobManager>
         LogManager.LogWarning("HandleRewardBasedVideoRewarded event received for "
                             + amount.ToString() + " " + type);
 
-        actionRewardResunt(2);
+        rewardEarned = true;
     }
 
     public void HandleRewardBasedVideoLeftApplication(object sender, System.EventArgs args)
