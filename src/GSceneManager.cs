@@ -143,6 +143,9 @@ public class GSceneManager : MonoSingleton<GSceneManager>
 
         this.scene = GetNameToType(sceneName);
 
+        if (!additive)
+            sceneStack.Clear();
+
         SceneManager.LoadScene(sceneName, additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
     }
 
@@ -279,6 +282,10 @@ public class GSceneManager : MonoSingleton<GSceneManager>
             CharacterManager.OnNull();
             CameraManager.OnNull();
             gameObject.SetActive(false);
+        }
+        else
+        {
+            sceneStack.Clear();
         }
 
         yield return SceneManager.LoadSceneAsync(scene_type.ToString(), additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
