@@ -109,8 +109,9 @@ public class GuildLevelData : TableData {
             return 1;
 
         Data data = GetData(LV);
+        int index = dataList.IndexOf(data);
 
-        return data.MAX_EXP;
+        return index > 0 ? data.MAX_EXP - dataList[index - 1].MAX_EXP : data.MAX_EXP;
     }
 
     /// <summary>
@@ -128,7 +129,7 @@ public class GuildLevelData : TableData {
         if (first.LV == last.LV)
             return 1;
         
-        return  lPoint - first.LV;
+        return  lPoint - dataList[dataList.IndexOf(first) - 1].MAX_EXP;
     }
 
     public Data GetData(long lPoint)
