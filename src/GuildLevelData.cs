@@ -1,6 +1,7 @@
 using _load;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -67,7 +68,7 @@ public class GuildLevelData : TableData {
                     data.ATTEND_CNT = int.Parse(texts[n++]);
 
                     for(int i = 0; i < data.BUFF.Length; ++i)
-                        data.BUFF[i] = float.Parse(texts[n++]);
+                        data.BUFF[i] = float.Parse(texts[n++], CultureInfo.InvariantCulture);
 
                     dataList.Add(data);
                 }

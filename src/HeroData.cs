@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using _load;
 
@@ -144,7 +145,7 @@ public class HeroData : TableData
 					data.up_tempered_def = double.Parse(args[num++]) * 0.01f;
 					data.up_tempered_magic_def = double.Parse(args[num++]) * 0.01f;
 					// Range and speed are scaled up by 100, e.g. 1.5 becomes 150.
-					data.base_atk_range = float.Parse(args[num++]) * 100f;
+					data.base_atk_range = float.Parse(args[num++], CultureInfo.InvariantCulture) * 100f;
 					data.base_atk_spd = float.Parse(args[num++]) * 100f;
 					data.base_atk_delay = float.Parse(args[num++]);
 					data.base_atk_type = (ATTACK_COLLIDER_TYPE)int.Parse(args[num++]);

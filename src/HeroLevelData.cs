@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using _load;
 
@@ -59,7 +60,7 @@ public class HeroLevelData : TableData
 					data.LEVEL = int.Parse(args[num++]);
 					for(int j = 0; j < Local_Info.STAR_MAX; j++)
 					{
-						data.values[j] = double.Parse(args[num++]);
+						data.values[j] = double.Parse(args[num++], CultureInfo.InvariantCulture);
 					}
 					this.dataDic.Add(data.LEVEL, data);
 				}

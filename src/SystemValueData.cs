@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Collections.Generic;
 using _load;
@@ -183,9 +184,9 @@ public class SystemValueData : TableData
                 if (_script.ReadLine(ref valueDatas)) // 9
                 {
                     int j = 1;
-                    fiverData.speedMin = float.Parse(valueDatas[j++]);
-                    fiverData.speedMax = float.Parse(valueDatas[j++]);
-                    fiverData.addSpeed = float.Parse(valueDatas[j++]);
+                    fiverData.speedMin = float.Parse(valueDatas[j++], CultureInfo.InvariantCulture);
+                    fiverData.speedMax = float.Parse(valueDatas[j++], CultureInfo.InvariantCulture);
+                    fiverData.addSpeed = float.Parse(valueDatas[j++], CultureInfo.InvariantCulture);
                     // Parsed as int and widened to float, so a decimal in this cell throws
                     // FormatException.
                     fiverData.speedFullMax = int.Parse(valueDatas[j++]);
@@ -197,10 +198,10 @@ public class SystemValueData : TableData
                 if (_script.ReadLine(ref valueDatas)) // 11
                 {
                     int j = 1;
-                    fiverData.moveTime = float.Parse(valueDatas[j++]);
-                    fiverData.createTime = float.Parse(valueDatas[j++]);
-                    fiverData.block2CreateValue = float.Parse(valueDatas[j++]);
-                    fiverData.block3CreateValue = float.Parse(valueDatas[j++]);
+                    fiverData.moveTime = float.Parse(valueDatas[j++], CultureInfo.InvariantCulture);
+                    fiverData.createTime = float.Parse(valueDatas[j++], CultureInfo.InvariantCulture);
+                    fiverData.block2CreateValue = float.Parse(valueDatas[j++], CultureInfo.InvariantCulture);
+                    fiverData.block3CreateValue = float.Parse(valueDatas[j++], CultureInfo.InvariantCulture);
                 }
 
                 // Reads the next spawns.Length (4) rows. Elements whose row is missing stay null.
