@@ -156,6 +156,7 @@ public class HeroManager : MonoSingleton<HeroManager>
         heroList.Clear();
         herobooklist.Clear();
         heroInvenList.Clear();
+        invenCount.Clear();
     }
 
 
@@ -384,7 +385,7 @@ public class HeroManager : MonoSingleton<HeroManager>
     public void HeroWingUp(HeroStat stat, int addLevel, Action action)
     {
         HeroData.Data data = HeroData.i.GetData(stat.ID);
-        double medaleMax = GetWingdMax(stat.LEVEL, addLevel, data.STAR);
+        double medaleMax = GetWingdMax(stat.WING_LEVEL, addLevel);
 
         stat.WING_LEVEL += addLevel;
         CheckMaxWingLevel(stat.WING_LEVEL);
