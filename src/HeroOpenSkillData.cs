@@ -23,7 +23,7 @@ public class HeroOpenSkillData : TableData
 	}
 
 	/// <summary>
-	/// The level is matched against Data.ID, not OPEN_LEVEL.
+	/// The level is matched against Data.OPEN_LEVEL.
 	/// </summary>
 	public HeroOpenSkillData.Data GetData(int ID, int level)
 	{
@@ -32,7 +32,7 @@ public class HeroOpenSkillData : TableData
 		{
 			return null;
 		}
-		return dataList.Find((HeroOpenSkillData.Data I) => I.ID == level);
+		return dataList.Find((HeroOpenSkillData.Data I) => I.OPEN_LEVEL == level);
 	}
 
 	/// <summary>
