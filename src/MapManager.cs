@@ -44,8 +44,8 @@ public class MapManager : MonoSingleton<MapManager> {
     /// </summary>
     public Rect rect {
         get {
-            this._rect.center = (Vector2)this.getCenter;
             this._rect.size = this.Size;
+            this._rect.center = (Vector2)this.getCenter;
             return this._rect;
         }
     }
@@ -585,6 +585,7 @@ public class MapManager : MonoSingleton<MapManager> {
     /// </summary>
     private void LoadPortalEnemy(StageData.WorldData worlddata, double level = 1) {
         if (!worlddata.boss_file.Contains(this.enemy_portal) && this._portalMachineEnemy != null) {
+            CharacterManager.i.RemoveMachine(this._portalMachineEnemy);
             UnityEngine.Object.Destroy(this._portalMachineEnemy.gameObject);
             this._portalMachineEnemy = null;
         }
