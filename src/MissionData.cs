@@ -135,12 +135,13 @@ public class MissionData : TableData
                     }
                     desc.reward_value_2 = int.Parse(strLine[index++]);
 
-                    // comple_talk and view are read only from rows with at least 12 cells; shorter
-                    // rows leave them at 0 and false.
+                    // comple_talk is read only from rows with at least 12 cells and view only from
+                    // rows with at least 13; shorter rows leave them at 0 and false.
                     if (strLine.Length > 11)
                     {
                         desc.comple_talk = int.Parse(strLine[index++]);
-                        desc.view = int.Parse(strLine[index++]) == 1;
+                        if (strLine.Length > 12)
+                            desc.view = int.Parse(strLine[index++]) == 1;
                     }
 
                     dataList.Add(desc);
