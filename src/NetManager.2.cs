@@ -628,7 +628,7 @@ public partial class NetManager : MonoSingleton<NetManager>
                     MonoSingleton<HeroManager>.i.changTime = gTime.GetTimeMilliSecond();
 
                     //이벤트로 인한 체크
-                    if (MonoSingleton<OpenEventManager>.i.IsOpenEvent(OpenEventManager.OPEN_EVENT_TYPE.HERO_SHOP_CHANG_CASH))
+                    if (MonoSingleton<OpenEventManager>.i.IsOpenEvent(OpenEventManager.OPEN_EVENT_TYPE.HERO_SHOP_CHANG_TIME))
                     {
                         long _time = MonoSingleton<OpenEventManager>.i.GetOpentEventValue(OpenEventManager.OPEN_EVENT_TYPE.HERO_SHOP_CHANG_TIME);
                         // The event value is taken as minutes and turned into milliseconds before

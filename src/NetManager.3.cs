@@ -58,14 +58,14 @@ public partial class NetManager : MonoSingleton<NetManager>
                 // below is subtracted from this value.
                 HeroManager.i.changTime = tempTime.GetTimeMilliSecond();
 
-                if (OpenEventManager.i.IsOpenEvent(OpenEventManager.OPEN_EVENT_TYPE.HERO_SHOP_CHANG_CASH))
+                if (OpenEventManager.i.IsOpenEvent(OpenEventManager.OPEN_EVENT_TYPE.HERO_SHOP_CHANG_TIME))
                 {
                     long temp = OpenEventManager.i.GetOpentEventValue(OpenEventManager.OPEN_EVENT_TYPE.HERO_SHOP_CHANG_TIME);
 
                     // The event value is in minutes and changTime is in milliseconds, so it is
                     // scaled by 60 * 1000. For example, 30 becomes 1,800,000 ms, which moves the
-                    // refresh moment 30 minutes earlier. Entry is gated on HERO_SHOP_CHANG_CASH,
-                    // but the amount is read from HERO_SHOP_CHANG_TIME.
+                    // refresh moment 30 minutes earlier. Entry is gated on HERO_SHOP_CHANG_TIME,
+                    // the same event the amount is read from.
                     HeroManager.i.changTime -= temp * 60 * 1000;
                 }
 
@@ -118,7 +118,7 @@ public partial class NetManager : MonoSingleton<NetManager>
                 // The collection list arrives as one comma-separated string of hero ids. For
                 // example, "101,205" adds 101 and 205. Every entry must parse as an integer, or
                 // int.Parse throws.
-                string[] HERO_GET_LIST = responseData.HERO_GET_LIST.Split(',');
+                string[] HERO_GET_LIST = responseData.HERO_GET_LIST.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
                 for (int i = 0; i < HERO_GET_LIST.Length; i++)
                 {
