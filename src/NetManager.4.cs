@@ -174,9 +174,9 @@ public partial class NetManager : MonoSingleton<NetManager>
                         // is subtracted. For example, 10 becomes 600000 ms earlier.
                         var time = new GDateTime(_user.SHOP_BUY_HERO_REFRESH_TIME, "yyyyMMddHHmmss");
                         HeroManager.i.changTime = time.GetTimeMilliSecond();
-                        // The condition checks HERO_SHOP_CHANG_CASH, but the amount is read from
-                        // HERO_SHOP_CHANG_TIME. The relic branch uses the same type for both.
-                        if (OpenEventManager.i.IsOpenEvent(OpenEventManager.OPEN_EVENT_TYPE.HERO_SHOP_CHANG_CASH))
+                        // The condition and the amount both use HERO_SHOP_CHANG_TIME. The relic
+                        // branch uses the same type for both.
+                        if (OpenEventManager.i.IsOpenEvent(OpenEventManager.OPEN_EVENT_TYPE.HERO_SHOP_CHANG_TIME))
                         {
                             var sec = OpenEventManager.i.GetOpentEventValue(OpenEventManager.OPEN_EVENT_TYPE.HERO_SHOP_CHANG_TIME);
                             HeroManager.i.changTime -= (sec * 60) * 1000;
