@@ -387,7 +387,6 @@ public partial class NetManager :MonoSingleton<NetManager> {
                 if(result == NET_RESULT.SUCCESS)
                 {
                     var data = response.STAGE_CASH_GAIN_INFO[0];
-                    QuestManager.i.QuestAutoOpen(data.GEM);
                     MoneyManager.i.SetMoney(MONEY_TYPE.GEM, data.GEM);
                 }
                 action(result);
