@@ -360,7 +360,7 @@ public partial class NetManager : MonoSingleton<NetManager> {
                 if (text.Length < 2) {
                     json = "{\"RETURN_V\":-1000 }";
                 } else {
-                    text[0].Replace(' ', '+');
+                    text[0] = text[0].Replace(' ', '+');
                     bValid = DES_ENCRYPT.IsCheckSum(text);
                     if (bValid) {
                         try {
