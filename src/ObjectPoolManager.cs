@@ -162,7 +162,8 @@ public class ObjectPoolManager : MonoBehaviour
 		{
 			Transform trans = transform.GetChild (i);
 
-			SetObject (trans.gameObject);
+			if (!GetQueue (trans.gameObject.name).Contains (trans.gameObject))
+				SetObject (trans.gameObject);
 
 		}
 	}
