@@ -79,10 +79,10 @@ public class OpenEventManager : MonoSingleton<OpenEventManager>
 	}
 	
 	/// <summary>
-	/// Starts as true, so the guards in Start and SetOpenEvent do not launch the coroutine until a
-	/// run has ended and set this back to false.
+	/// Starts as false, so the guards in Start and SetOpenEvent launch the coroutine when no run
+	/// is active; a run sets this to true and back to false when it ends.
 	/// </summary>
-	bool			bcoroutineOpenEvent	= true;
+	bool			bcoroutineOpenEvent	= false;
 	
 	void Start()
 	{
