@@ -169,8 +169,8 @@ public class PhotonChatManager : MonoSingleton<PhotonChatManager>, IChatClientLi
 
     public bool PublishMessage(string channelName, object message)
     {
-        // The cast throws if message is not a string, before anything is sent.
-        Debug.Log(string.Format("--PublishMessage {0},{1} ", channelName, (string)message));
+        // The message is logged through its own ToString, before anything is sent.
+        Debug.Log(string.Format("--PublishMessage {0},{1} ", channelName, message));
         return this.chatClient.PublishMessage(channelName, message);
     }
 
@@ -183,7 +183,7 @@ public class PhotonChatManager : MonoSingleton<PhotonChatManager>, IChatClientLi
 
     public bool PrivateMessage(string nickName, object message)
     {
-        Debug.Log(string.Format("--PrivateMessage {0},{1} ", nickName, (string)message));
+        Debug.Log(string.Format("--PrivateMessage {0},{1} ", nickName, message));
         return this.chatClient.SendPrivateMessage(nickName, message);
     }
 
