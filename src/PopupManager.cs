@@ -131,11 +131,13 @@ public class PopupManager : MonoSingleton<PopupManager>
                 break;
 
             case POPUP_TYPE.POPUP_HERO_GET:
-                if (cur_popup.objPopup.GetComponent<UIPopupHeroGet>().is_Back()) BackPopup();
+                if (!cur_popup.objPopup.GetComponent<UIPopupHeroGet>().is_Back()) return false;
+                BackPopup();
                 break;
             case POPUP_TYPE.POPUP_REBORN:
                 // A reborn popup with backlock set ignores back.
-                if (!cur_popup.backlock) BackPopup();
+                if (cur_popup.backlock) return false;
+                BackPopup();
                 break;
 
             default:
