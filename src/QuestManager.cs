@@ -392,6 +392,10 @@ public class QuestManager : MonoSingleton<QuestManager>
 				// Offline earnings end at the first closed quest, like the realtime loop.
 				break;
 			}
+			else if( stat.stop )
+			{
+				continue;
+			}
 			
 			var now		= GDateTimeUTC.Now.GetTimeMilliSecond();
 			var delay	= ( long )( stat.delaytime * 1000f );

@@ -88,6 +88,11 @@ namespace Tests.Jobs
                 string run = game.PlayInMain("click buttonOpen#1", "click Next", "click buttonReTime", "look", "wait 7", "look");
                 string[] looks = run.Split("\n--\n");                // the quest's 6 seconds pass between the two looks
                 Assert.True(Gold(looks[looks.Length - 2]) >= Gold(looks[looks.Length - 3]) + 5, run);
+
+                // a minute later the paid quest stands stopped: the next start pays it no more
+                game.EditSave("QuestData", q => q["quests"][0]["datetime"] = (long)q["quests"][0]["datetime"] - 60000);
+                string later = game.Play("look");
+                Assert.True(Gold(later) < Gold(looks[looks.Length - 2]) + 5, later);
             }
         }
 
