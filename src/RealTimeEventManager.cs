@@ -49,6 +49,7 @@ public class RealTimeEventManager : MonoSingleton<RealTimeEventManager>
 
     void OnDisable()
     {
+        bcoroutine = false;
     }
 
     public void OnDayRankUpdate()
