@@ -147,10 +147,9 @@ public class RelicsData : TableData
                     }
 
                     int sk_index = 0;
-                    // Each skill takes 4 cells and a group is read only while more than 4 cells
-                    // remain, so 4 trailing cells are never read; a sixth group overruns the
-                    // 5-slot arrays and throws.
-                    while (index + 4 < strLine.Length)
+                    // Each skill takes 4 cells and a group is read while at least 4 cells
+                    // remain; a sixth group overruns the 5-slot arrays and throws.
+                    while (index + 3 < strLine.Length)
                     {
                         desc.SKILL[sk_index] = int.Parse(strLine[index++]);
                         desc.skill_value[sk_index] = double.Parse(strLine[index++]);
