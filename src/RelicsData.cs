@@ -40,7 +40,7 @@ public class RelicsStat
         {
             return (int)(value);
         }
-        return ((int)(value*100.0d))*0.01d;
+        return ((int)(value*100.0d + 0.001d))*0.01d;
 
     }
 }
