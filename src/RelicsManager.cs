@@ -421,8 +421,8 @@ public class RelicsManager : MonoSingleton<RelicsManager> {
     }
 
     /// <summary>
-    /// Moves an inventory entry into equipped slots and charges the buy cost; it does not remove
-    /// the entry from RelicsInvenList or call Save.
+    /// Moves an inventory entry into equipped slots and charges the buy cost; it removes the entry
+    /// from RelicsInvenList but does not call Save.
     /// </summary>
     public void RelicsBuy(RelicsInven inven, Action action)
     {
@@ -432,9 +432,11 @@ public class RelicsManager : MonoSingleton<RelicsManager> {
             RelicsStat stat = new RelicsStat();
             stat.ukey = inven.ukey;
             stat.ID = inven.ID;
+            stat.STAR = inven.STAR;
             stat.LEVEL = 0;
             stat.GROUP_ID = data.GROUP_ID;
             stat.Parts_ID = data.Parts_ID;
+            RelicsInvenList.Remove(inven);
             RelicsList.Add(stat);
             RelicsList.Sort(new Comparison<RelicsStat>(ComparerRelic));
             if (invenCount.ContainsKey(inven.ID))
