@@ -125,6 +125,7 @@ public class RewardManager : MonoSingleton<RewardManager>
     public void SetRewardStat(string reward, int enddate)
     {
         statList.Clear();
+        _lastStat = null;
         string[] datas = reward.Split('|');
         foreach (string str in datas)
         {
