@@ -451,6 +451,7 @@ public class ShopManager : MonoSingleton<ShopManager>
             if(save)
             {
                 Save();
+                SetTimeScale();
             }
 
             // Exits once no buff is left, so the loop does not run idle.
