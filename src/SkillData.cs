@@ -188,12 +188,12 @@ public class SkillData : TableData
 
 	/// <summary>
 	/// The level is 1-based: level 1 reads CASHS[0]. Returns 0 for an unknown ID or when level
-	/// &gt;= CASHS.Length, so the last entry is never returned; level 0 or less throws.
+	/// &gt; CASHS.Length; level 0 or less throws.
 	/// </summary>
 	public int GetDataLevelCash(int ID, int level)
 	{	 
 		DataLevel data = GetDataLevel(ID);
-		if (data == null || data.CASHS.Length <= level)
+		if (data == null || data.CASHS.Length < level)
 			return 0;
 		return data.CASHS[level-1];
 	}
