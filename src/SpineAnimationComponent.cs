@@ -96,8 +96,8 @@ public class SpineAnimationComponent : BaseAniComponent
             // A mix duration of zero cuts straight to the new clip with no blend from the previous
             // one.
             getSkeleton.state.SetAnimation(0, play, loop).mixDuration =0;
-            // Each call adds the handler once more, and AnimationEnd removes only one of them, so
-            // calling play twice before a completion leaves a handler still attached.
+            // The handler is removed before it is added, so at most one stays attached.
+            getSkeleton.state.Complete -= AnimationEnd;
             getSkeleton.state.Complete += AnimationEnd;
         }
     }
@@ -115,6 +115,7 @@ public class SpineAnimationComponent : BaseAniComponent
     public void OnPlay(bool loop = true)
     {
         getSkeleton.state.SetAnimation(0, getSkeleton.AnimationName, loop).mixDuration =0;
+        getSkeleton.state.Complete -= AnimationEnd;
         getSkeleton.state.Complete += AnimationEnd;
     }
 
