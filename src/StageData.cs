@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -189,18 +190,18 @@ public class StageData : TableData
 					data.stage_map	= args[idx++];
 					data.bgm_sound   = args[idx++];
 					// Percent columns are stored as fractions: 150 becomes 1.5.
-					data.hp_add  = float.Parse(args[idx++]) * 0.01f;
-					data.atk_add = float.Parse(args[idx++]) * 0.01f;
-					data.def_physics_add = float.Parse(args[idx++]) * 0.01f;
-					data.def_magic_add 	= float.Parse(args[idx++]) * 0.01f;
-					data.soldier_level = double.Parse(args[idx++]);
-					data.appearance_time = float.Parse(args[idx++]) * 0.01f;
+					data.hp_add  = float.Parse(args[idx++], CultureInfo.InvariantCulture) * 0.01f;
+					data.atk_add = float.Parse(args[idx++], CultureInfo.InvariantCulture) * 0.01f;
+					data.def_physics_add = float.Parse(args[idx++], CultureInfo.InvariantCulture) * 0.01f;
+					data.def_magic_add 	= float.Parse(args[idx++], CultureInfo.InvariantCulture) * 0.01f;
+					data.soldier_level = double.Parse(args[idx++], CultureInfo.InvariantCulture);
+					data.appearance_time = float.Parse(args[idx++], CultureInfo.InvariantCulture) * 0.01f;
 					data.boss_file		= args[idx++];
-					data.boss_level  = double.Parse(args[idx++]);
+					data.boss_level  = double.Parse(args[idx++], CultureInfo.InvariantCulture);
 					data.boss_skill  = int.Parse(args[idx++]);
-					data.boss_block_skill_resist_1 = float.Parse(args[idx++]) * 0.01f;
-					data.boss_block_skill_resist_2 = float.Parse(args[idx++]) * 0.01f;
-					data.boss_block_skill_resist_3 = float.Parse(args[idx++]) * 0.01f;
+					data.boss_block_skill_resist_1 = float.Parse(args[idx++], CultureInfo.InvariantCulture) * 0.01f;
+					data.boss_block_skill_resist_2 = float.Parse(args[idx++], CultureInfo.InvariantCulture) * 0.01f;
+					data.boss_block_skill_resist_3 = float.Parse(args[idx++], CultureInfo.InvariantCulture) * 0.01f;
 					data.monster_skill = int.Parse(args[idx++]);
 
 					// Stage range = repetition times the number of deploy IDs. Example: deploy
@@ -278,6 +279,7 @@ public class StageData : TableData
 					var counts = new List<int>();
 					while (idx < args.Length) 
 					{
+						if (args[idx] == null || args[idx].Trim().Length == 0) break;
 						int _id = int.Parse(args[idx++]);
 						// A monster ID under 100000 ends the pair list, which lets trailing blank
 						// or placeholder columns be ignored; its count cell is not read.
