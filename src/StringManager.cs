@@ -332,10 +332,10 @@ using UnityEngine;
 				data = stringimage;
 				break;
 			}
-		// TEXT returns the UI table, not stringgtext.
+		// TEXT returns the text table, stringgtext.
 		case STRING_TYPE.TEXT:
 			{
-				data = stringgui;
+				data = stringgtext;
 				break;
 			}
 		case STRING_TYPE.SHOP:
