@@ -59,10 +59,8 @@ public class UIBattleDragon : MonoBehaviour
 
         StartCoroutine("coroutineTime");
 
-		// This listener is added once in Start and is not removed in this class.
-		MonoSingleton<EventManager>.i.AddEvent(EventManager.EVENT_ACTION.DAMAGE, () => {
-            SetData();
-		});
+		// This listener is added once in Start and removed in OnDestroy.
+		MonoSingleton<EventManager>.i.AddEvent(EventManager.EVENT_ACTION.DAMAGE, SetData);
 
         // Start calls OnEnable itself after setup, since the first OnEnable runs before Start and
         // returns early on bstart.
@@ -90,8 +88,15 @@ public class UIBattleDragon : MonoBehaviour
 			});
 		};
 
+        StopCoroutine("coroutineTime");
         StartCoroutine("coroutineTime");
 	}
+
+    void OnDestroy()
+    {
+        if (EventManager.IsInstance() == true)
+            MonoSingleton<EventManager>.i.RemoveEvent(EventManager.EVENT_ACTION.DAMAGE, SetData);
+    }
 
 	private void SetData()
     {
