@@ -28,10 +28,6 @@ public class UIBattleTower : MonoBehaviour {
 		SetData();
 
 		StartCoroutine("coroutineTime");
-		// This lambda is added in addition to the OnEnable subscription and is never removed.
-		MonoSingleton<EventManager>.i.AddEvent(EventManager.EVENT_ACTION.DAMAGE, () => {
-			SetData();
-		});
 
 		bstart = true;
 		OnEnable();
