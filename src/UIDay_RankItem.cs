@@ -22,15 +22,16 @@ public class UIDay_RankItem : MonoBehaviour
 
     private List<HeroPvp> heroList = new List<HeroPvp>();
 
+    private Action showDeck;
+
 	void Start()
 	{
 		buttonDeck.onClick.AddListener(() => {
             // The lineup is requested from the server only while heroList is empty, so later taps
             // reuse the parsed list.
-            if (heroList.Count > 0)
+            if (heroList.Count > 0 && showDeck != null)
             {
-                UIPopupHeroDeckInfo ui = PopupManager.i.ShowPopup<UIPopupHeroDeckInfo>(POPUP_TYPE.POPUP_HERO_DEC_INFO);
-                ui.SetData(UserDataManager.i.use_deck_info.USER_NICK, UserDataManager.i.use_deck_info.ACCRUE_MEDAL, heroList);
+                showDeck();
             }
             else
             {
@@ -38,8 +39,13 @@ public class UIDay_RankItem : MonoBehaviour
                     if (result == NET_RESULT.SUCCESS)
                     {
                         SetDeck(UserDataManager.i.use_deck_info.HERO_EQUIP_ITEM_INFO);
-                        UIPopupHeroDeckInfo ui = PopupManager.i.ShowPopup<UIPopupHeroDeckInfo>(POPUP_TYPE.POPUP_HERO_DEC_INFO);
-                        ui.SetData(UserDataManager.i.use_deck_info.USER_NICK, UserDataManager.i.use_deck_info.ACCRUE_MEDAL, heroList);
+                        var nick = UserDataManager.i.use_deck_info.USER_NICK;
+                        var medal = UserDataManager.i.use_deck_info.ACCRUE_MEDAL;
+                        showDeck = () => {
+                            UIPopupHeroDeckInfo ui = PopupManager.i.ShowPopup<UIPopupHeroDeckInfo>(POPUP_TYPE.POPUP_HERO_DEC_INFO);
+                            ui.SetData(nick, medal, heroList);
+                        };
+                        showDeck();
                     }
                     else NetManager.i.ErrorPopup(result);
 				});
