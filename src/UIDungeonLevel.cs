@@ -72,7 +72,7 @@ public class UIDungeonLevel : MonoBehaviour
         // The start page follows the last entered stage, capped at the open stage. Example:
         // enterID 7 over 20 stages gives 1 + 2*3 = 7.
         var enterID = Mathf.Min(MonoSingleton<DungeonManager>.i.GetEnterID(DungeonManager.dungeon_ID), openID);
-        next_idx = 1 + Mathf.Min(stageList.Count / 3 , enterID / 3) * 3;
+        next_idx = 1 + Mathf.Min((stageList.Count - 1) / 3 , (enterID - 1) / 3) * 3;
         SetData();
     }
     void SetData()
