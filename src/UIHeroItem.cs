@@ -131,6 +131,7 @@ public class UIHeroItem : MonoBehaviour
 			{
 				HeroLevelUp();
 				UpdateStat();
+				showTimeUpMax = Time.realtimeSinceStartup + SHOW_TIME;
 				UpdateButtonUp(true);
 				if (result == (int)NET_RESULT.SUCCESS) OnAnimationLevelUp();
 			});
@@ -142,6 +143,7 @@ public class UIHeroItem : MonoBehaviour
 			{
 				HeroLevelUp();
 				UpdateStat();
+				showTimeUpMax = Time.realtimeSinceStartup + SHOW_TIME;
 				UpdateButtonUp(true);
 				if (result == (int)NET_RESULT.SUCCESS) OnAnimationLevelUp();
 			});
@@ -327,9 +329,8 @@ public class UIHeroItem : MonoBehaviour
 		}
 		else
 		{
-			// The delayed reveal only runs while a hide countdown exists, which stays alive only
-			// after a level-up has opened the extra buttons.
-			if (isMAX == false && ienum != null)
+			// The delayed reveal runs whenever the extra buttons are opened below MAX_LEVEL.
+			if (isMAX == false)
 			{
 				if (buttonUpX10.gameObject.activeSelf != open || buttonUpMax.gameObject.activeSelf != open)
 				{
