@@ -242,10 +242,10 @@ public class UIHeroStatInfo : MonoBehaviour
             // nonzero.
             for (int i = 0; i < skillData.option_value.Length; i++)
             {
-                if (skillData.option_value[0] == 0)
+                if (skillData.option_value[i] == 0)
                     continue;
 
-                skill = skill.Replace(string.Format("{{{0}}}", i + 1), skillData.option_value[0].ToString());
+                skill = skill.Replace(string.Format("{{{0}}}", i + 1), skillData.option_value[i].ToString());
             }
         }
         textSkill.text = StringManager.GetGUI(2081);
@@ -270,10 +270,10 @@ public class UIHeroStatInfo : MonoBehaviour
             }
             for (int i = 0; i < skillData.option_value.Length; i++)
             {
-                if (skillData.option_value[0] == 0)
+                if (skillData.option_value[i] == 0)
                     continue;
 
-                skill = skill.Replace(string.Format("{{{0}}}", i + 1), skillData.option_value[0].ToString());
+                skill = skill.Replace(string.Format("{{{0}}}", i + 1), skillData.option_value[i].ToString());
             }
         }
         textSkill.text += "\n" + StringManager.GetGUI(2082);
