@@ -43,6 +43,8 @@ public class UIMacroSelect : MonoBehaviour
         imageIcon.sprite = atlas_img.GetSprite(heroData.ICON);
         // Grayed until OnSelect, so a lit slot marks a correct click.
         PopupManager.SetGray(imageIcon, true);
+        doTweenSelect.gameObject.SetActive(false);
+        doTweenFail.gameObject.SetActive(false);
     }
 
     public void OnSelect()
