@@ -77,7 +77,7 @@ public class UIMailInfoItem : MonoBehaviour
 	{
 		// The SELECT event is broadcast to every slot, so only hero-choice slots take the picked
 		// hero.
-		if (item == null || item.ID != 4)
+		if (item == null || !isSelect)
 			return;
 		// The event payload must be a HeroData.Data here, otherwise the cast throws.
 		HeroData.Data hero = (HeroData.Data)obj;
