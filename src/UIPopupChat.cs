@@ -185,6 +185,7 @@ public class UIPopupChat : MonoBehaviour
         {
             Destroy(sUI.tfListPanal.GetChild(i).gameObject);
         }
+        chatQueue.Clear();
 
         
 
