@@ -168,6 +168,8 @@ public class UIPopupHeroInfo : MonoBehaviour {
             buttonWings[i].gameObject.SetActive(false);
         }
 
+        this.buttonCount = 0;
+
         // Tabs show only for an owned hero (non-empty ukey) that has evolution data.
         bool eveEq = HeroData.i.GetEvolutionData(heroData.hero_evolution_key) != null && !string.IsNullOrEmpty(ukey);
 
@@ -194,6 +196,8 @@ public class UIPopupHeroInfo : MonoBehaviour {
         heroID = stat.ID;
         isSlot = true;
         m_stat = stat;
+        buttonWings[0].transform.parent.gameObject.SetActive(true);
+        buttonSell.gameObject.SetActive(true);
         this.heroData = HeroData.i.GetData(stat.ID);
     }
 
