@@ -111,6 +111,7 @@ public class UIPopupPhotonChat : MonoBehaviour
 
     void OnDestroy()
     {
+        MonoSingleton<ChatManager>.i.actionGetChannelMessage = null;
         ChatClear();
     }
 
@@ -119,7 +120,9 @@ public class UIPopupPhotonChat : MonoBehaviour
         // Checked every frame until the on-screen keyboard reports it is done.
         if(keyboard != null && keyboard.done)
         {
-            setChannel(keyboard.text);
+            string text = keyboard.text;
+            keyboard = null;
+            setChannel(text);
         }
     }
 
