@@ -88,10 +88,8 @@ public class UIPopup_All_Rank : MonoBehaviour
 			setRank(1);
 		});
 
-		// bstart keeps OnEnable from loading before the listeners exist. Calling it here does the
-		// first refresh.
+		// bstart keeps OnEnable from loading before the listeners exist; Awake did the first load.
 		bstart = true;
-		OnEnable();
 	}
 
 	void Update()
@@ -110,9 +108,8 @@ public class UIPopup_All_Rank : MonoBehaviour
 
 		popup.SetActive(false);
 
-		// Tab_Change returns early when the tab is unchanged, so re-enabling on the same tab does
-		// not reload.
-		Tab_Change((int)eTab);
+		// Re-enabling reloads the current tab with the current rank type.
+		NetRank(rank_type);
 	}
 
 	private void NetRank(int type)
