@@ -66,9 +66,10 @@ public class Machine_Bird : Machine_Character
                 BattleManager.isBridAds = false;
                 PopupManager.i.BackPopup();
                 if( type == UIPopup_Button.BUTTON_TYPE.AD ) {
-                    // The ad value is granted whatever the ad result is.
+                    // The ad value is granted only when the ad was watched to the end.
                     UnityAdsManager.i.ShowAd( ( ShowResult result ) => {
-                        GetCash( spawnData.adsValue );
+                        if( result == ShowResult.Finished )
+                            GetCash( spawnData.adsValue );
                     });
                 } else {
                     // The upper bound is inclusive here: values 5 and 10 can give any of 5 to 10.

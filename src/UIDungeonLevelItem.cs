@@ -64,7 +64,7 @@ public class UIDungeonLevelItem : MonoBehaviour
                     {
                         MonoSingleton<UnityAdsManager>.i.ShowAd(
                             (UnityEngine.Advertisements.ShowResult result) => {
-
+                                if (result != UnityEngine.Advertisements.ShowResult.Finished) return;
                                 MonoSingleton<DungeonManager>.i.OnEnterDungeon(data.ID, () =>
                                 {
                                     MonoSingleton<DungeonManager>.i.ViewAds = true;

@@ -72,6 +72,7 @@ public class UIHeroShopItem : MonoBehaviour
 
             UnityAdsManager.i.ShowAd((result) =>
             {
+                if (result != ShowResult.Finished) return;
                 var popup = PopupManager.i.ShowPopup<UIPopupHeroGet>(POPUP_TYPE.POPUP_HERO_GET);
                 popup.SetData(hero_buy, UIPopupHeroGet.HERO_GET_CASH.VIEW_ADS);
             });

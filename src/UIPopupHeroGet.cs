@@ -98,10 +98,11 @@ public class UIPopupHeroGet : MonoBehaviour
             }
 
 
-            // The purchase is sent whatever the ad's show result is.
+            // The purchase is sent only when the ad was watched to the end.
             MonoSingleton<UnityAdsManager>.i.ShowAd((ShowResult result) =>
             {
-                OnBuy(HERO_GET_CASH.VIEW_ADS);
+                if (result == ShowResult.Finished)
+                    OnBuy(HERO_GET_CASH.VIEW_ADS);
             });
 
         });

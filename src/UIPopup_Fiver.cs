@@ -47,7 +47,8 @@ public class UIPopup_Fiver : MonoBehaviour
         buttonX2.onClick.AddListener(() => {
             MonoSingleton<UnityAdsManager>.i.ShowAd((result =>
             {
-                Reward();     
+                if (result == ShowResult.Finished)
+                    Reward();
             }));
         });
         SetDate();

@@ -83,8 +83,9 @@ public class UIPopup_Tower_Enter : MonoBehaviour
                             // 광고 준비 성공
                             MonoSingleton<UnityAdsManager>.i.ShowAd(result =>
                             {
-                                // Whatever the ad reports, the popup closes and the run starts;
-                                // the true passed on marks this entry as paid by an ad.
+                                // Once the ad was watched to the end, the popup closes and the run
+                                // starts; the true passed on marks this entry as paid by an ad.
+                                if (result != ShowResult.Finished) return;
                                 MonoSingleton<PopupManager>.i.BackPopup();
                                 MonoSingleton<UserDataManager>.i.OnTowerComplete(true);
 

@@ -67,7 +67,8 @@ public class UIShopItemInfo : MonoBehaviour
             {
                 MonoSingleton<UnityAdsManager>.i.ShowAd((result) =>
                 {
-                    OnBuy();
+                    if (result == ShowResult.Finished)
+                        OnBuy();
                 });
             }
             else
