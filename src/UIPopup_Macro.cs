@@ -28,11 +28,18 @@ public class UIPopup_Macro : MonoBehaviour
     private float time;
 
     private IEnumerator ienum;
+    private bool timerRunning;
 
     private void Awake()
     {
         selects = GetComponentsInChildren<UIMacroSelect>();
         clicks = GetComponentsInChildren<UIMacroClick>();
+    }
+
+    private void OnDisable()
+    {
+        // Deactivation stops the coroutine; the next SetData resumes the same timer.
+        timerRunning = false;
     }
 
     private void Start()
@@ -97,7 +104,11 @@ public class UIPopup_Macro : MonoBehaviour
         // counted down.
         if (ienum == null)
             ienum = coroutineTime();
-        StartCoroutine(ienum);
+        if (!timerRunning)
+        {
+            timerRunning = true;
+            StartCoroutine(ienum);
+        }
     }
 
     private void OnClick(int ID)
@@ -137,6 +148,7 @@ public class UIPopup_Macro : MonoBehaviour
 
         // Cleared so the SetData call below creates a fresh 60-second timer.
         ienum = null;
+        timerRunning = false;
 
         SetData();
     }
