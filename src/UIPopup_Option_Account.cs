@@ -55,9 +55,6 @@ public class UIPopup_Option_Account : MonoBehaviour
 
 	public void NetIOSAccountChange()
 	{
-		PlayerPrefs.SetInt("LOGINTYPE", (int)USERTYPE.IOS);
-		PlayerPrefs.Save();
-
 		GooglePlayServiceManager.i.Connect((result) =>
 		{
 			if (0 == result)
