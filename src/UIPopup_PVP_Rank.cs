@@ -42,22 +42,25 @@ public class UIPopup_PVP_Rank : MonoBehaviour
     /// <summary>
     /// Static, so the 30-second cache spans every instance and survives closing. It is set only on
     /// success, so a failed fetch retries on the next open. Within the window, rank_list is shown
-    /// without a request.
+    /// without a request when the league is the same as the cached one.
     /// </summary>
     static float open_time = 0;
+    static int open_league = -1;
 
     void OnEnable()
     {
         if (bstart == false)
             return;
 
-        if(open_time < Time.realtimeSinceStartup)
+        if(open_time < Time.realtimeSinceStartup || open_league != league)
         {
-            MonoSingleton<NetManager>.i.Net_PVP_RankList(league, (result) =>
+            int reqLeague = league;
+            MonoSingleton<NetManager>.i.Net_PVP_RankList(reqLeague, (result) =>
             {
                 if (result == NET_RESULT.SUCCESS)
                 {
                     open_time = Time.realtimeSinceStartup + 30;
+                    open_league = reqLeague;
                     objPopup.SetActive(true);
                     SetData();
                 }
