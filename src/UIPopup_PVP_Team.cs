@@ -376,6 +376,8 @@ public class UIPopup_PVP_Team : MonoBehaviour
 	private void OnWingUp(int idx)
 	{
 		// The selected slot must hold a hero, because selectIdx indexes heroPvpList.
+		if (selectIdx >= heroPvpList.Count)
+			return;
 		HeroPvp pvp = heroPvpList[selectIdx];
 		int level = wingMax[idx];
 		// This is the cost of raising LEVEL by the step, added onto the WING already spent. For
@@ -424,6 +426,8 @@ public class UIPopup_PVP_Team : MonoBehaviour
 	//날개 기술 레벨에 맞는 무늬 계산.
 	private void UpdateWing()
 	{
+		if (selectIdx >= heroPvpList.Count)
+			return;
 		var pvp = heroPvpList[selectIdx];
 		double wing = bigWingCount.DoubleValue();
 

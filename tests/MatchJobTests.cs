@@ -185,6 +185,13 @@ namespace Tests.Jobs
                 string again = game.Play(MatchPlay.Then(MatchPlay.OpenLeague1, "click Team", "look"));
                 Assert.Contains("textCount \"0\"", again);                    // the one hero is in the team
                 Assert.DoesNotContain("textCount \"1\"", again);
+
+                // a hero taken out of the team while its wing panel is open: its wing up does nothing
+                game.EditServer(s => ((JObject)s["ByUKey"]).Properties().First().Value["AccrueMedal"] = 100);
+                string wings = game.Play(MatchPlay.Then(MatchPlay.OpenLeague1, "click Team", "click Wing", "click Slot1", "click Wing",
+                                                        "click Slot1", "click WingUp1", "look"));
+                Assert.Contains("textCount \"1\"", MatchPlay.LastLook(wings));
+                Assert.Contains("textWing \"100\"", MatchPlay.LastLook(wings));
             }
         }
 
