@@ -23,16 +23,16 @@ public class UIPopup_Quest_Info : MonoBehaviour {
 		imgIcon.sprite = img_atlas.GetSprite(data.ICON);
 		CustomDouble level = new CustomDouble (stat.level);
 		// The level goes through CustomDouble so it uses the game's number format.
-		textIcon.text = string.Format ("No.{0:2}\n{1} (LV.{2})", data.ID, StringManager.GetText (data.TEXT_ID), level.toString);
+		textIcon.text = string.Format ("No.{0:D2}\n{1} (LV.{2})", data.ID, StringManager.GetText (data.TEXT_ID), level.toString);
 
-		// oldStat is a copy advanced by UpdateStatLevel. The label shows that copy's gold, plus
-		// the difference from the current stat.
+		// oldStat is a copy advanced by UpdateStatLevel. The label shows the current gold, plus
+		// the gain the copy's next level adds.
 		QuestStat oldStat = new QuestStat (stat);
 		oldStat.UpdateStatLevel ();
 
 		{
-			CustomDouble old_gold = new CustomDouble (oldStat.get_gold);
-			CustomDouble add_gold = new CustomDouble (stat.get_gold - oldStat.get_gold);
+			CustomDouble old_gold = new CustomDouble (stat.get_gold);
+			CustomDouble add_gold = new CustomDouble (oldStat.get_gold - stat.get_gold);
 			textStat.text = string.Format (StringManager.GetGUI(2005)+" {0} (+{1})", old_gold.toString, add_gold.toString);
 		}
 
