@@ -70,6 +70,7 @@ public class UIPopup_Tower_Enter : MonoBehaviour
                     {
                         MonoSingleton<PopupManager>.i.BackPopup();
                     });
+                    return;
                 }
                 else
                 {
