@@ -48,6 +48,10 @@ public class UIQuest : MonoBehaviour
             // The stat is read at click time, so the purchase applies to whichever quest is the
             // latest auto quest at that moment.
             QuestStat stat = MonoSingleton<QuestManager>.i.stateLastAuto;
+            if (stat == null)
+            {
+                return;
+            }
             MonoSingleton<NetManager>.i.Net_Quest_Auto_Open(stat.ID,
                 (result) =>
                 {
@@ -73,6 +77,10 @@ public class UIQuest : MonoBehaviour
             // Gold purchase goes through QuestManager instead of the network call used for premium
             // currency.
             QuestStat stat = MonoSingleton<QuestManager>.i.stateLastAuto;
+            if (stat == null)
+            {
+                return;
+            }
             MonoSingleton<QuestManager>.i.QuestAuto(MONEY_TYPE.GOLD, stat, () =>
             {
                 UpdateAuto();
