@@ -595,8 +595,8 @@ public class UIQuestItem : MonoBehaviour
             // 2,000,000,000 - 99 levels when at level 100.
             this.levelMaxUp = LEVEL_UP_MAX - (this.stat.level - 1);
             this.levelMaxGold = MonoSingleton<QuestManager>.i.GetGoldMax(this.stat.level, LEVEL_UP_MAX - (this.stat.level - 1), this.questData.UP_USE_VALUE);
-            this.levelUpGold = GMath.Max(1, this.levelUpGold * val);
-            this.levelUpGold -= this.levelUpGold % 1;
+            this.levelMaxGold = GMath.Max(1, this.levelMaxGold * val);
+            this.levelMaxGold -= this.levelMaxGold % 1;
 
             this.textUpMax.text = StringManager.GetGUI(2011);
             cdouble = new CustomDouble(this.levelMaxGold);
@@ -612,6 +612,8 @@ public class UIQuestItem : MonoBehaviour
                 {
                     this.levelMaxUp = max_gold[i];
                     this.levelMaxGold = MonoSingleton<QuestManager>.i.GetGoldMax(this.stat.level, this.levelMaxUp, this.questData.UP_USE_VALUE);
+                    this.levelMaxGold = GMath.Max(1, this.levelMaxGold * val);
+                    this.levelMaxGold -= this.levelMaxGold % 1;
                     if (this.levelMaxGold > useValue)
                     {
                         continue;
@@ -619,8 +621,6 @@ public class UIQuestItem : MonoBehaviour
 
                     cdouble.Set(max_gold[i]);
                     this.textUpMax.text = string.Format(StringManager.GetGUI(2010), cdouble.toString);
-                    this.levelUpGold = GMath.Max(1, this.levelUpGold * val);
-                    this.levelUpGold -= this.levelUpGold % 1;
                     cdouble.Set(this.levelMaxGold);
                     this.textUpGoldMax.text = cdouble.toString;
                     this.disableUpMax = false;
