@@ -204,12 +204,12 @@ public class UIRelicsInvenItem : MonoBehaviour
 	{
 		string strName = string.Empty;
 
-		// OR-ing in the flag equals the flag only when tribe is 0 or exactly that flag, so mixed
-		// masks match none of these tests.
-		if ((tribe | CHARACTER_TRIBE.HUMAN) == CHARACTER_TRIBE.HUMAN)
+		// AND-ing with the flag equals the flag only when that flag is set in tribe, so mixed
+		// masks match each of their flags.
+		if ((tribe & CHARACTER_TRIBE.HUMAN) == CHARACTER_TRIBE.HUMAN)
 			strName = StringManager.GetGUI(4001);
 
-		if ((tribe | CHARACTER_TRIBE.FURRY) == CHARACTER_TRIBE.FURRY)
+		if ((tribe & CHARACTER_TRIBE.FURRY) == CHARACTER_TRIBE.FURRY)
         {
 			if (string.IsNullOrEmpty(strName) == false)
 				strName += " ";
@@ -218,14 +218,14 @@ public class UIRelicsInvenItem : MonoBehaviour
             strName = StringManager.GetGUI(4002);
 		}
 
-		if ((tribe | CHARACTER_TRIBE.UNDEAD) == CHARACTER_TRIBE.UNDEAD)
+		if ((tribe & CHARACTER_TRIBE.UNDEAD) == CHARACTER_TRIBE.UNDEAD)
         {
 			if (string.IsNullOrEmpty(strName) == false)
 				strName += " ";
             strName = StringManager.GetGUI(4003);
 		}
 
-		if ((tribe | CHARACTER_TRIBE.DEMON) == CHARACTER_TRIBE.DEMON)
+		if ((tribe & CHARACTER_TRIBE.DEMON) == CHARACTER_TRIBE.DEMON)
         {
 			if (string.IsNullOrEmpty(strName) == false)
 				strName += " ";
@@ -239,25 +239,25 @@ public class UIRelicsInvenItem : MonoBehaviour
 	{
 		string strName = string.Empty;
 
-		// Same test as the CHARACTER_TRIBE overload: it matches 0 or this exact flag.
-		if ((tribe | TARGET_TRIBE.HUMAN) == TARGET_TRIBE.HUMAN)
+		// Same test as the CHARACTER_TRIBE overload: it matches when this flag is set.
+		if ((tribe & TARGET_TRIBE.HUMAN) == TARGET_TRIBE.HUMAN)
 			strName = StringManager.GetGUI(4001);
 
-		if ((tribe | TARGET_TRIBE.DEMON) == TARGET_TRIBE.DEMON)
+		if ((tribe & TARGET_TRIBE.DEMON) == TARGET_TRIBE.DEMON)
         {
 			if (string.IsNullOrEmpty(strName) == false)
 				strName += " ";
             strName = StringManager.GetGUI(4002);
 		}
 
-		if ((tribe | TARGET_TRIBE.UNDEAD) == TARGET_TRIBE.UNDEAD)
+		if ((tribe & TARGET_TRIBE.UNDEAD) == TARGET_TRIBE.UNDEAD)
         {
 			if (string.IsNullOrEmpty(strName) == false)
 				strName += " ";
             strName = StringManager.GetGUI(4003);
 		}
 
-		if ((tribe | TARGET_TRIBE.FURRY) == TARGET_TRIBE.FURRY)
+		if ((tribe & TARGET_TRIBE.FURRY) == TARGET_TRIBE.FURRY)
         {
 			if (string.IsNullOrEmpty(strName) == false)
 				strName += " ";
@@ -265,7 +265,7 @@ public class UIRelicsInvenItem : MonoBehaviour
 		}
 
 		//포탈
-		if ((tribe | TARGET_TRIBE.PORTAL) == TARGET_TRIBE.PORTAL)
+		if ((tribe & TARGET_TRIBE.PORTAL) == TARGET_TRIBE.PORTAL)
         {
 			if (string.IsNullOrEmpty(strName) == false)
 				strName += " ";

@@ -248,24 +248,24 @@ public class UIRelicsItem : MonoBehaviour
 	{
 		string strName = string.Empty;
 
-		if ((tribe | TARGET_TRIBE.HUMAN) == TARGET_TRIBE.HUMAN)
+		if ((tribe & TARGET_TRIBE.HUMAN) == TARGET_TRIBE.HUMAN)
 			strName = StringManager.GetGUI(4001);
 
-		if ((tribe | TARGET_TRIBE.DEMON) == TARGET_TRIBE.DEMON)
+		if ((tribe & TARGET_TRIBE.DEMON) == TARGET_TRIBE.DEMON)
         {
 			if (string.IsNullOrEmpty(strName) == false)
 				strName += " ";
             strName = StringManager.GetGUI(4002);
 		}
 
-		if ((tribe | TARGET_TRIBE.UNDEAD) == TARGET_TRIBE.UNDEAD)
+		if ((tribe & TARGET_TRIBE.UNDEAD) == TARGET_TRIBE.UNDEAD)
         {
 			if (string.IsNullOrEmpty(strName) == false)
 				strName += " ";
             strName = StringManager.GetGUI(4003);
 		}
 
-		if ((tribe | TARGET_TRIBE.FURRY) == TARGET_TRIBE.FURRY)
+		if ((tribe & TARGET_TRIBE.FURRY) == TARGET_TRIBE.FURRY)
         {
 			if (string.IsNullOrEmpty(strName) == false)
 				strName += " ";

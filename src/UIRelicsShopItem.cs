@@ -152,21 +152,21 @@ public class UIRelicsShopItem : MonoBehaviour {
 	public string GetHerosName(TARGET_TRIBE tribe)
 	{
 		string name = string.Empty;
-		if((tribe | TARGET_TRIBE.HUMAN) == TARGET_TRIBE.HUMAN)
+		if((tribe & TARGET_TRIBE.HUMAN) == TARGET_TRIBE.HUMAN)
 			name = StringManager.GetGUI(4001);
-		if((tribe | TARGET_TRIBE.DEMON) == TARGET_TRIBE.DEMON)
+		if((tribe & TARGET_TRIBE.DEMON) == TARGET_TRIBE.DEMON)
 		{
 			if(!string.IsNullOrEmpty(name))
 				name += " ";
 			name = StringManager.GetGUI(4002);
 		}
-		if((tribe | TARGET_TRIBE.UNDEAD) == TARGET_TRIBE.UNDEAD)
+		if((tribe & TARGET_TRIBE.UNDEAD) == TARGET_TRIBE.UNDEAD)
 		{
 			if(!string.IsNullOrEmpty(name))
 				name += " ";
 			name = StringManager.GetGUI(4003);
 		}
-		if((tribe | TARGET_TRIBE.FURRY) == TARGET_TRIBE.FURRY)
+		if((tribe & TARGET_TRIBE.FURRY) == TARGET_TRIBE.FURRY)
 		{
 			if(!string.IsNullOrEmpty(name))
 				name += " ";
