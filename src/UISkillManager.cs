@@ -135,12 +135,13 @@ public class UISkillManager : MonoSingleton<UISkillManager>
         while (useItems.Count > 0)
             Push(useItems[0]);
 
-        // This clear empties the list saved by OnDisable, so the foreach below never runs and the
-        // bar restarts empty.
+        // The values saved by OnDisable are copied before the clear, so the foreach below restores
+        // them.
+        List<int> savedSkillIndex = new List<int>(UISkillManager.listSkillIndex);
         listSkillIndex.Clear();
 
         // 개캣수 만큼
-        foreach (int i in UISkillManager.listSkillIndex)
+        foreach (int i in savedSkillIndex)
         {
             // 1개 꺼내기
             UISkillItem item = Popup();
