@@ -110,7 +110,7 @@ public class ViewCameraShake : MonoSingleton<ViewCameraShake>
 	{
 		if (isStart)
 		{
-			localpos = base.transform.localPosition;
+			localpos = tr_camera.localPosition;
 		}
 	}
 
@@ -187,6 +187,10 @@ public class ViewCameraShake : MonoSingleton<ViewCameraShake>
 	public void ShakeStop()
 	{
 		vshake = Vector3.zero;
+		if (shake_intensity > 0f && tr_camera != null)
+		{
+			tr_camera.localPosition = localpos;
+		}
 		shake_intensity = 0f;
 		// Disabling stops LateUpdate; ShakeStart turns the component back on.
 		base.enabled = false;
