@@ -50,6 +50,7 @@ public class WebViewManager : MonoSingleton<WebViewManager>
 		yield return new WaitForEndOfFrame();
 
 		_webView = gameObject.AddComponent<UniWebView>();
+		bool loadFailed = false;
 
 		// 로드 시작과 완료 콜백 등록.
 		_webView.OnLoadBegin += (view, loadingUrl) => {
@@ -82,6 +83,7 @@ public class WebViewManager : MonoSingleton<WebViewManager>
 			}
 			else
 			{
+				loadFailed = true;
 				if (finishAction != null)
 					finishAction(-1);
 			}
@@ -119,7 +121,7 @@ public class WebViewManager : MonoSingleton<WebViewManager>
 
 		float timeout = Time.realtimeSinceStartup + 20.0f;
 
-		while (isOpen == false && Time.realtimeSinceStartup < timeout)
+		while (isOpen == false && !loadFailed && Time.realtimeSinceStartup < timeout)
 		{
 			yield return new WaitForEndOfFrame();
 		}
@@ -133,7 +135,7 @@ public class WebViewManager : MonoSingleton<WebViewManager>
 				_webView = null;
 			}
 
-			if (finishAction != null)
+			if (finishAction != null && !loadFailed)
 				finishAction(-1);
 		}
 	}
