@@ -374,7 +374,7 @@ public class Attack_Rush_Info
 	public Attack_Rush_Info() { }
 
 	/// <summary>
-	/// distance is not copied and takes the default of 3; both effects are deep-copied.
+	/// Both effects are deep-copied.
 	/// </summary>
 	public Attack_Rush_Info(Attack_Rush_Info info)
 	{
@@ -382,7 +382,7 @@ public class Attack_Rush_Info
 		speed = info.speed;
 		rush_move = info.rush_move;
 		rush_type = info.rush_type;
-
+		distance = info.distance;
 		isBack = info.isBack;
 		back_speed = info.back_speed;
 		effect = new Effect_Info(info.effect);
