@@ -175,10 +175,10 @@ namespace _util
         {
             Rect r = org;
             if (r.x > max.x)
-                r.x = max.x;
+                r.xMin = max.x;
 
             if (r.y > max.y)
-                r.y = max.y;
+                r.yMin = max.y;
 
             if ((r.x + r.width) < (max.x + max.width))
                 r.width = (max.x + max.width) - r.x;
@@ -198,7 +198,7 @@ namespace _util
         {
             int c = 0;
 
-            for (int i = index; i < index + length + 1; ++i)
+            for (int i = index; i < index + length; ++i)
             {
                 if (d[i] == '\0')
                     break;
@@ -269,7 +269,7 @@ namespace _util
                 cnt++;
             }
 
-            if (cnt > 0 && arr.Length > cnt)
+            if (cnt > 0 && arr.Length >= cnt)
             {
                 char[] newArr = arr;
                 arr = new char[cnt];
