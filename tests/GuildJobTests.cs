@@ -1,4 +1,4 @@
-// The guild jobs (53-60), played through the host by several players who share one server state (GameRun.As):
+// The guild jobs, played through the host by several players who share one server state (GameRun.As):
 // "Tester" founds the guild Alpha, "Second" and "Third" join it, apply to it, gift and get managed.
 using System.IO;
 using System.Linq;

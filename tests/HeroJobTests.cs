@@ -1,4 +1,4 @@
-// Gold quests (jobs 12-16), heroes (17-26), block skills (27-28) and the read-only hero info and books, played through
+// Gold quests, heroes, block skills and the read-only hero info and books, played through
 // the host as a user does.
 using System.IO;
 using System.Linq;

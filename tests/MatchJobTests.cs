@@ -1,4 +1,4 @@
-// The match jobs (40-52): dungeon, PVP, the daily ranking challenge and the tower, played through the host.
+// The match jobs: dungeon, PVP, the daily ranking challenge and the tower, played through the host.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,6 +1,7 @@
-// Options and account (jobs 68-73, 75): sound toggles kept across a restart, language, nickname, save and load by
-// key, account link through the sign-in stand-ins, external links. Chat (jobs 76-77): the SignalR chat's guild and
-// free channels, the Photon chat's channels. Menu tutorial talks (job 79). Jobs 74 and 78 are in StartTests.
+// Options and account: sound toggles kept across a restart, language, nickname, save and load by
+// key, account link through the sign-in stand-ins, external links. Chat: the SignalR chat's guild and
+// free channels, the Photon chat's channels. Menu tutorial talks. The start and the first
+// run are in StartTests.
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;

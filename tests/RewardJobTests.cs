@@ -1,4 +1,4 @@
-// Rewards and mail (jobs 61-67): a daily quest's reward, resetting the daily quests for gems, achievement and user
+// Rewards and mail: a daily quest's reward, resetting the daily quests for gems, achievement and user
 // level rewards, the daily attendance, the mailbox (claim all, claim one with its hero choice, delete), coupons and
 // the rankings with another player's deck.
 using System;

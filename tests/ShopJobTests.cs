@@ -1,5 +1,5 @@
-// Relics (jobs 29-34): buy to a slot or the inventory, refresh the relic shop, enchant, equip from the inventory,
-// sell with the gem fee, expand the slots. Shop (jobs 35-39): timed boosts, the ad boost, premium upgrades, the ruby
+// Relics: buy to a slot or the inventory, refresh the relic shop, enchant, equip from the inventory,
+// sell with the gem fee, expand the slots. Shop: timed boosts, the ad boost, premium upgrades, the ruby
 // shop and real-money purchases (unpaid here; the paid path only with the test store, in process).
 extern alias server;
 using System;

@@ -1,5 +1,5 @@
-// The start (job 74): config, patch, strings and tables, login with the saved account or a new guest, the profile;
-// the first run (job 78): nickname, tutorial, tutorial reward, then Main.
+// The start: config, patch, strings and tables, login with the saved account or a new guest, the profile;
+// the first run: nickname, tutorial, tutorial reward, then Main.
 using System.IO;
 using Newtonsoft.Json.Linq;
 using Xunit;
