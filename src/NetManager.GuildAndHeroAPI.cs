@@ -17,7 +17,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         // nMode is sent unchanged as JOIN; no range check is done on the client.
         gmp.GUILD_JOIN.JOIN = nMode;
 
-        string jdata = JsonUtility.ToJson((object)gmp);
+        string jdata = JsonUtility.ToJson(gmp);
         // Every call sends the session TKEY next to the JSON body in TDATA; the server reads both
         // from these two fixed keys.
         Dictionary<string, string> dicParam = new Dictionary<string, string>() { { "TKEY", MonoSingleton<UserDataManager>.i.TKEY }, { "TDATA", jdata } };
@@ -56,7 +56,7 @@ public partial class NetManager : MonoSingleton<NetManager>
     {
         GUILD_MEMBER_LIST_POST gmp = new GUILD_MEMBER_LIST_POST();
         gmp.MEMBER_LIST.ACC_UKEY = MonoSingleton<UserDataManager>.i.ACC_UKEY; //접속 accukey
-        string jdata = JsonUtility.ToJson((object)gmp);
+        string jdata = JsonUtility.ToJson(gmp);
         Dictionary<string, string> dicParam = new Dictionary<string, string>() { { "TKEY", MonoSingleton<UserDataManager>.i.TKEY }, { "TDATA", jdata } };
 
         StartCoroutine(NetPost("Guild/Guild_Member_List.aspx", dicParam, (NET_RESULT type, string _result_Json) =>
@@ -120,7 +120,7 @@ public partial class NetManager : MonoSingleton<NetManager>
     {
         GUILD_JOIN_REQUEST_POST gmp = new GUILD_JOIN_REQUEST_POST();
         gmp.GUILD_JOIN_REQUEST.ACC_UKEY = MonoSingleton<UserDataManager>.i.ACC_UKEY; //접속 accukey
-        string jdata = JsonUtility.ToJson((object)gmp);
+        string jdata = JsonUtility.ToJson(gmp);
         Dictionary<string, string> dicParam = new Dictionary<string, string>() { { "TKEY", MonoSingleton<UserDataManager>.i.TKEY }, { "TDATA", jdata } };
 
         StartCoroutine(NetPost("Guild/Guild_Join_Request.aspx", dicParam, (NET_RESULT type, string _result_Json) =>
@@ -183,7 +183,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         // The guild ID comes from the player's current guild, so m_pGuild must be set before a
         // gift is sent.
         gmp.GUILD_GIFT.GUILD_UKEY = MonoSingleton<UserDataManager>.i.m_pGuild.ID; //길드 ID
-        string jdata = JsonUtility.ToJson((object)gmp);
+        string jdata = JsonUtility.ToJson(gmp);
         Dictionary<string, string> dicParam = new Dictionary<string, string>() { { "TKEY", MonoSingleton<UserDataManager>.i.TKEY }, { "TDATA", jdata } };
 
         StartCoroutine(NetPost("Guild/Guild_Send_Gift.aspx", dicParam, (NET_RESULT type, string _result_Json) =>
@@ -217,7 +217,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         GUILD_OUT_POST gmp = new GUILD_OUT_POST();
         gmp.GUILD_OUT.ACC_UKEY = MonoSingleton<UserDataManager>.i.ACC_UKEY; //접속 accukey
         gmp.GUILD_OUT.TARGET_UKEY = Rcv_User_ACC_UKEY; //강퇴 UKEY
-        string jdata = JsonUtility.ToJson((object)gmp);
+        string jdata = JsonUtility.ToJson(gmp);
         Dictionary<string, string> dicParam = new Dictionary<string, string>() { { "TKEY", MonoSingleton<UserDataManager>.i.TKEY }, { "TDATA", jdata } };
 
         StartCoroutine(NetPost("Guild/Guild_Member_Out.aspx", dicParam, (NET_RESULT type, string _result_Json) =>
@@ -253,7 +253,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         // The grade enum is mapped to the server's level number by getGrade, the reverse of the
         // mapping used when the member list is read.
         gmp.GUILD_LEVEL.LEVEL = getGrade(eGrade);
-        string jdata = JsonUtility.ToJson((object)gmp);
+        string jdata = JsonUtility.ToJson(gmp);
         Dictionary<string, string> dicParam = new Dictionary<string, string>() { { "TKEY", MonoSingleton<UserDataManager>.i.TKEY }, { "TDATA", jdata } };
 
         StartCoroutine(NetPost("Guild/Guild_Member_Level.aspx", dicParam, (NET_RESULT type, string _result_Json) =>
@@ -291,7 +291,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         // is not updated here, only the result is passed back.
         gmp.GUILD_MANAGE.GUILD_TYPE = getJoin(eJoin);
         gmp.GUILD_MANAGE.GUILD_CLASS = getTribe(eTribe);
-        string jdata = JsonUtility.ToJson((object)gmp);
+        string jdata = JsonUtility.ToJson(gmp);
         Dictionary<string, string> dicParam = new Dictionary<string, string>() { { "TKEY", MonoSingleton<UserDataManager>.i.TKEY }, { "TDATA", jdata } };
 
         StartCoroutine(NetPost("Guild/Guild_Manage.aspx", dicParam, (NET_RESULT type, string _result_Json) =>
@@ -325,7 +325,7 @@ public partial class NetManager : MonoSingleton<NetManager>
     {
         GUILD_JOIN_LIST_POST gmp = new GUILD_JOIN_LIST_POST();
         gmp.GUILD_JOIN_LIST.ACC_UKEY = MonoSingleton<UserDataManager>.i.ACC_UKEY;
-        string jdata = JsonUtility.ToJson((object)gmp);
+        string jdata = JsonUtility.ToJson(gmp);
         Dictionary<string, string> dicParam = new Dictionary<string, string>() { { "TKEY", MonoSingleton<UserDataManager>.i.TKEY }, { "TDATA", jdata } };
 
         StartCoroutine(NetPost("Guild/Guild_Join_List.aspx", dicParam, (NET_RESULT type, string _result_Json) =>
@@ -393,7 +393,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         gmp.GUILD_ATTEND.ACC_UKEY = MonoSingleton<UserDataManager>.i.ACC_UKEY;
         // Needs m_pGuild to be set; the attendance request carries its ID.
         gmp.GUILD_ATTEND.GUILD_UKEY = MonoSingleton<UserDataManager>.i.m_pGuild.ID;
-        string jdata = JsonUtility.ToJson((object)gmp);
+        string jdata = JsonUtility.ToJson(gmp);
         Dictionary<string, string> dicParam = new Dictionary<string, string>() { { "TKEY", MonoSingleton<UserDataManager>.i.TKEY }, { "TDATA", jdata } };
 
         StartCoroutine(NetPost("Guild/Guild_Attend_Member.aspx", dicParam, (NET_RESULT type, string _result_Json) =>
@@ -430,7 +430,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         // nMode is sent unchanged as ACCEPT; the server decides what each value means.
         gmp.SEND_DATA.ACCEPT = nMode;
 
-        string jdata = JsonUtility.ToJson((object)gmp);
+        string jdata = JsonUtility.ToJson(gmp);
         Dictionary<string, string> dicParam = new Dictionary<string, string>() { { "TKEY", MonoSingleton<UserDataManager>.i.TKEY }, { "TDATA", jdata } };
 
         StartCoroutine(NetPost("Guild/Guild_Join_Accept.aspx", dicParam, (NET_RESULT type, string _result_Json) =>
@@ -463,7 +463,7 @@ public partial class NetManager : MonoSingleton<NetManager>
     {
         GUILD_GIFT_LIST_POST gmp = new GUILD_GIFT_LIST_POST();
         gmp.SEND_DATA.ACC_UKEY = MonoSingleton<UserDataManager>.i.ACC_UKEY; //접속 accukey
-        string jdata = JsonUtility.ToJson((object)gmp);
+        string jdata = JsonUtility.ToJson(gmp);
         Dictionary<string, string> dicParam = new Dictionary<string, string>() { { "TKEY", MonoSingleton<UserDataManager>.i.TKEY }, { "TDATA", jdata } };
 
         StartCoroutine(NetPost("Guild/Guild_Gift_List.aspx", dicParam, (NET_RESULT type, string _result_Json) =>
@@ -523,7 +523,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         // BUY_POS is 2 when the purchase targets the inventory and 1 otherwise; the server reads
         // the slot from this number, so swapping the ternary swaps where the hero lands.
         gmp.ITEM_SHOP_HERO_BUY_INFO.BUY_POS = inven ? 2 : 1;
-        string jdata = JsonUtility.ToJson((object)gmp);
+        string jdata = JsonUtility.ToJson(gmp);
         Dictionary<string, string> dicParam = new Dictionary<string, string>() { { "TKEY", MonoSingleton<UserDataManager>.i.TKEY }, { "TDATA", jdata } };
 
         StartCoroutine(NetPost("Item/Get_Item_Shop_Hero_Buy_Info.aspx", dicParam, (NET_RESULT type, string _result_Json) =>
@@ -585,7 +585,7 @@ public partial class NetManager : MonoSingleton<NetManager>
     {
         ITEM_SHOP_HERO_REFRESH_INFO_POST gmp = new ITEM_SHOP_HERO_REFRESH_INFO_POST();
         gmp.ITEM_SHOP_HERO_REFRESH_INFO.ACC_UKEY = MonoSingleton<UserDataManager>.i.ACC_UKEY;
-        string jdata = JsonUtility.ToJson((object)gmp);
+        string jdata = JsonUtility.ToJson(gmp);
         Dictionary<string, string> dicParam = new Dictionary<string, string>() { { "TKEY", MonoSingleton<UserDataManager>.i.TKEY }, { "TDATA", jdata } };
 
         StartCoroutine(NetPost("Item/Get_Item_Shop_Hero_Refresh_Info.aspx", dicParam, (NET_RESULT type, string _result_Json) =>
@@ -679,7 +679,7 @@ public partial class NetManager : MonoSingleton<NetManager>
 
         gmp.ITEM_UPGRADE_INFO.UPGRADE_ITEM_INFO = del;
 
-        string jdata = JsonUtility.ToJson((object)gmp);
+        string jdata = JsonUtility.ToJson(gmp);
         Dictionary<string, string> dicParam = new Dictionary<string, string>() { { "TKEY", MonoSingleton<UserDataManager>.i.TKEY }, { "TDATA", jdata } };
 
         StartCoroutine(NetPost("Item/Get_Item_Upgrade_Info.aspx", dicParam, (NET_RESULT type, string _result_Json) =>
@@ -752,7 +752,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         gmp.ITEM_UPGRADE_REFRESH_INFO.ITEM_UKEY = ukey;
         gmp.ITEM_UPGRADE_REFRESH_INFO.ITEM_ID = item_id;
 
-        string jdata = JsonUtility.ToJson((object)gmp);
+        string jdata = JsonUtility.ToJson(gmp);
         Dictionary<string, string> dicParam = new Dictionary<string, string>() { { "TKEY", MonoSingleton<UserDataManager>.i.TKEY }, { "TDATA", jdata } };
 
         StartCoroutine(NetPost("Item/Get_Item_Upgrade_Refresh_Info.aspx", dicParam, (NET_RESULT type, string _result_Json) =>

@@ -18,7 +18,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         post_data.ITEM_SHOP_HERO_RECHARGE_INFO.ACC_UKEY = UserDataManager.i.ACC_UKEY;
 
         // The body is sent as JSON under TDATA, alongside the session key under TKEY.
-        string jsonData = JsonUtility.ToJson(post_data).ToString();
+        string jsonData = JsonUtility.ToJson(post_data);
 
         Dictionary<string, string> postDatas = new Dictionary<string, string>
         {
@@ -88,7 +88,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         HERO_GET_LIST_POST post_data = new HERO_GET_LIST_POST();
         post_data.HERO_GET_LIST.ACC_UKEY = UserDataManager.i.ACC_UKEY;
 
-        string jsonData = JsonUtility.ToJson(post_data).ToString();
+        string jsonData = JsonUtility.ToJson(post_data);
 
         Dictionary<string, string> postDatas = new Dictionary<string, string>
         {
@@ -371,7 +371,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         post_data.ITEM_EQUIP_BUY_INFO.ITEM_UKEY = item_ukey;
         post_data.ITEM_EQUIP_BUY_INFO.ITEM_ID = item_id;
 
-        string jsonData = JsonUtility.ToJson(post_data).ToString();
+        string jsonData = JsonUtility.ToJson(post_data);
 
         Dictionary<string, string> postDatas = new Dictionary<string, string>
         {
@@ -455,7 +455,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         post_data.ITEM_EQUIP_SELL_INFO.ITEM_UKEY = item_ukey;
         post_data.ITEM_EQUIP_SELL_INFO.ITEM_ID = item_id;
 
-        string jsonData = JsonUtility.ToJson(post_data).ToString();
+        string jsonData = JsonUtility.ToJson(post_data);
 
         Dictionary<string, string> postDatas = new Dictionary<string, string>
         {
@@ -535,7 +535,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         post_data.ITEM_ENCHANT_INFO.ENCHANT_USE_CASH_1 = use1;
         post_data.ITEM_ENCHANT_INFO.ENCHANT_USE_CASH_2 = use2;
 
-        string jsonData = JsonUtility.ToJson(post_data).ToString();
+        string jsonData = JsonUtility.ToJson(post_data);
 
         Dictionary<string, string> postDatas = new Dictionary<string, string>
         {
@@ -602,7 +602,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         // numbering.
         post_data.ITEM_SLOT_EXPAND_INFO.TYPE = (int)item_type;
 
-        string jsonData = JsonUtility.ToJson(post_data).ToString();
+        string jsonData = JsonUtility.ToJson(post_data);
 
         Dictionary<string, string> postDatas = new Dictionary<string, string>
         {
@@ -658,7 +658,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         post_data.GET_COUPON.ACC_UKEY = UserDataManager.i.ACC_UKEY;
         post_data.GET_COUPON.CAMPAIGN_NAME = coupon;
 
-        string jsonData = JsonUtility.ToJson(post_data).ToString();
+        string jsonData = JsonUtility.ToJson(post_data);
 
         Dictionary<string, string> postDatas = new Dictionary<string, string>
         {
@@ -710,7 +710,7 @@ public partial class NetManager : MonoSingleton<NetManager>
         // previous session is carried into it. The key is set again only when login succeeds; on
         // timeout, error or a non-success code it stays empty.
         QUASAREN_DES_CIPHER.DES_ENCRYPT.CIPHER_ENCRYPT_CLIENT_KEY = string.Empty;
-        string jsonData = JsonUtility.ToJson(post_data).ToString();
+        string jsonData = JsonUtility.ToJson(post_data);
 
         // No session exists yet, so TKEY is sent empty. Every other request sends the key stored
         // by a successful login.
