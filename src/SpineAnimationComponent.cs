@@ -63,7 +63,6 @@ public class SpineAnimationComponent : BaseAniComponent
     private bool bstart = false;
 
     protected Action<GameObject> actionAniEnd = (GameObject a) => { };
-    static Action<GameObject> ado = null;
 
     /// <summary>
     /// Start sets the flag and then runs OnEnable by hand, because Unity calls OnEnable before

@@ -519,13 +519,6 @@ public class UIPopupGuild : MonoBehaviour
     [SerializeField] UIMNGAPPLY     m_MngApplyUI;
     [SerializeField] UIETC          m_EtcUI;
 
-    static System.Action<UIPopup_Button.BUTTON_TYPE> atx;
-#pragma warning disable CS0414
-    static System.Action<UIPopup_Button.BUTTON_TYPE> aty;
-    static System.Action<UIPopup_Button.BUTTON_TYPE> atz;
-    static System.Action<UIPopup_Button.BUTTON_TYPE> aua;
-#pragma warning restore CS0414
-
     /// <summary>
     /// Tabs visible per guild grade, indexed by (int)GUILD_GRADE. Each inner array also gives the
     /// child order of the matching tab strip.

@@ -209,9 +209,6 @@ public class UIPopupGuildJoin : MonoBehaviour
     /// </summary>
     JOINTAB m_eTab = JOINTAB.NONE;
 
-    static System.Action<UIPopup_Button.BUTTON_TYPE> aui;
-    static System.Action<UIPopup_Button.BUTTON_TYPE> auj;
-
     void Awake()
     {
         m_joinUI.pGuildList = new List<GuildData>();
