@@ -268,8 +268,8 @@ public class Character_Collider : MonoBehaviour
         if(hits == null || hits.Length == 0)
             return;
 
-        float sqrt = 10000000;
-        float sqrt2 = 0;
+        float nearestSqrDist = 10000000;
+        float sqrDist = 0;
         Character_Collider target = null;
         foreach (var raycastHit2D in hits)
         {
@@ -283,11 +283,11 @@ public class Character_Collider : MonoBehaviour
             
             // Picks the nearest by squared distance between body pivots; the start value only
             // needs to be larger than any real distance.
-            sqrt2 = (h.getBodyPivot - getBodyPivot).sqrMagnitude;
-            if (target == null || sqrt2 < sqrt)
+            sqrDist = (h.getBodyPivot - getBodyPivot).sqrMagnitude;
+            if (target == null || sqrDist < nearestSqrDist)
             {
                 target = h;
-                sqrt = sqrt2;
+                nearestSqrDist = sqrDist;
             }
         }
         

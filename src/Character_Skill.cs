@@ -536,8 +536,8 @@ public class Character_Skill : MonoBehaviour
                 {
                     // Heals value percent of the unit's HP stat. When the caster has attack option
                     // skills, the heal then chains them onto this unit as the target.
-                    var steal_hp = char_machine.getDataInfo.HP * (stat.value * 0.01f);
-                    char_machine.char_info.OnHeal(steal_hp);
+                    var heal_hp = char_machine.getDataInfo.HP * (stat.value * 0.01f);
+                    char_machine.char_info.OnHeal(heal_hp);
                     if (owner != null && owner.char_info.attackSkillList.Count > 0)
                     {
                         owner.char_skill.SetOptionSkill(owner.char_info.attackSkillList, owner, char_machine);
@@ -547,22 +547,22 @@ public class Character_Skill : MonoBehaviour
             case SKILL_ACTIVE_TYPE.JUMP:
                 var target = stat.target;
                 if (target == null) break;
-                Vector3 vv = char_machine.transform.position;
+                Vector3 land_pos = char_machine.transform.position;
                 // Distance is horizontal only, measured to the right edge of the target's box.
-                float jump_distanece = Mathf.Abs(vv.x - target.char_collider.getBoxPivotRight.x);
+                float jump_distanece = Mathf.Abs(land_pos.x - target.char_collider.getBoxPivotRight.x);
                 var dis = char_machine.getDataInfo.attack_range * 0.01f;
                 // Jump only happens when the target is at least one attack range away.
                 if (jump_distanece < dis) break;
 
                 GSkillDebug.LogActive(owner, char_machine, stat.key, type, 0);
-                vv.x = target.char_collider.getBoxPivotRight.x;
+                land_pos.x = target.char_collider.getBoxPivotRight.x;
                 // Lands one attack range short of the target: allies stop to its left, enemies to
                 // its right.
                 if (char_machine.getDataInfo.camp_type == CHARACTER_CAMP.Ally)
-                    vv.x -= char_machine.getDataInfo.attack_range * 0.01f;
+                    land_pos.x -= char_machine.getDataInfo.attack_range * 0.01f;
                 else
-                    vv.x += char_machine.getDataInfo.attack_range * 0.01f;
-                char_machine.transform.position = vv;
+                    land_pos.x += char_machine.getDataInfo.attack_range * 0.01f;
+                char_machine.transform.position = land_pos;
                 break;
             default:
                 break;
@@ -1734,34 +1734,34 @@ public class Character_Skill : MonoBehaviour
             op.OnPlay(); 
         }
 
-        var fc = effect.effect.target == TARGET_TYPE.TARGET ? char_machine : owner;
-        if (fc == null) { fc = char_machine; }
+        var anchor = effect.effect.target == TARGET_TYPE.TARGET ? char_machine : owner;
+        if (anchor == null) { anchor = char_machine; }
         Vector2 offset = effect.effect.offset;
-        offset.x = offset.x * fc.transform.right.x;
+        offset.x = offset.x * anchor.transform.right.x;
         switch (effect.effect.pivot_type)
         {
             case PIVOT_TYPE.BODY:
                 {
-                    Vector2 av1;
-                    av1 =  fc.char_collider.getBodyPivot;
-                    av1 += offset;
-                    obj.transform.position = av1;
+                    Vector2 pos;
+                    pos =  anchor.char_collider.getBodyPivot;
+                    pos += offset;
+                    obj.transform.position = pos;
                 }
                 break;
             case PIVOT_TYPE.ROOT:
                 {
-                    Vector2 av1;
-                    av1 = fc.transform.position;
-                    av1 += offset;
-                    obj.transform.position = av1;
+                    Vector2 pos;
+                    pos = anchor.transform.position;
+                    pos += offset;
+                    obj.transform.position = pos;
                 }
                 break;
             case PIVOT_TYPE.HEAD:
                 {
-                    Vector2 av1;
-                    av1 = fc.char_collider.getHeadPivot;
-                    av1 += offset;
-                    obj.transform.position = av1;
+                    Vector2 pos;
+                    pos = anchor.char_collider.getHeadPivot;
+                    pos += offset;
+                    obj.transform.position = pos;
                 }
                 break;
         }

@@ -64,9 +64,9 @@ public partial class NetManager :MonoSingleton<NetManager> {
 
                     //초기화
                     HeroManager.i.Revive();
-                    foreach (PLAY_REVIVE_INFO_RESPONSE.USER_STAGE_HERO_DECK_INFO_DATA ClearHeroSlot in response.USER_STAGE_HERO_DECK_INFO)
+                    foreach (PLAY_REVIVE_INFO_RESPONSE.USER_STAGE_HERO_DECK_INFO_DATA deck_hero in response.USER_STAGE_HERO_DECK_INFO)
                     {
-                        HeroManager.i.SetHeroPveDeck(ClearHeroSlot.TYPE, ClearHeroSlot.HERO_INFO);
+                        HeroManager.i.SetHeroPveDeck(deck_hero.TYPE, deck_hero.HERO_INFO);
                     }
                 }
                 action(result);

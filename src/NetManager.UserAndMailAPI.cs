@@ -178,8 +178,8 @@ public partial class NetManager : MonoSingleton<NetManager>
                         // branch uses the same type for both.
                         if (OpenEventManager.i.IsOpenEvent(OpenEventManager.OPEN_EVENT_TYPE.HERO_SHOP_CHANG_TIME))
                         {
-                            var sec = OpenEventManager.i.GetOpentEventValue(OpenEventManager.OPEN_EVENT_TYPE.HERO_SHOP_CHANG_TIME);
-                            HeroManager.i.changTime -= (sec * 60) * 1000;
+                            var minutes = OpenEventManager.i.GetOpentEventValue(OpenEventManager.OPEN_EVENT_TYPE.HERO_SHOP_CHANG_TIME);
+                            HeroManager.i.changTime -= (minutes * 60) * 1000;
                         }
                     }
 
@@ -202,8 +202,8 @@ public partial class NetManager : MonoSingleton<NetManager>
                         RelicsManager.i.changTime = time.GetTimeMilliSecond();
                         if (OpenEventManager.i.IsOpenEvent(OpenEventManager.OPEN_EVENT_TYPE.RELICS_SHOP_CHANG_TIME))
                         {
-                            var sec = OpenEventManager.i.GetOpentEventValue(OpenEventManager.OPEN_EVENT_TYPE.RELICS_SHOP_CHANG_TIME);
-                            RelicsManager.i.changTime -= (sec * 60) * 1000;
+                            var minutes = OpenEventManager.i.GetOpentEventValue(OpenEventManager.OPEN_EVENT_TYPE.RELICS_SHOP_CHANG_TIME);
+                            RelicsManager.i.changTime -= (minutes * 60) * 1000;
                         }
                     }
                     else

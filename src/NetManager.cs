@@ -560,8 +560,8 @@ public partial class NetManager : MonoSingleton<NetManager> {
         }
     }
 
-    public int getGrade(GUILD_GRADE eJoin) {
-        switch (eJoin) {
+    public int getGrade(GUILD_GRADE eGrade) {
+        switch (eGrade) {
             default: return 1;
             case GUILD_GRADE.MANAGER: return 2;
             case GUILD_GRADE.MASTER: return 3;

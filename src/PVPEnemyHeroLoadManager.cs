@@ -122,26 +122,26 @@ public class PVPEnemyHeroLoadManager : CharacterLoad
     /// <summary>
     /// main_coroutine
     /// </summary>
-    private IEnumerator iespawnally;
+    private IEnumerator iespawnenemy;
     
     /// <summary>
     /// Spawn
     /// </summary>
     public override void Spawn()
     {
-        if(iespawnally != null)
+        if(iespawnenemy != null)
         {
-            StopCoroutine(iespawnally);
+            StopCoroutine(iespawnenemy);
         }
 
-        iespawnally = coroutineSpawnAlly();
-        StartCoroutine(iespawnally);
+        iespawnenemy = coroutineSpawnEnemy();
+        StartCoroutine(iespawnenemy);
     }
 
     /// <summary>
     /// 소환.
     /// </summary>
-    private IEnumerator coroutineSpawnAlly()
+    private IEnumerator coroutineSpawnEnemy()
     {
         yield return new WaitForSeconds(1f);
 

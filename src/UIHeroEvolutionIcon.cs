@@ -13,15 +13,15 @@ public class UIHeroEvolutionIcon : MonoBehaviour
 
     }
 
-    public void SetData(int heroID, int max, int count)
+    public void SetData(int heroID, int have, int need)
     {
         heroData = HeroData.i.GetData(heroID);
 
         var atlas = MonoSingleton<GResourceManager>.i.Load_Atlas(GResourcePath.Img_Path, "Img_Atlas", "img");
         imageIcon.sprite = atlas.GetSprite(heroData.ICON);
-        // Greyed while max is below count; the text reads max/count, e.g. 1 and 3 give "1/3".
-        PopupManager.SetGray(imageIcon.transform, (max < count), true, 0xFFFFFF);
-        textCount.text = string.Format("{0}/{1}", max, count);
+        // Greyed while have is below need; the text reads have/need, e.g. 1 and 3 give "1/3".
+        PopupManager.SetGray(imageIcon.transform, (have < need), true, 0xFFFFFF);
+        textCount.text = string.Format("{0}/{1}", have, need);
 
         array.SetArrayActive(heroData.STAR);
     }

@@ -90,16 +90,16 @@ public class UIMailInfoItem : MonoBehaviour
 		this.item = item;
         SpriteAtlas atlas;
         string Img = string.Empty;
-        string Count = string.Empty;
-        string name = string.Empty;
+        string typeText = string.Empty;
+        string countText = string.Empty;
 
 
         if (item.TYPE == 1)
         {
             atlas = GResourceLoad.Resource_Object<SpriteAtlas>(GResourcePath.Resource_Atlas_Path, "MainUI_Atlas");
             Img = StringManager.GetImg(7100 + item.ID);
-            Count = StringManager.GetGUI(80100 + item.ID);
-            name = string.Format(StringManager.GetGUI(7100), item.COUNT);
+            typeText = StringManager.GetGUI(80100 + item.ID);
+            countText = string.Format(StringManager.GetGUI(7100), item.COUNT);
 
         }
         else if (item.TYPE == 2)
@@ -115,11 +115,11 @@ public class UIMailInfoItem : MonoBehaviour
                 // For ID 1, COUNT holds the hero id, and the icon and name come from that hero's
                 // data.
                 Img = hero.ICON;
-                Count = StringManager.GetText(hero.TEXT_ID);
+                typeText = StringManager.GetText(hero.TEXT_ID);
             }
             else
             {
-                Count = string.Format(StringManager.GetGUI(80200 + item.ID), (item.COUNT));
+                typeText = string.Format(StringManager.GetGUI(80200 + item.ID), (item.COUNT));
                 atlas = GResourceLoad.Resource_Object<SpriteAtlas>(GResourcePath.Resource_Atlas_Path, "MainUI_Atlas");
             }
         }
@@ -136,8 +136,8 @@ public class UIMailInfoItem : MonoBehaviour
         textType.color = gray ? Color.gray : Color.white;
         textCount.color = gray ? Color.gray : Color.white;
 
-        textType.text = Count;
-        textCount.text = name;
+        textType.text = typeText;
+        textCount.text = countText;
         
     }
 }

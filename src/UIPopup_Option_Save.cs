@@ -19,10 +19,10 @@ public class UIPopup_Option_Save : MonoBehaviour
 		{
 			// Everything is saved first so the uploaded file holds the current state.
 			GSaveManager.AllSave();
-			string base64Encoded = File.ReadAllText(GSaveManager.pathFile, Encoding.UTF8);
-			string base64Decoded = CustomConvert.Base64Encode(base64Encoded, Encoding.UTF8);
+			string saveText = File.ReadAllText(GSaveManager.pathFile, Encoding.UTF8);
+			string encodedSave = CustomConvert.Base64Encode(saveText, Encoding.UTF8);
 
-			MonoSingleton<NetManager>.i.Net_Save(base64Decoded, (result, save_key) =>
+			MonoSingleton<NetManager>.i.Net_Save(encodedSave, (result, save_key) =>
 			{
 				if(result == NET_RESULT.SUCCESS)
 				{

@@ -31,14 +31,14 @@ public class UIRelicsShopItem : MonoBehaviour {
 		// of values cached at SetData.
 		buttonBuy.onClick.AddListener(() => {
 			RelicsData.RelicsDB db = RelicsData.i.GetRelicsDB(relicsBuy.ID);
-			bool bcanbuy = db.EQUIP_BUY_NUM_CASH_1 > MonoSingleton<MaterialManager>.i.GetMaterial(db.EQUIP_BUY_TYPE_CASH_1);
+			bool bLacking = db.EQUIP_BUY_NUM_CASH_1 > MonoSingleton<MaterialManager>.i.GetMaterial(db.EQUIP_BUY_TYPE_CASH_1);
 			// The second cost only counts when its type lies strictly between NONE and MAX; those
 			// two values mean the relic has no second material.
 			if(db.EQUIP_BUY_TYPE_CASH_2 > MATERIAL_TYPE.NONE && db.EQUIP_BUY_TYPE_CASH_2 < MATERIAL_TYPE.MAX)
 			{
-				bcanbuy |= db.EQUIP_BUY_NUM_CASH_2 > MonoSingleton<MaterialManager>.i.GetMaterial(db.EQUIP_BUY_TYPE_CASH_2);
+				bLacking |= db.EQUIP_BUY_NUM_CASH_2 > MonoSingleton<MaterialManager>.i.GetMaterial(db.EQUIP_BUY_TYPE_CASH_2);
 			}
-			if(bcanbuy)
+			if(bLacking)
 			{
 				UIPopup_Button.ShowButtonOk(StringManager.GetMsg(20050), (type) => {
 					MonoSingleton<PopupManager>.i.BackPopup();
