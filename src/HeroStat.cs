@@ -86,46 +86,46 @@ public class HeroStat
 	{
 		HeroData.Data data = HeroData.i.GetData(ID);
 		BASE_ID = data.hero_base;
-		double num = data.base_atk;
-		double num2 = data.base_def;
-		double num3 = data.base_magic_def;
-		double num4 = data.base_hp;
-		double num5 = data.base_cri_probability;
-		double num6 = data.base_cri_atk;
+		double baseAtk = data.base_atk;
+		double baseDef = data.base_def;
+		double baseMagicDef = data.base_magic_def;
+		double baseHp = data.base_hp;
+		double baseCriPer = data.base_cri_probability;
+		double baseCriAtk = data.base_cri_atk;
 		// The rebirth bonus applies only when this hero's tribe matches the player's chosen tribe.
 		if (data.TRIBE == MonoSingleton<UserDataManager>.i.tribe)
 		{
 			// hero_attack_buff is a percent, and the DAMAGE case adds hero_buff on top of it. For
-			// example, 10 and 5 give num7 = 0.15, so an attack of 200 becomes 230.
-			double num7 = MonoSingleton<SystemManager>.i.rebornLevelStat.hero_attack_buff * 0.01f;
+			// example, 10 and 5 give attackBuffRate = 0.15, so an attack of 200 becomes 230.
+			double attackBuffRate = MonoSingleton<SystemManager>.i.rebornLevelStat.hero_attack_buff * 0.01f;
 			switch (MonoSingleton<SystemManager>.i.rebornLevelStat.buff_type)
 			{
 			case REBORN_HERO_BUFF.DAMAGE:
-				num7 += MonoSingleton<SystemManager>.i.rebornLevelStat.hero_buff * 0.01f;
+				attackBuffRate += MonoSingleton<SystemManager>.i.rebornLevelStat.hero_buff * 0.01f;
 				break;
 			case REBORN_HERO_BUFF.DEFED:
-				num2 += num2 * (double)(MonoSingleton<SystemManager>.i.rebornLevelStat.hero_buff * 0.01f);
-				num3 += num3 * (double)(MonoSingleton<SystemManager>.i.rebornLevelStat.hero_buff * 0.01f);
+				baseDef += baseDef * (double)(MonoSingleton<SystemManager>.i.rebornLevelStat.hero_buff * 0.01f);
+				baseMagicDef += baseMagicDef * (double)(MonoSingleton<SystemManager>.i.rebornLevelStat.hero_buff * 0.01f);
 				break;
 			case REBORN_HERO_BUFF.CRITICAL:
-				num5 += num5 * (double)(MonoSingleton<SystemManager>.i.rebornLevelStat.hero_buff * 0.01f);
-				num6 += num6 * (double)(MonoSingleton<SystemManager>.i.rebornLevelStat.hero_buff * 0.01f);
+				baseCriPer += baseCriPer * (double)(MonoSingleton<SystemManager>.i.rebornLevelStat.hero_buff * 0.01f);
+				baseCriAtk += baseCriAtk * (double)(MonoSingleton<SystemManager>.i.rebornLevelStat.hero_buff * 0.01f);
 				break;
 			case REBORN_HERO_BUFF.HP:
 				// Unlike the other cases, the percent factor here is applied in double, so
 				// rounding can differ slightly from the float-multiplied cases.
-				num4 += num4 * (double)MonoSingleton<SystemManager>.i.rebornLevelStat.hero_buff * 0.0099999997764825821;
+				baseHp += baseHp * (double)MonoSingleton<SystemManager>.i.rebornLevelStat.hero_buff * 0.0099999997764825821;
 				break;
 			}
-			num += num * num7;
+			baseAtk += baseAtk * attackBuffRate;
 		}
 		// Level 1 gets no growth. At level 11 with up_atk 0.1, attack is base * 1.1^10, about base
 		// * 2.59.
-		double num8 = LEVEL - 1;
-		damage = num * GMath.Pow(1.0 + (double)data.up_atk, num8);
-		def_physical = num2 * GMath.Pow(1.0 + (double)data.up_def, num8);
-		def_magic = num3 * GMath.Pow(1.0 + (double)data.up_def, num8);
-		hp = num4 * GMath.Pow(1.0 + (double)data.up_hp, num8);
+		double levelSteps = LEVEL - 1;
+		damage = baseAtk * GMath.Pow(1.0 + (double)data.up_atk, levelSteps);
+		def_physical = baseDef * GMath.Pow(1.0 + (double)data.up_def, levelSteps);
+		def_magic = baseMagicDef * GMath.Pow(1.0 + (double)data.up_def, levelSteps);
+		hp = baseHp * GMath.Pow(1.0 + (double)data.up_hp, levelSteps);
 		// Wing growth multiplies on top of level growth, so both compound. WING_LEVEL 0 leaves the
 		// stats unchanged.
 		damage *= GMath.Pow(1.0 + (double)data.up_tempered_atk, (double)WING_LEVEL);
@@ -137,8 +137,8 @@ public class HeroStat
 		attack_range = data.base_atk_range;
 		// Critical values are narrowed to float after any rebirth bonus, so very large table
 		// values can lose precision.
-		critical_per = (float)num5;
-		critical_damage = (float)num6;
+		critical_per = (float)baseCriPer;
+		critical_damage = (float)baseCriAtk;
 		revival_time = data.base_revival_time;
 		tribe = data.TRIBE;
 		damage_type = data.hero_attack_type;
@@ -155,17 +155,17 @@ public class HeroStat
 	{
 		HeroData.Data data = HeroData.i.GetData(ID);
 		BASE_ID = data.hero_base;
-		double num = data.base_atk;
-		double num2 = data.base_def;
-		double num3 = data.base_magic_def;
-		double num4 = data.base_hp;
-		double num5 = data.base_cri_probability;
-		double num6 = data.base_cri_atk;
-		double num7 = LEVEL - 1;
-		damage = num * GMath.Pow(1.0 + (double)data.up_atk, num7);
-		def_physical = num2 * GMath.Pow(1.0 + (double)data.up_def, num7);
-		def_magic = num3 * GMath.Pow(1.0 + (double)data.up_def, num7);
-		hp = num4 * GMath.Pow(1.0 + (double)data.up_hp, num7);
+		double baseAtk = data.base_atk;
+		double baseDef = data.base_def;
+		double baseMagicDef = data.base_magic_def;
+		double baseHp = data.base_hp;
+		double baseCriPer = data.base_cri_probability;
+		double baseCriAtk = data.base_cri_atk;
+		double levelSteps = LEVEL - 1;
+		damage = baseAtk * GMath.Pow(1.0 + (double)data.up_atk, levelSteps);
+		def_physical = baseDef * GMath.Pow(1.0 + (double)data.up_def, levelSteps);
+		def_magic = baseMagicDef * GMath.Pow(1.0 + (double)data.up_def, levelSteps);
+		hp = baseHp * GMath.Pow(1.0 + (double)data.up_hp, levelSteps);
 		damage *= GMath.Pow(1.0 + (double)data.up_tempered_atk, (double)WING_LEVEL);
 		def_physical *= GMath.Pow(1.0 + (double)data.up_tempered_def, (double)WING_LEVEL);
 		def_magic *= GMath.Pow(1.0 + (double)data.up_tempered_def, (double)WING_LEVEL);
@@ -173,8 +173,8 @@ public class HeroStat
 		attack_speed = data.base_atk_spd;
 		move_speed = data.base_move_speed;
 		attack_range = data.base_atk_range;
-		critical_per = (float)num5;
-		critical_damage = (float)num6;
+		critical_per = (float)baseCriPer;
+		critical_damage = (float)baseCriAtk;
 		revival_time = data.base_revival_time;
 		tribe = data.TRIBE;
 		damage_type = data.hero_attack_type;

@@ -511,14 +511,14 @@ public class MapManager : MonoSingleton<MapManager> {
             this._portalMachineAlly = null;
         }
         if (this._portalMachineAlly == null) {
-            GameObject typingChar = MonoSingleton<GResourceManager>.i.ResourcesLoad_GameObject(GResourcePath.Resource_Prefab_Path, "Character_Ally", true);
-            if (null != typingChar) {
+            GameObject unitObj = MonoSingleton<GResourceManager>.i.ResourcesLoad_GameObject(GResourcePath.Resource_Prefab_Path, "Character_Ally", true);
+            if (null != unitObj) {
                 TextAsset text_asset = MonoSingleton<GResourceManager>.i.Load_Text(GResourcePath.CharacterAlly_Path, portal, "ally");
-                Character_Setting_Info setting_info = typingChar.GetComponent<Character_Setting_Info>();
+                Character_Setting_Info setting_info = unitObj.GetComponent<Character_Setting_Info>();
                 setting_info.data_info.SetData(JsonUtility.FromJson<Character_Data_Info>(text_asset.text), true);
                 setting_info.char_machine.OnInitialized();
-                typingChar.name = portal + "_ally";
-                typingChar.transform.parent = this.transform;
+                unitObj.name = portal + "_ally";
+                unitObj.transform.parent = this.transform;
                 this._portalMachineAlly = setting_info.char_machine;
                 this._portalMachineAlly.SetActionDeath(new Action<Character_Machine>(this.OnDeath));
             }
@@ -552,16 +552,16 @@ public class MapManager : MonoSingleton<MapManager> {
             this._portalMachineEnemy = null;
         }
         if (this._portalMachineEnemy == null) {
-            GameObject typingChar = MonoSingleton<GResourceManager>.i.ResourcesLoad_GameObject(GResourcePath.Resource_Prefab_Path, "Character_Enemy", true);
-            if (null != typingChar) {
+            GameObject unitObj = MonoSingleton<GResourceManager>.i.ResourcesLoad_GameObject(GResourcePath.Resource_Prefab_Path, "Character_Enemy", true);
+            if (null != unitObj) {
                 TextAsset text_asset = MonoSingleton<GResourceManager>.i.Load_Text(GResourcePath.CharacterEnemy_Path, portal, "enemy");
-                Character_Setting_Info setting_info = typingChar.GetComponent<Character_Setting_Info>();
+                Character_Setting_Info setting_info = unitObj.GetComponent<Character_Setting_Info>();
                 Character_Data_Info data_info = JsonUtility.FromJson<Character_Data_Info>(text_asset.text);
                 setting_info.data_info.SetData(data_info, true);
                 setting_info.data_info.SetMonsterLevel(data_info, level);
                 setting_info.char_machine.OnInitialized();
-                typingChar.name = portal + "_enemy";
-                typingChar.transform.parent = this.transform;
+                unitObj.name = portal + "_enemy";
+                unitObj.transform.parent = this.transform;
                 this._portalMachineEnemy = setting_info.char_machine;
                 this._portalMachineEnemy.SetActionDeath(new Action<Character_Machine>(this.OnDeath));
             }
@@ -597,12 +597,12 @@ public class MapManager : MonoSingleton<MapManager> {
             this._portalMachineEnemy = null;
         }
         if (this._portalMachineEnemy == null) {
-            GameObject typingChar = MonoSingleton<GResourceManager>.i.ResourcesLoad_GameObject(GResourcePath.Resource_Prefab_Path, "Character_Enemy", true);
-            if (null != typingChar) {
+            GameObject unitObj = MonoSingleton<GResourceManager>.i.ResourcesLoad_GameObject(GResourcePath.Resource_Prefab_Path, "Character_Enemy", true);
+            if (null != unitObj) {
                 string name = worlddata.boss_file;
                 TextAsset text_asset = MonoSingleton<GResourceManager>.i.Load_Text(GResourcePath.CharacterEnemy_Path, name, "enemy");
                 Character_Data_Info data_info = JsonUtility.FromJson<Character_Data_Info>(text_asset.text);
-                Character_Setting_Info setting_info = typingChar.GetComponent<Character_Setting_Info>();
+                Character_Setting_Info setting_info = unitObj.GetComponent<Character_Setting_Info>();
                 setting_info.data_info.SetData(data_info, true);
                 setting_info.data_info.SetMonsterLevel(data_info, worlddata.boss_level + level);
                 if (worlddata.boss_skill > 0) {
@@ -610,8 +610,8 @@ public class MapManager : MonoSingleton<MapManager> {
                     setting_info.char_machine.char_info.StartSkillData(skill_data);
                 }
                 setting_info.char_machine.OnInitialized();
-                typingChar.name = worlddata.boss_file + "_enemy";
-                typingChar.transform.parent = this.transform;
+                unitObj.name = worlddata.boss_file + "_enemy";
+                unitObj.transform.parent = this.transform;
                 this._portalMachineEnemy = setting_info.char_machine;
                 this._portalMachineEnemy.SetActionDeath(new Action<Character_Machine>(this.OnDeath));
             }
@@ -645,14 +645,14 @@ public class MapManager : MonoSingleton<MapManager> {
             this._portalMachineAlly = null;
         }
         if (this._portalMachineAlly == null) {
-            GameObject typingChar = MonoSingleton<GResourceManager>.i.ResourcesLoad_GameObject(GResourcePath.Resource_Prefab_Path, "Character_Ally", true);
-            if (null != typingChar) {
+            GameObject unitObj = MonoSingleton<GResourceManager>.i.ResourcesLoad_GameObject(GResourcePath.Resource_Prefab_Path, "Character_Ally", true);
+            if (null != unitObj) {
                 TextAsset text_asset = MonoSingleton<GResourceManager>.i.Load_Text(GResourcePath.CharacterAlly_Path, "portal", "ally");
-                Character_Setting_Info setting_info = typingChar.GetComponent<Character_Setting_Info>();
+                Character_Setting_Info setting_info = unitObj.GetComponent<Character_Setting_Info>();
                 setting_info.data_info.SetData(JsonUtility.FromJson<Character_Data_Info>(text_asset.text), true);
                 setting_info.char_machine.OnInitialized();
-                typingChar.name = "portal_ally";
-                typingChar.transform.parent = this.transform;
+                unitObj.name = "portal_ally";
+                unitObj.transform.parent = this.transform;
                 this._portalMachineAlly = setting_info.char_machine;
                 this._portalMachineAlly.SetActionDeath(new Action<Character_Machine>(this.OnDeath));
             }
@@ -674,8 +674,8 @@ public class MapManager : MonoSingleton<MapManager> {
             this._portalMachineEnemy = null;
         }
         if (this._portalMachineEnemy == null) {
-            GameObject typingChar = MonoSingleton<GResourceManager>.i.ResourcesLoad_GameObject(GResourcePath.Resource_Prefab_Path, "Character_Enemy", true);
-            if (null != typingChar) {
+            GameObject unitObj = MonoSingleton<GResourceManager>.i.ResourcesLoad_GameObject(GResourcePath.Resource_Prefab_Path, "Character_Enemy", true);
+            if (null != unitObj) {
                 string name = "portal";
                 // A dungeon boss name overrides the default portal file, and its level and skill
                 // come from the same stage data.
@@ -683,7 +683,7 @@ public class MapManager : MonoSingleton<MapManager> {
                     name = stageData.bossData.monsterName;
                 }
                 TextAsset text_asset = MonoSingleton<GResourceManager>.i.Load_Text(GResourcePath.CharacterEnemy_Path, name, "enemy");
-                Character_Setting_Info setting_info = typingChar.GetComponent<Character_Setting_Info>();
+                Character_Setting_Info setting_info = unitObj.GetComponent<Character_Setting_Info>();
                 setting_info.data_info.SetData(JsonUtility.FromJson<Character_Data_Info>(text_asset.text), true);
                 setting_info.data_info.SetMonsterLevel(setting_info.data_info, (stageData == null) ? 1 : stageData.bossData.LEVEL);
                 if (stageData != null && stageData.boss_skill_key > 0) {
@@ -691,8 +691,8 @@ public class MapManager : MonoSingleton<MapManager> {
                     setting_info.char_machine.char_info.StartSkillData(skill_data);
                 }
                 setting_info.char_machine.OnInitialized();
-                typingChar.name = "portal_enemy";
-                typingChar.transform.parent = this.transform;
+                unitObj.name = "portal_enemy";
+                unitObj.transform.parent = this.transform;
                 this._portalMachineEnemy = setting_info.char_machine;
                 this._portalMachineEnemy.SetActionDeath(new Action<Character_Machine>(this.OnDeath));
             }
@@ -721,14 +721,14 @@ public class MapManager : MonoSingleton<MapManager> {
             this._portalMachineAlly = null;
         }
         if (this._portalMachineAlly == null) {
-            GameObject typingChar = MonoSingleton<GResourceManager>.i.ResourcesLoad_GameObject(GResourcePath.Resource_Prefab_Path, "Character_Ally", true);
-            if (null != typingChar) {
+            GameObject unitObj = MonoSingleton<GResourceManager>.i.ResourcesLoad_GameObject(GResourcePath.Resource_Prefab_Path, "Character_Ally", true);
+            if (null != unitObj) {
                 TextAsset text_asset = MonoSingleton<GResourceManager>.i.Load_Text(GResourcePath.CharacterAlly_Path, "portal", "ally");
-                Character_Setting_Info setting_info = typingChar.GetComponent<Character_Setting_Info>();
+                Character_Setting_Info setting_info = unitObj.GetComponent<Character_Setting_Info>();
                 setting_info.data_info.SetData(JsonUtility.FromJson<Character_Data_Info>(text_asset.text), true);
                 setting_info.char_machine.OnInitialized();
-                typingChar.name = "portal_ally";
-                typingChar.transform.parent = this.transform;
+                unitObj.name = "portal_ally";
+                unitObj.transform.parent = this.transform;
                 this._portalMachineAlly = setting_info.char_machine;
                 this._portalMachineAlly.SetActionDeath(new Action<Character_Machine>(this.OnDeath));
             }
@@ -750,19 +750,19 @@ public class MapManager : MonoSingleton<MapManager> {
             this._portalMachineEnemy = null;
         }
         if (this._portalMachineEnemy == null) {
-            GameObject typingChar = MonoSingleton<GResourceManager>.i.ResourcesLoad_GameObject(GResourcePath.Resource_Prefab_Path, "Character_Enemy", true);
-            if (null != typingChar) {
+            GameObject unitObj = MonoSingleton<GResourceManager>.i.ResourcesLoad_GameObject(GResourcePath.Resource_Prefab_Path, "Character_Enemy", true);
+            if (null != unitObj) {
                 string name = "portal";
                 if (towerData != null && !string.IsNullOrEmpty(towerData.bossID)) {
                     name = towerData.bossID;
                 }
                 TextAsset text_asset = MonoSingleton<GResourceManager>.i.Load_Text(GResourcePath.CharacterEnemy_Path, name, "enemy");
-                Character_Setting_Info setting_info = typingChar.GetComponent<Character_Setting_Info>();
+                Character_Setting_Info setting_info = unitObj.GetComponent<Character_Setting_Info>();
                 setting_info.data_info.SetData(JsonUtility.FromJson<Character_Data_Info>(text_asset.text), true);
                 setting_info.data_info.SetMonsterLevel(setting_info.data_info, (towerData == null) ? 1 : towerData.bossLevel);
                 setting_info.char_machine.OnInitialized();
-                typingChar.name = "portal_enemy";
-                typingChar.transform.parent = this.transform;
+                unitObj.name = "portal_enemy";
+                unitObj.transform.parent = this.transform;
                 this._portalMachineEnemy = setting_info.char_machine;
                 this._portalMachineEnemy.SetActionDeath(new Action<Character_Machine>(this.OnDeath));
             }
