@@ -1020,9 +1020,9 @@ public class HeroManager : MonoSingleton<HeroManager>
     {
         // Find returns 0 when nothing matches, so is_Get(0) is always true and ID 0 is never
         // added.
-        int Find = herobooklist.Find(ID => ID == nID);
+        int found = herobooklist.Find(ID => ID == nID);
 
-        if (Find == nID)
+        if (found == nID)
         {
             return true; // 도감에 추가되었던 영웅
         }

@@ -165,12 +165,12 @@ public class ObjectManager : MonoSingleton<ObjectManager>
 
         objectcount = dicOrgData.Count;
 
-        int count2 = manager.GetobjectCount(newObj.name);
+        int pooledCount = manager.GetobjectCount(newObj.name);
 
         // Caps pre-made clones. With 3 already pooled and count 5, it adds only 1; with 4 or more
         // pooled the count is zero or negative, so nothing is added.
-        if (count2 + count > OBJ_MAX)
-        count = OBJ_MAX - count2;
+        if (pooledCount + count > OBJ_MAX)
+        count = OBJ_MAX - pooledCount;
 
         for (int i = 0; i < count; i++)
         {

@@ -66,9 +66,9 @@ public class QuestStat
 		open_gold		= data.OPEN_VALUE * ( 100.0 / ( 100.0 + MonoSingleton<BuffManager>.i.GetGameBuffValue( SKILL_GAME_BUFF_TYPE.QUEST_OPEN_GOLD, CHARACTER_TRIBE.NONE, ATTACK_RANGE_TYPE.NONE ) ) );
 		open_gold		-= open_gold % 1.0;
 		
-		var buv			= MonoSingleton<BuffManager>.i.GetGameBuffValue( SKILL_GAME_BUFF_TYPE.QUEST_TIME, CHARACTER_TRIBE.NONE, ATTACK_RANGE_TYPE.NONE );
+		var timeBuff			= MonoSingleton<BuffManager>.i.GetGameBuffValue( SKILL_GAME_BUFF_TYPE.QUEST_TIME, CHARACTER_TRIBE.NONE, ATTACK_RANGE_TYPE.NONE );
 		// Same scaling for cycle time: 10 seconds with buff 100 becomes 5.
-		delaytime		= ( float )( data.TIME_SEC * ( 100.0 / ( 100.0 + buv ) ) );
+		delaytime		= ( float )( data.TIME_SEC * ( 100.0 / ( 100.0 + timeBuff ) ) );
 		auto_gold		= data.AUTO_VALUE2;
 	}
 

@@ -512,7 +512,7 @@ public class RelicsManager : MonoSingleton<RelicsManager> {
     /// Material totals are kept as big-integer strings and the new spend is added onto the stored
     /// totals.
     /// </summary>
-    public void RelicsEnchant(string ukey, int addEnchant,string t1,string t2)
+    public void RelicsEnchant(string ukey, int addEnchant,string enchantUseCash1,string enchantUseCash2)
     {
         RelicsStat stat = RelicsList.Find(I => I.ukey == ukey);
         if (stat != null)
@@ -520,11 +520,11 @@ public class RelicsManager : MonoSingleton<RelicsManager> {
             stat.LEVEL += addEnchant;
             stat.UpdateStat();
             CustomBigInteger custom1 = new CustomBigInteger(stat.materail1);
-            CustomBigInteger custom2 = new CustomBigInteger(t1);
+            CustomBigInteger custom2 = new CustomBigInteger(enchantUseCash1);
             custom1.Pluses(custom2);
             stat.materail1 = custom1.ToString();
             custom1 = new CustomBigInteger(stat.materail2);
-            custom2 = new CustomBigInteger(t2);
+            custom2 = new CustomBigInteger(enchantUseCash2);
             custom1.Pluses(custom2);
             stat.materail2 = custom1.ToString();
 

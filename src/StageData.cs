@@ -98,14 +98,14 @@ public class StageData : TableData
 	public WorldData GetSerchLeveWorldData(int level)
 	{
 		WorldData[] datas = worldList.ToArray();
-		long days = GDateTime.Now.Ticks;
+		long startTicks = GDateTime.Now.Ticks;
 
 		int idx = 0;
 		GetScrch(ref idx, 0, datas.Length - 1, level, datas);
 
 		WorldData data = datas[idx];
 
-		Debug.Log("serch millisecond : " + (GDateTime.Now.Ticks - days));
+		Debug.Log("serch millisecond : " + (GDateTime.Now.Ticks - startTicks));
 
 		return data;
 	}

@@ -103,7 +103,7 @@ public class UIDungeonLevel : MonoBehaviour
         }
 
         // True when no level lies past this page, which greys the right button.
-        var lastIdx  = (dungeon_count < next_idx + 3);
+        var isLastPage  = (dungeon_count < next_idx + 3);
 
         for(; n < items.Length; ++n)
         {
@@ -114,6 +114,6 @@ public class UIDungeonLevel : MonoBehaviour
         }
 
         PopupManager.SetGray(buttonLeft.transform, (next_idx <= 3), true);
-        PopupManager.SetGray(buttonRight.transform, lastIdx, true);
+        PopupManager.SetGray(buttonRight.transform, isLastPage, true);
     }
 }

@@ -146,25 +146,25 @@ public class UIHeroStatInfo : MonoBehaviour
             string temp = " <color=#00c8ffff>({0:F1}% / {1:F1}% / {2:F1}%)</color>";
             // Guild buff is a fraction scaled to percent; it is taken out of the hero buff total
             // and shown as its own third column.
-            float tribe = MonoSingleton<UserDataManager>.i.m_pGuild.Get_BuffValue(GUILD_BUFF.DAMAGE, stat.tribe) * 100f;
+            float guildBuff = MonoSingleton<UserDataManager>.i.m_pGuild.Get_BuffValue(GUILD_BUFF.DAMAGE, stat.tribe) * 100f;
 
-            t = new CustomDouble(MonoSingleton<BuffManager>.i.GetBuffHero(SKILL_BUFF_TYPE.DAMAGE, stat) - tribe);
+            t = new CustomDouble(MonoSingleton<BuffManager>.i.GetBuffHero(SKILL_BUFF_TYPE.DAMAGE, stat) - guildBuff);
             v = new CustomDouble(MonoSingleton<BuffManager>.i.GetBuffRelics(SKILL_BUFF_TYPE.DAMAGE, stat));
-            textBuf[1].text = string.Format(temp, t.toString, v.toString, tribe);
+            textBuf[1].text = string.Format(temp, t.toString, v.toString, guildBuff);
 
-            tribe = MonoSingleton<UserDataManager>.i.m_pGuild.Get_BuffValue(GUILD_BUFF.HP, stat.tribe) * 100f;
-            t = new CustomDouble(MonoSingleton<BuffManager>.i.GetBuffHero(SKILL_BUFF_TYPE.HP, stat) - tribe);
+            guildBuff = MonoSingleton<UserDataManager>.i.m_pGuild.Get_BuffValue(GUILD_BUFF.HP, stat.tribe) * 100f;
+            t = new CustomDouble(MonoSingleton<BuffManager>.i.GetBuffHero(SKILL_BUFF_TYPE.HP, stat) - guildBuff);
             v = new CustomDouble(MonoSingleton<BuffManager>.i.GetBuffRelics(SKILL_BUFF_TYPE.HP, stat));
-            textBuf[2].text = string.Format(temp, t.toString, v.toString, tribe);
+            textBuf[2].text = string.Format(temp, t.toString, v.toString, guildBuff);
 
 
-            tribe = MonoSingleton<UserDataManager>.i.m_pGuild.Get_BuffValue(GUILD_BUFF.DEFED, stat.tribe) * 100f;
-            t = new CustomDouble(MonoSingleton<BuffManager>.i.GetBuffHero(SKILL_BUFF_TYPE.DEFED, stat) - tribe);
+            guildBuff = MonoSingleton<UserDataManager>.i.m_pGuild.Get_BuffValue(GUILD_BUFF.DEFED, stat.tribe) * 100f;
+            t = new CustomDouble(MonoSingleton<BuffManager>.i.GetBuffHero(SKILL_BUFF_TYPE.DEFED, stat) - guildBuff);
             v = new CustomDouble(MonoSingleton<BuffManager>.i.GetBuffRelics(SKILL_BUFF_TYPE.DEFED, stat));
-            textBuf[3].text = string.Format(temp, t.toString, v.toString, tribe);
+            textBuf[3].text = string.Format(temp, t.toString, v.toString, guildBuff);
             // Rows 3 and 4 both use the defence buff values, since only one DEFED buff type is
             // read for both defences.
-            textBuf[4].text = string.Format(temp, t.toString, v.toString, tribe);
+            textBuf[4].text = string.Format(temp, t.toString, v.toString, guildBuff);
 
             float v1 = MonoSingleton<BuffManager>.i.GetBuffHero(SKILL_BUFF_TYPE.ATTACK_SPEED, stat);
             float v2 = MonoSingleton<BuffManager>.i.GetBuffRelics(SKILL_BUFF_TYPE.ATTACK_SPEED, stat);

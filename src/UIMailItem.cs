@@ -41,13 +41,13 @@ public class UIMailItem : MonoBehaviour
 				time.Month.ToString (),
 				time.Day.ToString ()); 
 		
-		// Here read is true when the mail is still unread, so the open button shows for unread
+		// unread is true when the mail is still unread, so the open button shows for unread
 		// mail and the close button for read mail.
-		bool read = !data.READ;
-		if (buttonClose.gameObject.activeInHierarchy != !read)
-			buttonClose.gameObject.SetActive (!read);
-		if (buttonOpen.gameObject.activeInHierarchy != read)
-			buttonOpen.gameObject.SetActive (read);
+		bool unread = !data.READ;
+		if (buttonClose.gameObject.activeInHierarchy != !unread)
+			buttonClose.gameObject.SetActive (!unread);
+		if (buttonOpen.gameObject.activeInHierarchy != unread)
+			buttonOpen.gameObject.SetActive (unread);
 
 	}
 }

@@ -87,9 +87,9 @@ public class UIPopupDailyQuest : MonoBehaviour
 
 		// Reset time is the quest date plus one day; remaining minutes show as hh:mm, e.g. 125
 		// minutes is 02:05.
-		GDateTime getServerTime = new GDateTime(MonoSingleton<MissionManager>.i.questDate.ToString(), "yyyyMMdd");
-		getServerTime.SetSecondTime(getServerTime.GetTimeSecond() + 24 * 60 * 60);
-		long restTime = (getServerTime.GetTimeSecond() - GDateTime.Now.GetTimeSecond()) / 60;
+		GDateTime resetTime = new GDateTime(MonoSingleton<MissionManager>.i.questDate.ToString(), "yyyyMMdd");
+		resetTime.SetSecondTime(resetTime.GetTimeSecond() + 24 * 60 * 60);
+		long restTime = (resetTime.GetTimeSecond() - GDateTime.Now.GetTimeSecond()) / 60;
 		textTime.text = string.Format("{0:00}:{1:00}", restTime / 60, restTime % 60);
 	}
 }

@@ -171,13 +171,13 @@ public class UIPopupHeroInfo : MonoBehaviour {
         this.buttonCount = 0;
 
         // Tabs show only for an owned hero (non-empty ukey) that has evolution data.
-        bool eveEq = HeroData.i.GetEvolutionData(heroData.hero_evolution_key) != null && !string.IsNullOrEmpty(ukey);
+        bool showTabs = HeroData.i.GetEvolutionData(heroData.hero_evolution_key) != null && !string.IsNullOrEmpty(ukey);
 
         foreach (GameObject obj in objTabs)
         {
-            if (obj.activeInHierarchy != eveEq)
+            if (obj.activeInHierarchy != showTabs)
             {
-                obj.SetActive(eveEq);
+                obj.SetActive(showTabs);
             }
         }
         // m_stat must already be set by one of the SetData overloads before the popup is enabled.
@@ -287,9 +287,9 @@ public class UIPopupHeroInfo : MonoBehaviour {
             PopupManager.SetGray(this.buttonWings[i].transform, price > medal, true, 0xFFFFFF);
         }
 
-        double medal2 = MoneyManager.i.GetDouble(MONEY_TYPE.GEM);
+        double gems = MoneyManager.i.GetDouble(MONEY_TYPE.GEM);
         // Sell is grayed at wing level 100 or more when gems are below HERO_SELL_CASH.
-        PopupManager.SetGray(this.buttonSell.transform, (heroStat.WING_LEVEL >= 100 && Local_Info.HERO_SELL_CASH > medal2), true, 0xFFFFFF);
+        PopupManager.SetGray(this.buttonSell.transform, (heroStat.WING_LEVEL >= 100 && Local_Info.HERO_SELL_CASH > gems), true, 0xFFFFFF);
     }
 
     bool isNetWingUp;

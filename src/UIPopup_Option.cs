@@ -144,7 +144,7 @@ public class UIPopup_Option : MonoBehaviour
         // facebook
         buttonFaceBook.onClick.AddListener(() =>
         {
-            MonoSingleton<FacebookManager>.i.ShareLink((DUNGEON_RESULT) =>
+            MonoSingleton<FacebookManager>.i.ShareLink((result) =>
             {
 
             });

@@ -25,14 +25,14 @@ public class UIPopup_Quest_Info : MonoBehaviour {
 		// The level goes through CustomDouble so it uses the game's number format.
 		textIcon.text = string.Format ("No.{0:D2}\n{1} (LV.{2})", data.ID, StringManager.GetText (data.TEXT_ID), level.toString);
 
-		// oldStat is a copy advanced by UpdateStatLevel. The label shows the current gold, plus
+		// nextStat is a copy advanced by UpdateStatLevel. The label shows the current gold, plus
 		// the gain the copy's next level adds.
-		QuestStat oldStat = new QuestStat (stat);
-		oldStat.UpdateStatLevel ();
+		QuestStat nextStat = new QuestStat (stat);
+		nextStat.UpdateStatLevel ();
 
 		{
 			CustomDouble old_gold = new CustomDouble (stat.get_gold);
-			CustomDouble add_gold = new CustomDouble (oldStat.get_gold - stat.get_gold);
+			CustomDouble add_gold = new CustomDouble (nextStat.get_gold - stat.get_gold);
 			textStat.text = string.Format (StringManager.GetGUI(2005)+" {0} (+{1})", old_gold.toString, add_gold.toString);
 		}
 
