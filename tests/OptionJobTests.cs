@@ -67,7 +67,7 @@ namespace Tests.Jobs
             }
         }
 
-        // Jobs 71 and 72: the key the save shows and copies brings that save back.
+        // The key the save shows and copies brings that save back.
         [Fact]
         public void SaveShowsAndCopiesAKeyThatLoadsTheSaveBack()
         {

@@ -90,8 +90,7 @@ namespace UnityEngine
             if (m == null) return;
             try
             {
-                object[] pass = m.GetParameters().Length == 0 ? null : args;
-                object r = m.Invoke(b, pass);
+                object r = m.Invoke(b, m.GetParameters().Length == 0 ? null : args);
                 if (r is IEnumerator e) mb.StartCoroutine(e);
             }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }

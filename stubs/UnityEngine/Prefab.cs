@@ -91,8 +91,7 @@ namespace UnityEngine
                 if (comp is Behaviour b && c["enabled"] != null) b.enabled = (bool)c["enabled"];
                 if (c["fields"] is JObject fields)
                 {
-                    GameObject r = root;
-                    pending.Add(() => PrefabFields.Apply(comp, fields, r));
+                    pending.Add(() => PrefabFields.Apply(comp, fields, root));
                 }
             }
             foreach (JObject child in (node["children"] as JArray ?? new JArray()).Cast<JObject>())

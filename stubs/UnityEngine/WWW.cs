@@ -25,7 +25,7 @@ namespace UnityEngine
         /// <summary>True while a request has not been answered (the host lets no game time pass then).</summary>
         public static bool AnyOpen { get { return open > 0; } }
 
-        public WWW(string url) : this(url, (WWWForm)null) { }
+        public WWW(string url) : this(url, null) { }
 
         public WWW(string url, WWWForm form)
         {

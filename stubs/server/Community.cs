@@ -219,10 +219,10 @@ namespace GameServer
         static object RankList(Req r, bool weekly)
         {
             Account me = r.A;
-            int score = r.Int(weekly ? "RANK_TYPE" : "SCORE_TYPE");
+            int scoreType = r.Int(weekly ? "RANK_TYPE" : "SCORE_TYPE");
             string week = Store.Stamp(Store.WeekStart);
-            Func<Account, BigInteger> value = x => weekly ? (x.Week != week ? 0 : score == 0 ? x.WeekMedal : x.WeekStage)
-                                                          : score == 0 ? x.AccrueMedal : score == 1 ? x.StageMax : x.StageTotal;
+            Func<Account, BigInteger> value = x => weekly ? (x.Week != week ? 0 : scoreType == 0 ? x.WeekMedal : x.WeekStage)
+                                                          : scoreType == 0 ? x.AccrueMedal : scoreType == 1 ? x.StageMax : x.StageTotal;
             List<Account> ranked = r.S.ByUKey.Values.Where(x => x.Nick.Length > 0).OrderByDescending(value).ThenBy(x => x.UKey).ToList();
             int mine = ranked.IndexOf(me);
             int from = r.Int("ORDER_TYPE") == 1 && mine >= 0 ? Math.Max(0, mine - 5) : 0;

@@ -39,7 +39,7 @@ namespace GameServer
 
         static object GuildRow(Req r, Guild g)
         {
-            return new { GUILD_UKEY = g.Id, GUILD_CLASS = g.Class, GUILD_LEVEL = LevelOf(r, g), GUILD_POINT = (long)g.Point, GUILD_NAME = g.Name,
+            return new { GUILD_UKEY = g.Id, GUILD_CLASS = g.Class, GUILD_LEVEL = LevelOf(r, g), GUILD_POINT = g.Point, GUILD_NAME = g.Name,
                          GUILD_INTRO = g.Intro, GUILD_TYPE = g.Type, MEMBER_NUMS = g.Members.Count };
         }
 

@@ -134,7 +134,7 @@ namespace GameServer
                 Req req = new Req { D = data, S = Store, Path = path };
                 req.A = session ?? (tkey.Length == 0 ? Store.ByUKey.GetValueOrDefault(req.Str("ACC_UKEY")) : null);
                 bool login = path.Equals("Member/Get_Account_Confirm_Info.aspx", StringComparison.OrdinalIgnoreCase);
-                reply = req.A == null && !login ? Api.Fail(106) : handler(req);             // SESSION_ERROR
+                reply = req.A == null && !login ? Api.Fail(Api.SESSION_ERROR) : handler(req);
             }
             string text = JsonConvert.SerializeObject(reply);
             Save();
