@@ -20,8 +20,8 @@ public class Machine_Bird : Machine_Character
     /// </summary>
     protected override void SetData()
     {
-        machines[ 1 ]           = new Goblin_Machine_WALK( this );
-        machines[ 9 ]           = new Bird_Machine_DEATH( this );
+        machines[(int)MACHINE_TRIGGER.WALK] = new Goblin_Machine_WALK( this );
+        machines[(int)MACHINE_TRIGGER.DEATH] = new Bird_Machine_DEATH( this );
 
         touch                   = char_machine.transform.GetComponentInChildren<Character_Touch>();
         if( touch == null ) {
@@ -41,7 +41,7 @@ public class Machine_Bird : Machine_Character
     /// loses it on the first tap.
     /// </summary>
     public override void OnEnter() {
-        machine_idx             = 1;
+        machine_idx             = (int)MACHINE_TRIGGER.WALK;
         machines[ machine_idx ].OnEnter();
         touch                   = char_machine.transform.GetComponentInChildren<Character_Touch>();
         touch.actionTouch       = OnTouch;

@@ -11,18 +11,18 @@ public class Machine_Boss : Machine_Character
     /// </summary>
     protected override void SetData()
     {
-        machines[ 0 ]           = new Boss_Machine_IDLE( this );
-        machines[ 1 ]           = new Character_Machine_WALK( this );
-        machines[ 2 ]           = new Character_Machine_ATTACK( this );
-        machines[ 9 ]           = new Character_Machine_DEATH( this );
-        machines[ 14 ]          = new Character_Machine_RUSH( this );
-        machines[ 15 ]          = new Character_Machine_CAST( this );
-        machines[ 16 ]          = new Character_Machine_CAST_END( this );
-        machines[ 17 ]          = new Character_Machine_STUN( this );
-        machines[ 18 ]          = new Character_Machine_STOP( this );
-        machines[ 19 ]          = new Character_Machine_KNOCKBACK( this );
-        machines[ 20 ]          = new Character_Machine_BLOW( this );
-        machines[ 10 ]          = new Character_Machine_UP( this );
-        machines[ 11 ]          = new Character_Machine_DOWN( this );
+        machines[(int)MACHINE_TRIGGER.IDLE] = new Boss_Machine_IDLE( this );
+        machines[(int)MACHINE_TRIGGER.WALK] = new Character_Machine_WALK( this );
+        machines[(int)MACHINE_TRIGGER.ATTACK] = new Character_Machine_ATTACK( this );
+        machines[(int)MACHINE_TRIGGER.DEATH] = new Character_Machine_DEATH( this );
+        machines[(int)MACHINE_TRIGGER.RUSH] = new Character_Machine_RUSH( this );
+        machines[(int)MACHINE_TRIGGER.CAST] = new Character_Machine_CAST( this );
+        machines[(int)MACHINE_TRIGGER.CAST_END] = new Character_Machine_CAST_END( this );
+        machines[(int)MACHINE_TRIGGER.STUN] = new Character_Machine_STUN( this );
+        machines[(int)MACHINE_TRIGGER.STOP] = new Character_Machine_STOP( this );
+        machines[(int)MACHINE_TRIGGER.KNOCKBACK] = new Character_Machine_KNOCKBACK( this );
+        machines[(int)MACHINE_TRIGGER.BLOW] = new Character_Machine_BLOW( this );
+        machines[(int)MACHINE_TRIGGER.UP] = new Character_Machine_UP( this );
+        machines[(int)MACHINE_TRIGGER.DOWN] = new Character_Machine_DOWN( this );
     }
 }

@@ -14,9 +14,9 @@ public class Machine_Character
     public Attack_Setting_Info setting_info;
     public SKILL_STAT skill_stat;
     /// <summary>
-    /// Fixed at 21 slots, so every MACHINE_TRIGGER value used as an index must stay below 21.
+    /// One slot for each MACHINE_TRIGGER value below MAX.
     /// </summary>
-    protected Character_Machine_Component[] machines = new Character_Machine_Component[21];
+    protected Character_Machine_Component[] machines = new Character_Machine_Component[(int)MACHINE_TRIGGER.MAX];
 
     public Character_Machine char_machine { get { return _machine; } }
 
@@ -68,9 +68,9 @@ public class Machine_Character
         {
             return;
         }
-        machines[(int)machine_idx].OnExit();
+        machines[machine_idx].OnExit();
         machine_idx = (int)type;
-        machines[(int)machine_idx].OnEnter();
+        machines[machine_idx].OnEnter();
     }
 
     /// <summary>
@@ -78,7 +78,7 @@ public class Machine_Character
     /// </summary>
     public virtual void OnEnter()
     {
-        machine_idx = 0;
+        machine_idx = (int)MACHINE_TRIGGER.IDLE;
         machines[machine_idx].OnEnter();
     }
 }

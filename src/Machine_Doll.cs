@@ -15,7 +15,7 @@ public class Machine_Doll : Machine_Character
 
     public override void OnEnter()
     {
-        machine_idx = 0;
+        machine_idx = (int)MACHINE_TRIGGER.IDLE;
         machines[machine_idx].OnEnter();
     }
 }

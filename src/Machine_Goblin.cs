@@ -38,12 +38,12 @@ public class Machine_Goblin : Machine_Character
     public override void OnEnter()
     {
         // Index 1 is the walk slot; slot 0 is empty for this machine.
-        machine_idx = 1;
+        machine_idx = (int)MACHINE_TRIGGER.WALK;
 
         touch = char_machine.transform.GetComponentInChildren<Character_Touch>();
         touch.actionTouch = OnTouch;
 
-        machines[(int)machine_idx].OnEnter();
+        machines[machine_idx].OnEnter();
     }
 
     void OnTouch()

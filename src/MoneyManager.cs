@@ -16,12 +16,12 @@ class MoneyData
 
 public class MoneyManager : MonoSingleton<MoneyManager> {
 	// 돈
-	CustomBigInteger[] moneys = new CustomBigInteger[11];
+	CustomBigInteger[] moneys = new CustomBigInteger[(int)MONEY_TYPE.MAX];
 	/// <summary>
 	/// Cache of each amount as a double for fast comparison; every write to moneys must refresh the
 	/// matching slot.
 	/// </summary>
-	double[] doubles = new double[11];
+	double[] doubles = new double[(int)MONEY_TYPE.MAX];
 
 	
 	public override void Init() {
