@@ -437,7 +437,7 @@ public class BattleManager : MonoBehaviour {
 
 		MonoSingleton<UserDataManager>.i.Save();
 
-        if (PlayerPrefs.GetInt("LOGINTYPE") == 1) {
+        if (PlayerPrefs.GetInt("LOGINTYPE") == (int)USERTYPE.GOOGLE) {
             GooglePlayServiceManager.i.CheckStage();
 		}
 

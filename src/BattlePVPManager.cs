@@ -313,7 +313,7 @@ public class BattlePVPManager : MonoSingleton<BattlePVPManager>
                 });
 
                 // Leaderboard and achievement updates run only when LOGINTYPE is 1.
-                if (PlayerPrefs.GetInt("LOGINTYPE") == 1)
+                if (PlayerPrefs.GetInt("LOGINTYPE") == (int)USERTYPE.GOOGLE)
                 {
                     GooglePlayServiceManager.i.SetScore(AchieveData.i.getCode(ACHIEVE_CODE.LEADER_BOARD_PVP_WIN), MonoSingleton<UserDataManager>.i.WIN_POINT);
                     GooglePlayServiceManager.i.CheckPVP();

@@ -641,7 +641,7 @@ public class Character_Info : MonoBehaviour
     void LoadColliderInfo(Collider_Info info)
     {
         //폭발 이펙트
-        if ((int)info.effect_bomb.hit_eff_type > 0)
+        if (info.effect_bomb.hit_eff_type > EFFECT_OBJ_TYPE.NONE)
             LoadEffect(info.effect_bomb, true);
     }
     #endregion
@@ -1036,7 +1036,7 @@ public class Character_Info : MonoBehaviour
     {
         // A hit_eff_type of 0 means no effect and returns null. A ROOT pivot gives the
         // character's world position.
-        if (info == null || (int)info.hit_eff_type == 0)
+        if (info == null || info.hit_eff_type == EFFECT_OBJ_TYPE.NONE)
         {
             return null;
         }

@@ -114,8 +114,8 @@ public class UIBattleDungeon : MonoBehaviour
     {
         for (int i = 0; i < textMaterials.Length; i++)
         {
-            // Material types start at 4, so textMaterials[0] shows type 4.
-            ct.Set(MaterialManager.i.GetMaterial((MATERIAL_TYPE)(i + 4)));
+            // Material types start at CLOTH, so textMaterials[0] shows CLOTH.
+            ct.Set(MaterialManager.i.GetMaterial(MATERIAL_TYPE.CLOTH + i));
             // Below 10000 the full amount shows with separators; from 10000 up the CustomDouble
             // short form is used.
             textMaterials[i].text = ct.value < 10000f ? string.Format("{0:#,##0}", ct.value) : ct.toString;
@@ -314,7 +314,7 @@ public class UIDungeon : MonoBehaviour
     {
         for (int i = 0; i < textMaterials.Length; i++)
         {
-            ct.Set(MaterialManager.i.GetMaterial((MATERIAL_TYPE)(i + 4)));
+            ct.Set(MaterialManager.i.GetMaterial(MATERIAL_TYPE.CLOTH + i));
             textMaterials[i].text = ct.value < 10000f ? string.Format("{0:#,##0}", ct.value) : ct.toString;
         }
 

@@ -15,21 +15,21 @@ public class UIServerInfo : MonoBehaviour
 
     void Start()
     {
-        // LOGINTYPE 3 hides the link icon; 1, 2 and 4 pick sprites 0, 2 and 1, so LinkedIcon needs
-        // at least three entries. Any other value leaves the prefab's sprite as it is.
-        if (PlayerPrefs.GetInt("LOGINTYPE") == 3)
+        // A GUEST LOGINTYPE hides the link icon; GOOGLE, FACEBOOK and IOS pick sprites 0, 2 and 1, so
+        // LinkedIcon needs at least three entries. Any other value leaves the prefab's sprite as it is.
+        if (PlayerPrefs.GetInt("LOGINTYPE") == (int)USERTYPE.GUEST)
         {
             LinkedObj.SetActive(false);
         }
-        else if (PlayerPrefs.GetInt("LOGINTYPE") == 1)
+        else if (PlayerPrefs.GetInt("LOGINTYPE") == (int)USERTYPE.GOOGLE)
         {
             LinkedObj.GetComponent<Image>().sprite = LinkedIcon[0];
         }
-        else if (PlayerPrefs.GetInt("LOGINTYPE") == 2)
+        else if (PlayerPrefs.GetInt("LOGINTYPE") == (int)USERTYPE.FACEBOOK)
         {
             LinkedObj.GetComponent<Image>().sprite = LinkedIcon[2];
         }
-        else if (PlayerPrefs.GetInt("LOGINTYPE") == 4)
+        else if (PlayerPrefs.GetInt("LOGINTYPE") == (int)USERTYPE.IOS)
         {
             LinkedObj.GetComponent<Image>().sprite = LinkedIcon[1];
         }

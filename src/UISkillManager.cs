@@ -311,7 +311,7 @@ public class UISkillManager : MonoSingleton<UISkillManager>
                     type = useSkillItem.ID;
                     linkItems.Add(useSkillItem);
                     // 체크갯수가 되면 끝
-                    if (linkItems.Count == 3)
+                    if (linkItems.Count == BLOCK_MAX)
                     {
                         // A full run of three that holds the tapped item is returned; otherwise it
                         // is cleared so a fresh run can start.
