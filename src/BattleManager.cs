@@ -184,7 +184,7 @@ public class BattleManager : MonoBehaviour {
         MonoSingleton<CharacterManager>.i.actionDeath = (machine) => {
             /// 1. 케릭터 사망의 경우 (적도 포함)
             if (machine.getDataInfo.camp_type == CHARACTER_CAMP.Enemy) {
-                //2.6 미션 갱신
+                //미션 갱신
                 MonoSingleton<MissionManager>.i.AddEnemyDeath();
                 // Every enemy death counts once in total and once as either sky or ground.
                 if(machine.getDataInfo.class_type == CHARACTER_CLASS.SKY) {
@@ -234,7 +234,7 @@ public class BattleManager : MonoBehaviour {
                     };
 
                 } else {
-                    //2.6 미션 갱신
+                    //미션 갱신
                     MonoSingleton<MissionManager>.i.AddEnemyDeath();
                     if (machine.getDataInfo.char_type == CHARACTER_TYPE.BOSS
                         || machine.getDataInfo.char_type == CHARACTER_TYPE.SLEEP_BOSS) {
@@ -313,7 +313,7 @@ public class BattleManager : MonoBehaviour {
         MonoSingleton<CharacterManager>.i.StartSpawnAlly();
         MonoSingleton<CharacterManager>.i.StartSpawnEnemy();
 
-        /// 2.6 스테이지 변결발생시 미션리셋 및 갱신
+        /// 스테이지 변결발생시 미션리셋 및 갱신
         if (MonoSingleton<MissionManager>.i.isChange) {
             MonoSingleton<MissionManager>.i.Save();
         }

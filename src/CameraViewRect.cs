@@ -43,9 +43,8 @@ public class CameraViewRect : MonoBehaviour
 			// Turns a top-origin y into the bottom-origin pixel coordinates the camera uses: y 0,
 			// height 720 on a 1280 screen gives 560.
 			rect.y = viewscreen.y - height - rect.y;
-			CameraViewRect cameraViewRect = this;
-			Rect pixelRect = (_camera.pixelRect = rect);
-			cameraViewRect.saveRect = pixelRect;
+			_camera.pixelRect = rect;
+			saveRect = rect;
 			// A square or wider rect counts as landscape.
 			UpdateOrthographicSize((!(width < height)) ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait);
 		}
