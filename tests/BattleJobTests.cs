@@ -1,4 +1,4 @@
-// The idle battle of the Main scene : stages, kill gold, skill blocks, fever and its reward, the gem bird,
+// The idle battle of the Main scene: stages, kill gold, skill blocks, fever and its reward, the gem bird,
 // the offline reward, the dragon stage, game speed and boosts, reborn and rotating the screen.
 using System;
 using System.Collections.Generic;
