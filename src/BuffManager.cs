@@ -1437,14 +1437,14 @@ public class BuffManager : MonoSingleton<BuffManager> {
 
         // 레벨당 증가 데미지
         value = GetBuffTower(SKILL_BUFF_TYPE.DAMAGE_LEVEL, stat);
-        // The exponent here is LEVEL plus the buff, without the -1 used in the other modes. A
-        // level-1 hero therefore already has one step of growth.
-        stat.damage = base_atk * GMath.Pow(1 + heroData.up_atk, (stat.LEVEL + value));
+        // The exponent is LEVEL - 1 plus the buff, as in the other modes, so a level-1 hero gets
+        // the base stats.
+        stat.damage = base_atk * GMath.Pow(1 + heroData.up_atk, (stat.LEVEL - 1 + value));
         value = GetBuffTower(SKILL_BUFF_TYPE.DEFED_LEVEL, stat);
-        stat.def_physical = base_def * GMath.Pow(1 + heroData.up_def, (stat.LEVEL + value));
-        stat.def_magic = base_magic_def * GMath.Pow(1 + heroData.up_def, (stat.LEVEL + value));
+        stat.def_physical = base_def * GMath.Pow(1 + heroData.up_def, (stat.LEVEL - 1 + value));
+        stat.def_magic = base_magic_def * GMath.Pow(1 + heroData.up_def, (stat.LEVEL - 1 + value));
         value = GetBuffTower(SKILL_BUFF_TYPE.HP_LEVEL, stat);
-        stat.hp = base_hp * GMath.Pow(1 + heroData.up_hp, (stat.LEVEL + value));
+        stat.hp = base_hp * GMath.Pow(1 + heroData.up_hp, (stat.LEVEL - 1 + value));
 
         stat.damage *= GMath.Pow(1 + heroData.up_tempered_atk, (double)stat.WING_LEVEL);
         stat.def_physical *= GMath.Pow(1 + heroData.up_tempered_def, (double)stat.WING_LEVEL);
