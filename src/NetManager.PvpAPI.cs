@@ -107,9 +107,8 @@ public partial class NetManager : MonoSingleton<NetManager>
             {
                 PVP_ENTRY_END_INFO_RESPONSE.PVP_ENTRY_END_INFO_DATA info = _RESPONSE.STAGE_ENTRY_END_INFO[0];
                 MoneyManager.i.SetMoney(MONEY_TYPE.GEM, info.GEM);
-                // Both rank fields are overwritten from info.RANK.
                 UserDataManager.i.rank_info.USER_RANK = info.RANK;
-                UserDataManager.i.rank_info.USER_POINT = info.RANK;
+                UserDataManager.i.rank_info.USER_POINT = info.POINT;
 
                 //재획득방지(랭킹보상)
                 UserDataManager.i.WIN_POINT = info.WIN_POINT;
