@@ -1350,7 +1350,7 @@ public class Character_Skill : MonoBehaviour
                 machines.Add(CharacterManager.i.portal_enemy);
             }
         }
-        else if (data.target_selection == (int)SKILL_TARGET_SELECTION_TYPE.TRIBE)
+        else if (data.target_selection == (int)SKILL_TARGET_SELECTION_TYPE.TRIBE || data.target_selection >= (int)SKILL_TARGET_SELECTION_TYPE.HP)
         {
             if (data.target_choice_array == TARGET_CHOICE.SELF)
             {
@@ -1421,8 +1421,7 @@ public class Character_Skill : MonoBehaviour
             return;
         }
 
-        // Sorting happens only for these selection modes; in these modes no branch above fills the
-        // list, so the method has already returned on empty.
+        // Sorting happens only for these selection modes; the tribe branch above fills their list.
         if (data.target_selection == (int)SKILL_TARGET_SELECTION_TYPE.HP)
         {
             machines.Sort((a, b) =>
