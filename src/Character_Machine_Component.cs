@@ -79,15 +79,11 @@ public class Character_Machine_Component
     }
 
     /// <summary>
-    /// If an earlier call already filled the cached list, that list is replayed as it stands, even
-    /// when it was built for a different trigger.
+    /// Plays the sounds of this trigger for the machine's current play phase.
     /// </summary>
     public void OnSoundPlay(ANIMATION_TRIGGER trigger)
     {
-        if (infos == null)
-        {
-            infos = char_machine.getDataInfo.sounds.FindAll(I => I.trigger == trigger && I.machine_play == char_machine.play);
-        }
+        infos = char_machine.getDataInfo.sounds.FindAll(I => I.trigger == trigger && I.machine_play == char_machine.play);
 
         if (infos != null && infos.Count > 0)
         {
