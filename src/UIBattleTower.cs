@@ -55,8 +55,7 @@ public class UIBattleTower : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Hidden heroes that are marked ben keep a row that is already shown; otherwise their row is
-	/// shown without fresh data.
+	/// Every hero gets a row; the row greys a hero marked ben.
 	/// </summary>
 	void SetData()
 	{
@@ -66,13 +65,8 @@ public class UIBattleTower : MonoBehaviour {
 			if(index >= items.Length)
 				break;
 
-			// Skipping here does not advance index, so the next hero takes over this row.
-			if(stat.ben && items[index].gameObject.activeInHierarchy)
-				continue;
-
 			items[index].gameObject.SetActive(true);
-			if(!stat.ben)
-				items[index].SetData(stat);
+			items[index].SetData(stat);
 			++index;
 		}
 

@@ -309,6 +309,24 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void AHeroTheFloorBansKeepsItsRowInTheTower()
+        {
+            using (var game = new GameRun())
+            {
+                game.PlayInMain();
+                // floors 1 and 2 won: floor 3 bans flying heroes; the team is the knight and a wraith, which flies
+                game.EditServer(s => ((JObject)s["ByUKey"]).Properties().First().Value["Tower"] =
+                    new JObject { ["1"] = new JArray(3, 1), ["2"] = new JArray(3, 1) });
+                game.EditSave("HeroData", h => h["towerList"] = new JArray(
+                    new JObject { ["ukey"] = h["heroList"][0]["ukey"], ["ID"] = 111, ["LEVEL"] = 0, ["WING"] = "0" },
+                    new JObject { ["ukey"] = "wraith", ["ID"] = 321, ["LEVEL"] = 0, ["WING"] = "0" }));
+                string run = game.Play(MatchPlay.Then(MatchPlay.OpenTower, "click buttonPortal#1", "click Enter", "wait 3", "look"));
+                Assert.Contains("textName \"Recruit Knight\"", run);
+                Assert.Contains("textName \"Recruit Wraith\"", run);
+            }
+        }
+
+        [Fact]
         public void AHeroOfThePlayersTribeGetsTheTribeBonusInTheTower()
         {
             using (var game = new GameRun())
