@@ -184,10 +184,11 @@ public class BattleDungeonManager : MonoSingleton<BattleDungeonManager>
 
         Color color = colorBlack;
         color.a = 0;
-        sprite_black.DOBlendableColor(color, fadeTime).onComplete = delegate ()
-        {
-            sprite_black.enabled = false;
-        };
+        if (sprite_black != null)
+            sprite_black.DOBlendableColor(color, fadeTime).onComplete = delegate ()
+            {
+                sprite_black.enabled = false;
+            };
         MonoSingleton<CharacterManager>.i.StartSpawnAlly();
         MonoSingleton<CharacterManager>.i.StartSpawnEnemy();
 

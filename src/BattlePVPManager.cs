@@ -257,10 +257,11 @@ public class BattlePVPManager : MonoSingleton<BattlePVPManager>
         Color blackColor = colorBlack;
         blackColor.a = 0f;
         // Fades only the alpha to 0 over fadeTime, then disables the overlay.
-        sprite_black.DOBlendableColor(blackColor, fadeTime).onComplete = delegate ()
-        {
-            sprite_black.enabled = false;
-        };
+        if (sprite_black != null)
+            sprite_black.DOBlendableColor(blackColor, fadeTime).onComplete = delegate ()
+            {
+                sprite_black.enabled = false;
+            };
         MonoSingleton<CharacterManager>.i.StartSpawnAlly();
         MonoSingleton<CharacterManager>.i.StartSpawnEnemy();
 
