@@ -290,8 +290,7 @@ public class BattleTowerManager : MonoSingleton<BattleTowerManager>
 
         result = TOWER_RESULT.WIN;
 
-        // Uses PVP_PLAY_TIME_SEC even though the deadline uses DUNGEON_PLAY_TIME_SEC.
-        int sec = Local_Info.PVP_PLAY_TIME_SEC - (int)((playTime - GDateTimeUTC.Now.GetTimeMilliSecond()) / 1000);
+        int sec = Local_Info.DUNGEON_PLAY_TIME_SEC - (int)((playTime - GDateTimeUTC.Now.GetTimeMilliSecond()) / 1000);
         MonoSingleton<NetManager>.i.Net_Tower_Complete(MonoSingleton<UserDataManager>.i.TOWER_NOW_ID, result, sec, delegate (NET_RESULT res)
         {
             if (res == NET_RESULT.SUCCESS)
@@ -328,7 +327,7 @@ public class BattleTowerManager : MonoSingleton<BattleTowerManager>
         isResuslt = true;
 
         result = TOWER_RESULT.LOSE;
-        int sec = Local_Info.PVP_PLAY_TIME_SEC - (int)((playTime - GDateTimeUTC.Now.GetTimeMilliSecond()) / 1000);
+        int sec = Local_Info.DUNGEON_PLAY_TIME_SEC - (int)((playTime - GDateTimeUTC.Now.GetTimeMilliSecond()) / 1000);
         MonoSingleton<NetManager>.i.Net_Tower_Complete(MonoSingleton<UserDataManager>.i.TOWER_NOW_ID, result, sec, delegate (NET_RESULT res)
         {
             if (res == NET_RESULT.SUCCESS)
@@ -361,7 +360,7 @@ public class BattleTowerManager : MonoSingleton<BattleTowerManager>
         isResuslt = true;
 
         result = TOWER_RESULT.AWAY;
-        int sec = Local_Info.PVP_PLAY_TIME_SEC - (int)((playTime - GDateTimeUTC.Now.GetTimeMilliSecond()) / 1000);
+        int sec = Local_Info.DUNGEON_PLAY_TIME_SEC - (int)((playTime - GDateTimeUTC.Now.GetTimeMilliSecond()) / 1000);
         MonoSingleton<NetManager>.i.Net_Tower_Complete(MonoSingleton<UserDataManager>.i.TOWER_NOW_ID, result, sec, delegate (NET_RESULT res)
         {
             if (res == NET_RESULT.SUCCESS)
