@@ -212,9 +212,8 @@ public class Character_Animation : MonoBehaviour
         // frame.
         if (ani_com == null || this.play == play) return;
         this.play = play;
-        // Only the plain ATTACK trigger gets the attack-speed factor here, unlike SetBaseSpeed,
-        // which covers ATTACK through ATTACK9.
-        if (play == ANIMATION_TRIGGER.ATTACK)
+        // Any attack trigger from ATTACK to ATTACK9 gets the attack-speed factor, as in SetBaseSpeed.
+        if (play >= ANIMATION_TRIGGER.ATTACK && play <= ANIMATION_TRIGGER.ATTACK9)
             ani_com.speed = baseSpeed * (100f / (100f + char_interface.getDataInfo.attack_speed));
         else
         {
