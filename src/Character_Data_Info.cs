@@ -384,12 +384,12 @@ public class Character_Data_Info
     /// <summary>
     /// Each stat grows with its own level, with the exponent used as given. For example, base_hp
     /// 500, up_hp 0.2 and HP_LEVEL 2 give 500 * 1.44 = 720. There is no upgrade bonus and no skill
-    /// collection here.
+    /// collection here. LEVEL is the attack level, floored at 1.
     /// </summary>
     public void SetHeroData(HeroData.Data herodata, double ATK_LEVEL, double DEFP_P_LEVEL, double DEF_M_LEVEL, double HP_LEVEL)
     {
         ID = herodata.ID;
-        LEVEL = GMath.Max(1, LEVEL);
+        LEVEL = (int)GMath.Max(1, ATK_LEVEL);
         Damage = herodata.base_atk * GMath.Pow(1 + herodata.up_atk, ATK_LEVEL);
         Damage_add_per = 0;
         Defense_Physical = herodata.base_def * GMath.Pow(1 + herodata.up_def, DEFP_P_LEVEL);
