@@ -162,11 +162,12 @@ public class Effect_Info
 	public Effect_Info() { }
 
 	/// <summary>
-	/// isLoad and effect_type are not copied, so a copy takes their defaults of false and HIT.
+	/// isLoad is not copied, so a copy takes its default of false.
 	/// </summary>
 	public Effect_Info(Effect_Info effect)
 	{
 		hit_eff_type = effect.hit_eff_type;
+		effect_type = effect.effect_type;
 		eff_index = effect.eff_index;
 		eff_name = effect.eff_name;
 		flip = effect.flip;
