@@ -215,7 +215,7 @@ public class UIRelicsInvenItem : MonoBehaviour
 				strName += " ";
             // This assignment replaces strName, so the space added above is lost and only the last
             // matching name is returned.
-            strName = StringManager.GetGUI(4002);
+            strName = StringManager.GetGUI(4004);
 		}
 
 		if ((tribe & CHARACTER_TRIBE.UNDEAD) == CHARACTER_TRIBE.UNDEAD)
@@ -229,7 +229,7 @@ public class UIRelicsInvenItem : MonoBehaviour
         {
 			if (string.IsNullOrEmpty(strName) == false)
 				strName += " ";
-            strName = StringManager.GetGUI(4004);
+            strName = StringManager.GetGUI(4002);
 		}
 
 		return strName;
